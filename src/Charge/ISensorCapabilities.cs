@@ -1,0 +1,13 @@
+namespace NationalInstruments.InstrumentFramework.AnalogInput.Charge
+{
+    /// <summary>
+    /// This class is an interface of the charge sensor capabilities.
+    /// </summary>
+    public interface ISensorCapabilities : InstrumentFramework.AnalogInput.ISensorCapabilities
+    {
+        /// <summary>
+        /// Gets the maximum range.
+        /// </summary>
+        IRange GetMaximumRange(IDeviceCapabilities deviceCapabilities, IChannelParameters channelParameters, ISensorParameters sensorParameters);
+    }
+}
