@@ -217,9 +217,9 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
 
 					channel.UpdateData(startTime, dt, values);
 					var waveform = CreateAnalogWaveform(startTime, dt, values, channelAlias, channel.DisplayValue.Units);
-					// Metadata comes from the channel at the same position rather than the alias
-					// match, which assumes the driver returns channels in memento order.
-					var originalChannel = channelList[i];
+					// Metadata comes from the channel matched by alias: the driver's arrays hold only
+					// the channels it read, so a position among all channels may name another one.
+					var originalChannel = channel;
 					waveform.ExtendedProperties.Add(NationalInstruments.DataManagement.SourceModel.WaveformMetadataKeys.PlotMaximum, originalChannel.ActiveSensorConfiguration.Maximum.CurrentValue);
 					waveform.ExtendedProperties.Add(NationalInstruments.DataManagement.SourceModel.WaveformMetadataKeys.PlotMinimum, originalChannel.ActiveSensorConfiguration.Minimum.CurrentValue);
 					waveform.ExtendedProperties.Add(NationalInstruments.DataManagement.SourceModel.WaveformMetadataKeys.PlotColorARGB, originalChannel.PlotColor.CurrentValue);

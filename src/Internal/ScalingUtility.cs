@@ -15,7 +15,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
             // AdjustRange is expected to update the sensor parameters in place; the range is read
             // back from them afterwards, so the passed object is modified.
             sensorParameters.AdjustRange(linearScaleConfiguration);
-            return Range.Create(sensorParameters.Minimum, sensorParameters.Maximum);
+            return Controls.Range.Create(sensorParameters.Minimum, sensorParameters.Maximum);
         }
     }
 }

@@ -160,8 +160,8 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
             List<IViewModelAttribute> commonViewModelAttributes = new List<IViewModelAttribute>
             {
                 Units.CreateEnumViewModelAttribute(instrument, parent, InstrumentFramework.Resources.Strings.Units, EnumControlType.DropDown),
-                Minimum.CreateDoubleViewModelAttribute(instrument, parent, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.Minimum, NumericTextBoxInteractionModes.DecimalIncrement),
-                Maximum.CreateDoubleViewModelAttribute(instrument, parent, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.Maximum, NumericTextBoxInteractionModes.DecimalIncrement),
+                Minimum.CreateDoubleViewModelAttribute(instrument, parent, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.Minimum, Controls.NumericTextBoxInteractionModes.DecimalIncrement),
+                Maximum.CreateDoubleViewModelAttribute(instrument, parent, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.Maximum, Controls.NumericTextBoxInteractionModes.DecimalIncrement),
             };
 
             IEnumerable<IViewModelAttribute> sensorViewModelAttributes = CreateSensorViewModelAttributes(instrument, parent);
@@ -265,7 +265,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
         /// <returns>Coupling value.</returns>
         public Coupling GetDefaultCoupling(IChannelParameters channelParameters)
         {
-            return DeviceCapabilities.CapabilitiesForSource(channelParameters.Source).DefaultCouplingForSensor(channelParameters, SensorParameters);
+            return ((ISourceCapabilities)DeviceCapabilities.CapabilitiesForSource(channelParameters.Source)).DefaultCouplingForSensor(channelParameters, SensorParameters);
         }
 
         /// <summary>
@@ -275,7 +275,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
         /// <returns>Coupling types.</returns>
         public IEnumerable<Coupling> GetSupportedCouplings(IChannelParameters channelParameters)
         {
-            return DeviceCapabilities.CapabilitiesForSource(channelParameters.Source).SupportedCouplingsForSensor(channelParameters, SensorParameters);
+            return ((ISourceCapabilities)DeviceCapabilities.CapabilitiesForSource(channelParameters.Source)).SupportedCouplingsForSensor(channelParameters, SensorParameters);
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
+using NationalInstruments.Core;
 
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Resources
 {

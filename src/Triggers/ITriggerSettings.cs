@@ -52,7 +52,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers
         /// <param name="instrument">The instrument to be used to create the view model.</param>
         /// <param name="parent">The parent of the views that are created.</param>
         /// <returns>The view model attribute.</returns>
-        IEnumerable<IViewModelAttribute> CreateConfigurationPaneViewModelAttributesForDocument(IInstrument instrument, IGroupViewModelAttribute parent);
+        IEnumerable<IViewModelAttribute> CreateConfigurationPaneViewModelAttributesForDocument(IInstrument instrument, IGroupViewModelAttribute parent = null);
 
         /// <summary>
         /// Modifies the provided driver operations to represent the state of this object as it currently is

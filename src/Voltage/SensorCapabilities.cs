@@ -19,7 +19,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Voltage
 		/// <summary>
 		/// Initializes a new instance of <see cref="SensorCapabilities"/> class.
 		/// </summary>
-		public SensorCapabilities(IEnumerable<string> sources, IEnumerable<AnalogInput.Units> units, bool supportsExcitationConfiguration, IEnumerable<ExcitationSource> supportedExcitationSources, IEnumerable<double> supportedInternalCurrentExcitationValues)
+		public SensorCapabilities(IEnumerable<string> sources, IEnumerable<InstrumentFramework.Units> units, bool supportsExcitationConfiguration, IEnumerable<ExcitationSource> supportedExcitationSources, IEnumerable<double> supportedInternalCurrentExcitationValues)
 			: base(sources, units)
 		{
 			// These capabilities are the same for every channel source; the source arguments of

@@ -15,17 +15,17 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal 
     /// configuration types through one dictionary.
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "We have to couple to many trigger types.")]
-    internal abstract class BaseTriggerSettings : ITriggerSettings, IConfigurationExchange, IDeviceDiscoveryObserver {
+    internal abstract class BaseTriggerSettings : Triggers.ITriggerSettings, IConfigurationExchange, IDeviceDiscoveryObserver {
         /// <summary>
         /// This sets the fixed order and UI text of the trigger type list. A type missing here
         /// never appears in the list, even if a subclass supports it.
         /// </summary>
         private static readonly IDictionary<TriggerType, string> UIStringForTriggerType = new Dictionary<TriggerType, string> {
-            { TriggerType.None, Strings.TriggerNone },
-            { TriggerType.AnalogEdge, Strings.TriggerAnalogEdge },
-            { TriggerType.AnalogWindow, Strings.TriggerAnalogWindow },
-            { TriggerType.DigitalEdge, Strings.TriggerDigitalEdge },
-            { TriggerType.Time, Strings.TriggerTime }
+            { Advanced.TriggerType.None, Strings.TriggerNone },
+            { Advanced.TriggerType.AnalogEdge, Strings.TriggerAnalogEdge },
+            { Advanced.TriggerType.AnalogWindow, Strings.TriggerAnalogWindow },
+            { Advanced.TriggerType.DigitalEdge, Strings.TriggerDigitalEdge },
+            { Advanced.TriggerType.Time, Strings.TriggerTime }
         };
 
         private const string TriggerTypeHelpSource = "AnalogInput.Triggers.TriggerType";
@@ -68,7 +68,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal 
             // device without terminals.
             var terminal = GetDefaultTerminal(deviceCapabilities);
 
-            previousTriggerType = TriggerType.None;
+            previousTriggerType = Advanced.TriggerType.None;
             triggerConfigurationForTriggerType = CreateSupportedTriggerConfigurationDictionary(deviceCapabilities, terminal);
 
             TriggerType = CreateTriggerTypeAttribute(deviceCapabilities);
@@ -115,7 +115,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal 
         /// the type stays None.
         /// </summary>
         public void Enable() {
-            if (TriggerType.CurrentValue != TriggerType.None) {
+            if (TriggerType.CurrentValue != Advanced.TriggerType.None) {
                 return;
             }
 
@@ -151,7 +151,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal 
         public IEnumerable<IViewModelAttribute> CreateConfigurationPaneViewModelAttributesForDocument(IInstrument instrument, IGroupViewModelAttribute parent) {
             var attributes = new List<IViewModelAttribute>();
             attributes.Add(TriggerType.CreateEnumViewModelAttribute(instrument, parent, Strings.TriggerType));
-            if (TriggerType.CurrentValue != TriggerType.None) {
+            if (TriggerType.CurrentValue != Advanced.TriggerType.None) {
                 if (ActiveTriggerConfiguration.HasSource) {
                     attributes.Add(TriggerSource.CreateEnumViewModelAttribute(instrument, parent, Strings.TriggerSource));
                 }
@@ -321,7 +321,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal 
             return new EnumValueInformation {
                 ValueAsString = uiString,
                 Enabled = enabled,
-                Hidden = triggerType == TriggerType.None
+                Hidden = triggerType == Advanced.TriggerType.None
             };
         }
 
@@ -346,7 +346,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal 
                     ValueAsString = Strings.TriggerNone,
                     Enabled = true
                 };
-                options = new Dictionary<TriggerType, IEnumValueInformation> { { TriggerType.None, noneEnumInfo } };
+                options = new Dictionary<TriggerType, IEnumValueInformation> { { Advanced.TriggerType.None, noneEnumInfo } };
             }
 
             return options;
@@ -359,7 +359,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal 
                 UpdateBehavior.OnTransitionToStoppedOnly,
                 new HelpSource(TriggerTypeHelpSource),
                 enumPairs,
-                TriggerType.None);
+                Advanced.TriggerType.None);
         }
 
         private string GetDefaultTerminal(IDeviceCapabilities deviceCapabilities) {
@@ -446,7 +446,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal 
                     // Otherwise a known terminal that is no longer supported also turns the
                     // trigger off.
                     desiredTriggerSource = supportedTerminalEnumPairs.First().Key;
-                    TriggerType.CurrentValue = TriggerType.None;
+                    TriggerType.CurrentValue = Advanced.TriggerType.None;
                 }
             }
 
@@ -460,7 +460,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal 
             // A type that is unsupported, or listed but disabled for lack of sources, falls back
             // to None.
             if (!supportedTypeEnumPairs.ContainsKey(desiredTriggerType) || !supportedTypeEnumPairs[desiredTriggerType].Enabled) {
-                desiredTriggerType = TriggerType.None;
+                desiredTriggerType = Advanced.TriggerType.None;
             }
 
             TriggerType.UpdateSupportedEnumValueInformationPairsAndValue(supportedTypeEnumPairs, desiredTriggerType);

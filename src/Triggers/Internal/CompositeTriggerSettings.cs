@@ -9,13 +9,13 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal
   /// <summary>
   /// A collection of TriggerSettings (one per TriggerMode) to simplify UI logic
   /// </summary>
-  internal sealed class CompositeTriggerSettings : ITriggerSettings, IConfigurationExchange, IDeviceDiscoveryObserver
+  internal sealed class CompositeTriggerSettings : Triggers.ITriggerSettings, IConfigurationExchange, IDeviceDiscoveryObserver
   {
     #region Constructor
     /// <summary>
     /// Creates an instance of <see cref="CompositeTriggerSettings"/>
     /// </summary>
-    public CompositeTriggerSettings(IDictionary<TriggerMode, ITriggerSettings> triggerSettingsForTriggerMode)
+    public CompositeTriggerSettings(IDictionary<TriggerMode, Triggers.ITriggerSettings> triggerSettingsForTriggerMode)
     {
       // The dictionary must hold an entry for TriggerMode.None and for every value the mode
       // attribute can take, because ActiveTriggerSettings indexes it directly and throws
@@ -55,6 +55,24 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal
     public IEnumAttribute<TriggerType> TriggerType
     {
       get { return ActiveTriggerSettings.TriggerType; }
+    }
+
+    /// <inheritdoc />
+    public string ModeUIString
+    {
+      get { return ActiveTriggerSettings.ModeUIString; }
+    }
+
+    /// <inheritdoc />
+    public string GetSettingsSubSectionKey(ConfigurationLexicon sensorLexicon)
+    {
+      return ActiveTriggerSettings.GetSettingsSubSectionKey(sensorLexicon);
+    }
+
+    /// <inheritdoc />
+    public void Enable()
+    {
+      ActiveTriggerSettings.Enable();
     }
     #endregion
 
@@ -258,25 +276,25 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal
       }
     }
 
-    private ITriggerSettings ActiveTriggerSettings
+    private Triggers.ITriggerSettings ActiveTriggerSettings
     {
       get { return triggerSettingsForTriggerMode[activeTriggerMode.CurrentValue]; }
     }
 
-    private IEnumerable<ITriggerSettings> InactiveTriggerSettings
+    private IEnumerable<Triggers.ITriggerSettings> InactiveTriggerSettings
     {
       // Except compares by reference, so this removes exactly the active instance.
       get { return AllTriggerSettings.Except(new[] { ActiveTriggerSettings }); }
     }
 
-    private IEnumerable<ITriggerSettings> AllTriggerSettings
+    private IEnumerable<Triggers.ITriggerSettings> AllTriggerSettings
     {
       get { return triggerSettingsForTriggerMode.Values; }
     }
 
     private bool firstCall = true;
-    private readonly IDictionary<TriggerMode, ITriggerSettings> triggerSettingsForTriggerMode;
-    private readonly IDictionary<ITriggerSettings, TriggerMode> triggerModeForTriggerSettings;
+    private readonly IDictionary<TriggerMode, Triggers.ITriggerSettings> triggerSettingsForTriggerMode;
+    private readonly IDictionary<Triggers.ITriggerSettings, TriggerMode> triggerModeForTriggerSettings;
     private readonly IEnumAttribute<TriggerMode> activeTriggerMode;
     #endregion
   }

@@ -10,7 +10,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal
   /// Settings for the None trigger mode: carries no trigger, has no configuration section, and
   /// ignores all driver and device calls.
   /// </summary>
-  internal class NoopTriggerSettings : ITriggerSettings, IConfigurationExchange, IDeviceDiscoveryObserver
+  internal class NoopTriggerSettings : Triggers.ITriggerSettings, IConfigurationExchange, IDeviceDiscoveryObserver
   {
     #region ITriggerSettings implementation
     /// <inheritdoc />

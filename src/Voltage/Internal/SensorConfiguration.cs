@@ -31,7 +31,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Voltage.Internal
         {
             linearScaleConfiguration = new ScaleConfiguration(deviceCapabilities);
             ExcitationSource = CreateExcitationSourceAttribute(deviceCapabilities);
-            doubleValueFormatter = new DoubleValueFormatter(DoubleFormattingMode.SignificantDigits, 5, true, UnitsFactory.CreateMetricUnits(Units.Volts), -1, MetricValueFormat.NoPrefix);
+            doubleValueFormatter = new DoubleValueFormatter(DoubleFormattingMode.SignificantDigits, 5, true, UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.Volts), -1, MetricValueFormat.NoPrefix);
 
             SupportsExcitationConfiguration = AttributeFactory.CreateBooleanAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.InvalidateConfiguration,
                 new HelpSource(this, nameof(SupportsExcitationConfiguration)), false);

@@ -3,7 +3,6 @@ using System.Linq;
 using NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Analog.Edge.Reference.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Digital.Edge.Reference.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Software.Reference.Internal;
-using LormeRia.SystemDesign;
 
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal.Reference
 {

@@ -5,7 +5,6 @@ using NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Analog.Window
 using NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Digital.Edge.Start.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Software.Start.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Time.Start.Internal;
-using LormeRia.SystemDesign;
 
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal.Start
 {
