@@ -4,7 +4,6 @@ using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.AnalogInput;
 using NationalInstruments.InstrumentFramework.AnalogInput.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Resources;
-using NationalInstruments.Common;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;

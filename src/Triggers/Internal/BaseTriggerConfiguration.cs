@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal;
-using NationalInstruments.InstrumentFramework.DocumentPlugin;
 
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal
 {

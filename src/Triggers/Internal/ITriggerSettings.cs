@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NationalInstruments.Controls.Numerics;
 
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal
 {

@@ -7,7 +7,6 @@ using NationalInstruments.InstrumentFramework.AnalogInput.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Resources;
 using NationalInstruments.InstrumentFramework.AnalogInput.Scale;
 using NationalInstruments.InstrumentFramework.AnalogInput.Scale.Linear.Internal;
-using NationalInstruments.InstrumentFramework.DocumentPlugin;
 using Strings = NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings;
 
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Voltage.Internal

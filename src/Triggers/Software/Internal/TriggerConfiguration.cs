@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal;
-using NationalInstruments.InstrumentFramework.DocumentPlugin;
 
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Software.Internal
 {

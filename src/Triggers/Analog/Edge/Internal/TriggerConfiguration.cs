@@ -1,9 +1,5 @@
 #pragma warning disable 419 //Filtering out the cref warning for undefined B# references
 using Newtonsoft.Json.Linq;
-using NationalInstruments.ComponentModel;
-using NationalInstruments.DataModel.Implementation;
-using NationalInstruments.DataModel.Implementation.HardCoded;
-using NationalInstruments.Documents;
 using NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Edge.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Resources;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using Newtonsoft.Json.Linq;
 using NationalInstruments.InstrumentFramework.AnalogInput.Resources;
 using NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Time;
 using NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal;
-using NationalInstruments.InstrumentFramework.DocumentPlugin;
 
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Time.Start.Internal
 {

@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("NationalInstruments.InstrumentFramework.Host")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+f3d31c736f02bdf6c72fc806de739f8fddd0795a")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+8ddfca5ac39bf19824b1aff2ced05913908fe71e")]
 [assembly: System.Reflection.AssemblyProductAttribute("NationalInstruments.InstrumentFramework.Host")]
 [assembly: System.Reflection.AssemblyTitleAttribute("NationalInstruments.InstrumentFramework.Host")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]

@@ -1,0 +1,95 @@
+// Stand-in for the host application's framework (not the real framework): configuration files.
+// ExchangeConfiguration writes to and reads from the JSON container under the key.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace NationalInstruments.InstrumentFramework
+{
+    /// <summary>Something that saves itself to and loads itself from a configuration file.</summary>
+    public interface IConfigurationExchange
+    {
+        void ExchangeConfiguration(IConfigurationLexicon lexicon, JContainer container, bool export);
+    }
+
+    /// <summary>Marks a part of an instrument's configuration.</summary>
+    public interface IConfiguration
+    {
+    }
+
+    public interface IConfigurationLexicon
+    {
+        string InstrumentCategory { get; }
+        string Channels { get; }
+        string GetFunction(JContainer container);
+        void ExchangeConfiguration(JContainer container, string key, IAttribute attribute, bool export);
+        void ExchangeConfiguration(JContainer container, string key, IConfigurationExchange configuration, bool export);
+        void ExchangeConfiguration<TChannel>(JContainer container, string key, IList<TChannel> channels, bool export, IChannelQueueManager channelQueueManager)
+            where TChannel : IConfigurationExchange;
+    }
+
+    /// <summary>The keys of a configuration file and the exchange of values under them.</summary>
+    public abstract class BaseConfigurationLexicon : IConfigurationLexicon
+    {
+        public const string FunctionKey = "Function";
+
+        public abstract string InstrumentCategory { get; }
+        public string Channels => "Channels";
+        public string Timing => "Timing";
+
+        public virtual string GetFunction(JContainer container) => container[FunctionKey]?.ToString();
+
+        public void ExchangeConfiguration(JContainer container, string key, IAttribute attribute, bool export)
+        {
+            if (export)
+            {
+                container[key] = attribute.Value == null ? JValue.CreateNull() : JToken.FromObject(attribute.Value);
+                return;
+            }
+
+            var token = container[key];
+            if (token == null)
+                return;
+            var valueType = attribute.GetType().GetInterfaces()
+                .First(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IAttribute<>)).GetGenericArguments()[0];
+            attribute.Value = token.ToObject(valueType);
+        }
+
+        public void ExchangeConfiguration(JContainer container, string key, IConfigurationExchange configuration, bool export)
+        {
+            if (export)
+            {
+                var section = new JObject();
+                configuration.ExchangeConfiguration(this, section, true);
+                container[key] = section;
+            }
+            else if (container[key] is JContainer section)
+            {
+                configuration.ExchangeConfiguration(this, section, false);
+            }
+        }
+
+        public void ExchangeConfiguration<TChannel>(JContainer container, string key, IList<TChannel> channels, bool export, IChannelQueueManager channelQueueManager)
+            where TChannel : IConfigurationExchange
+        {
+            if (export)
+            {
+                var array = new JArray();
+                foreach (var channel in channels)
+                {
+                    var section = new JObject();
+                    channel.ExchangeConfiguration(this, section, true);
+                    array.Add(section);
+                }
+
+                container[key] = array;
+            }
+            else if (container[key] is JArray array)
+            {
+                for (int i = 0; i < Math.Min(array.Count, channels.Count); ++i)
+                    channels[i].ExchangeConfiguration(this, (JContainer)array[i], false);
+            }
+        }
+    }
+}
