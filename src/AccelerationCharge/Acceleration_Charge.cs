@@ -20,11 +20,11 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationCharge
 		{
 		}
 
-		public IRange GetMaximumRange(NationalInstruments.InstrumentFramework.AnalogInput.Internal.IDeviceCapabilities deviceCapabilities, IChannelParameters channelParameters, ISensorParameters sensorParameters)
+		public IRange GetMaximumRange(IDeviceCapabilities deviceCapabilities, IChannelParameters channelParameters, ISensorParameters sensorParameters)
 		{
 			// This takes the last range in the list for this channel and sensor. It assumes the
 			// list is non-empty and ordered with the widest range last; an empty list throws.
-			return ((ISourceCapabilities)DeviceCapabilitiesExtensions.CapabilitiesForSource((NationalInstruments.InstrumentFramework.IDeviceCapabilities)deviceCapabilities, channelParameters.Source)).RangesForSensor(channelParameters, sensorParameters).Last();
+			return ((ISourceCapabilities)deviceCapabilities.CapabilitiesForSource(channelParameters.Source)).RangesForSensor(channelParameters, sensorParameters).Last();
 		}
 	}
 	public class SensorParameters : NationalInstruments.InstrumentFramework.AnalogInput.SensorParameters
@@ -47,7 +47,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationCharge
 			: base(SensorType.AccelerationCharge)
 		{
 			Sensitivity = 100.0;
-			SensitivityUnits = Units.MillivoltsPerStandardGravity;
+			SensitivityUnits = Units.MilliVoltsPerGravity;
 		}
 	}
 }

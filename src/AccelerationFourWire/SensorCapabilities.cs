@@ -129,7 +129,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationFourWi
     {
       // Takes the last range the device reports for the setup, so the ranges are expected in
       // ascending order.
-      return deviceCapabilities.CapabilitiesForSource(channelParameters.Source).RangesForSensor(channelParameters, sensorParameters).Last();
+      return ((ISourceCapabilities)deviceCapabilities.CapabilitiesForSource(channelParameters.Source)).RangesForSensor(channelParameters, sensorParameters).Last();
     }
   }
 }

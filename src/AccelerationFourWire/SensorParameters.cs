@@ -33,7 +33,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationFourWi
       Sensitivity = SensorCapabilities.DefaultSensorSensitivity;
       // The default unit is fixed at mV/g and is not taken from the capability's first sensitivity
       // unit.
-      SensitivityUnits = Units.MillivoltsPerG;
+      SensitivityUnits = Units.MilliVoltsPerGravity;
       // The default is the external excitation voltage even when the device supports internal
       // excitation.
       ExcitationVoltage = SensorCapabilities.DefaultExternalExcitationVoltage;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using NationalInstruments.Core;
-using NationalInstruments.Internal;
 
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge
 {

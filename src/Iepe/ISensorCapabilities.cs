@@ -1,7 +1,6 @@
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe
 {
     using System.Collections.Generic;
-    using global::NationalInstruments.InstrumentFramework;
 
     /// <summary>
     /// This class is an interface of the sensor capabilities that have IEPE support.

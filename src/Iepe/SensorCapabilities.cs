@@ -42,14 +42,14 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe
         /// </summary>
         /// <param name="source">Source.</param>
         /// <returns>Minimum current value.</returns>
-        public double GetMinimumIepeExcitationCurrentValue(IDeviceCapabilities deviceCapabilities, string source, ISensorParameters sensorParameters) => deviceCapabilities.CapabilitiesForSource(source).GetDiscreteExcitationValuesForSensor(sensorParameters).FirstOrDefault();
+        public double GetMinimumIepeExcitationCurrentValue(IDeviceCapabilities deviceCapabilities, string source, ISensorParameters sensorParameters) => ((ISourceCapabilities)deviceCapabilities.CapabilitiesForSource(source)).GetDiscreteExcitationValuesForSensor(sensorParameters).FirstOrDefault();
 
         /// <summary>
         /// Get the maximum IEPE excitation current value for the specified source.
         /// </summary>
         /// <param name="source">Source.</param>
         /// <returns>Maximum current value.</returns>
-        public double GetMaximumIepeExcitationCurrentValue(IDeviceCapabilities deviceCapabilities, string source, ISensorParameters sensorParameters) => deviceCapabilities.CapabilitiesForSource(source).GetDiscreteExcitationValuesForSensor(sensorParameters).LastOrDefault();
+        public double GetMaximumIepeExcitationCurrentValue(IDeviceCapabilities deviceCapabilities, string source, ISensorParameters sensorParameters) => ((ISourceCapabilities)deviceCapabilities.CapabilitiesForSource(source)).GetDiscreteExcitationValuesForSensor(sensorParameters).LastOrDefault();
 
         /// <summary>
         /// Gets the supported IEPE excitation sources for the specified source.

@@ -22,7 +22,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationCharge
 		{
 		}
 
-		public IRange GetMaximumRange(AnalogInput.Internal.IDeviceCapabilities deviceCapabilities, IChannelParameters channelParameters, ISensorParameters sensorParameters)
+		public IRange GetMaximumRange(IDeviceCapabilities deviceCapabilities, IChannelParameters channelParameters, ISensorParameters sensorParameters)
 		{
 			// The first capabilities entry listing the source is used. If none lists it, First()
 			// throws InvalidOperationException.
@@ -53,7 +53,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationCharge
 
 		protected override ISensorParameters SensorParameters => new SensorParameters(Minimum.CurrentValue, Maximum.CurrentValue, Units.CurrentValue, SensorSensitivity.CurrentValue, SensorSensitivityUnits.CurrentValue);
 
-		public SensorConfiguration(AnalogInput.Internal.IDeviceCapabilities deviceCapabilities, UIInformation uiInformation)
+		public SensorConfiguration(IDeviceCapabilities deviceCapabilities, UIInformation uiInformation)
 			: base(deviceCapabilities, uiInformation)
 		{
 			SensorParameters defaultSensorParameters = SensorCapabilities.DefaultSensorParameters;
@@ -61,14 +61,14 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationCharge
 			{
 				{
 					defaultSensorParameters.SensitivityUnits,
-					UnitsFactory.CreateSensitivityUnits(defaultSensorParameters.SensitivityUnits, UnitsEnum.GForce).FormattedUnits
+					UnitsFactory.CreateSensitivityUnits(defaultSensorParameters.SensitivityUnits, UnitsEnum.Gravity).FormattedUnits
 				}
 			};
 			// Sensitivity starts at PositiveInfinity until ResetSensor or QuerySensor sets a real
 			// value.
-			SensorSensitivity = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.HardwareSpecific, new HelpSource("AnalogInput.AccelerationCharge.SensorSensitivity"), UnitsFactory.CreateSensitivityUnits(UnitsEnum.MillivoltsPerStandardGravity, UnitsEnum.GForce), double.NegativeInfinity, double.PositiveInfinity, double.PositiveInfinity);
-			SensorSensitivityUnits = AttributeFactory.CreateEnumAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.HardwareSpecific, new HelpSource("AnalogInput.AccelerationCharge.SensorSensitivityUnits"), supportedSensitivityUnits, UnitsEnum.MillivoltsPerStandardGravity);
-			PreviousSensorSensitivityUnits = AttributeFactory.CreateEnumAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.HardwareSpecific, new HelpSource("AnalogInput.AccelerationCharge.PreviousSensorSensitivityUnits"), supportedSensitivityUnits, UnitsEnum.MillivoltsPerStandardGravity);
+			SensorSensitivity = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.HardwareSpecific, new HelpSource("AnalogInput.AccelerationCharge.SensorSensitivity"), UnitsFactory.CreateSensitivityUnits(UnitsEnum.MilliVoltsPerGravity, UnitsEnum.Gravity), double.NegativeInfinity, double.PositiveInfinity, double.PositiveInfinity);
+			SensorSensitivityUnits = AttributeFactory.CreateEnumAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.HardwareSpecific, new HelpSource("AnalogInput.AccelerationCharge.SensorSensitivityUnits"), supportedSensitivityUnits, UnitsEnum.MilliVoltsPerGravity);
+			PreviousSensorSensitivityUnits = AttributeFactory.CreateEnumAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.HardwareSpecific, new HelpSource("AnalogInput.AccelerationCharge.PreviousSensorSensitivityUnits"), supportedSensitivityUnits, UnitsEnum.MilliVoltsPerGravity);
 		}
 
 		private SensorConfiguration(SensorConfiguration clone)
@@ -152,7 +152,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationCharge
 			Dictionary<Units, string> supportedSensitivityUnits = new Dictionary<Units, string>();
 			foreach (Units item in units)
 			{
-				IUnits sensitivityUnits = UnitsFactory.CreateSensitivityUnits(item, UnitsEnum.GForce);
+				IUnits sensitivityUnits = UnitsFactory.CreateSensitivityUnits(item, UnitsEnum.Gravity);
 				supportedSensitivityUnits.Add(item, sensitivityUnits.FormattedUnits);
 			}
 			SensorSensitivityUnits.UpdateSupportedEnumValuePairsAndValue(supportedSensitivityUnits, defaultSensorParameters.SensitivityUnits);
@@ -167,7 +167,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationCharge
 			{
 				// The value is converted from the previous units to the selected ones, then
 				// Previous is advanced so the conversion happens only once.
-				SensorSensitivity.ConvertSensitivityUnits(UnitsEnum.GForce, PreviousSensorSensitivityUnits.CurrentValue, SensorSensitivityUnits.CurrentValue, UnitConverterUtility.ConvertAccelerationUnits, false);
+				SensorSensitivity.ConvertSensitivityUnits(UnitsEnum.Gravity, PreviousSensorSensitivityUnits.CurrentValue, SensorSensitivityUnits.CurrentValue, UnitConverterUtility.ConvertAccelerationUnits, false);
 				PreviousSensorSensitivityUnits.CurrentValue = SensorSensitivityUnits.CurrentValue;
 			}
 		}

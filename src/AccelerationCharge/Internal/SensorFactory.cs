@@ -25,11 +25,11 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationCharge
         public SensorType SensorType => this.uiInformation.Function;
 
         public UIInformation UIInformation => this.uiInformation;
-        public SensorConfiguration CreateSensorConfiguration(IDeviceCapabilities deviceCapabilities)
+        public AnalogInput.Internal.SensorConfiguration CreateSensorConfiguration(IDeviceCapabilities deviceCapabilities)
         {
             return new SensorConfiguration(deviceCapabilities, this.UIInformation);
         }
-        public ISensorCapabilities CreateCompositeSensorCapabilities(IEnumerable<ISensorCapabilities> sensorCapabilitiesList)
+        public AnalogInput.ISensorCapabilities CreateCompositeSensorCapabilities(IEnumerable<AnalogInput.ISensorCapabilities> sensorCapabilitiesList)
         {
             // Passes the list through unchanged, with no null or empty check here.
             return new CompositeSensorCapabilities(sensorCapabilitiesList);

@@ -54,7 +54,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationFourWi
 		/// </summary>
 		protected override ISensorParameters SensorParameters => new SensorParameters(Minimum.CurrentValue, Maximum.CurrentValue, Units.CurrentValue, SensorSensitivity.CurrentValue, SensorSensitivityUnits.CurrentValue, ExcitationVoltage, ExcitationForScaling.CurrentValue);
 
-		public SensorConfiguration(AnalogInput.Internal.IDeviceCapabilities deviceCapabilities, UIInformation uiInformation)
+		public SensorConfiguration(IDeviceCapabilities deviceCapabilities, UIInformation uiInformation)
 			: base(deviceCapabilities, uiInformation)
 		{
 			SensorParameters defaultSensorParameters = SensorCapabilities.DefaultSensorParameters;
@@ -64,12 +64,12 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationFourWi
 			{
 				{
 					defaultSensorParameters.SensitivityUnits,
-					UnitsFactory.CreateSensitivityUnits(defaultSensorParameters.SensitivityUnits, UnitsEnum.StandardGravity).FormattedUnits
+					UnitsFactory.CreateSensitivityUnits(defaultSensorParameters.SensitivityUnits, UnitsEnum.Gravity).FormattedUnits
 				}
 			};
 			// The upper bound and the initial value are both PositiveInfinity, so there is no
 			// usable sensitivity until ResetSensor or QuerySensor assigns one.
-			SensorSensitivity = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.HardwareSpecific, new HelpSource("AnalogInput.AccelerationFourWire.SensorSensitivity"), UnitsFactory.CreateSensitivityUnits(defaultSensorParameters.SensitivityUnits, UnitsEnum.StandardGravity), double.NegativeInfinity, double.PositiveInfinity, double.PositiveInfinity);
+			SensorSensitivity = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.HardwareSpecific, new HelpSource("AnalogInput.AccelerationFourWire.SensorSensitivity"), UnitsFactory.CreateSensitivityUnits(defaultSensorParameters.SensitivityUnits, UnitsEnum.Gravity), double.NegativeInfinity, double.PositiveInfinity, double.PositiveInfinity);
 			SensorSensitivityUnits = AttributeFactory.CreateEnumAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.HardwareSpecific, new HelpSource("AnalogInput.AccelerationFourWire.SensorSensitivityUnits"), supportedSensitivityUnits, defaultSensorParameters.SensitivityUnits);
 			PreviousSensorSensitivityUnits = AttributeFactory.CreateEnumAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.HardwareSpecific, new HelpSource("AnalogInput.AccelerationFourWire.PreviousSensorSensitivityUnits"), supportedSensitivityUnits, defaultSensorParameters.SensitivityUnits);
 			ExcitationSource = AttributeFactory.CreateEnumAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.HardwareSpecific, new HelpSource("AnalogInput.AccelerationFourWire.ExcitationSource"), new Dictionary<ExcitationSource, string>
@@ -87,7 +87,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationFourWi
 					Strings.None
 				}
 			}, AnalogInput.ExcitationSource.Internal);
-			ExternalExcitationVoltage = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.HardwareSpecific, new HelpSource("AnalogInput.AccelerationFourWire.ExternalExcitationVoltage"), UnitsFactory.CreateMetricUnits(UnitsEnum.Volt), double.NegativeInfinity, double.PositiveInfinity, defaultSensorParameters.ExcitationVoltage);
+			ExternalExcitationVoltage = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.HardwareSpecific, new HelpSource("AnalogInput.AccelerationFourWire.ExternalExcitationVoltage"), UnitsFactory.CreateMetricUnits(UnitsEnum.Volts), double.NegativeInfinity, double.PositiveInfinity, defaultSensorParameters.ExcitationVoltage);
 			// This is a placeholder with a single NaN entry. ResetSensor replaces it only when the
 			// source supports internal excitation, so for other sources it stays at NaN.
 			InternalExcitationVoltage = AttributeFactory.CreateEnumAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.HardwareSpecific, new HelpSource("AnalogInput.AccelerationFourWire.InternalExcitationVoltage"), new Dictionary<double, string>
@@ -253,7 +253,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationFourWi
 			Dictionary<Units, string> supportedSensitivityUnits = new Dictionary<Units, string>();
 			foreach (Units item3 in supportedSensitivityUnitses)
 			{
-				IUnits sensitivityUnits = UnitsFactory.CreateSensitivityUnits(item3, UnitsEnum.StandardGravity);
+				IUnits sensitivityUnits = UnitsFactory.CreateSensitivityUnits(item3, UnitsEnum.Gravity);
 				supportedSensitivityUnits.Add(item3, sensitivityUnits.FormattedUnits);
 			}
 			SensorSensitivity.CurrentValue = defaultSensorParameters.Sensitivity;
@@ -278,7 +278,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationFourWi
 				// The value is converted from the units it was in to the newly selected ones.
 				// Previous is then advanced so that a repeated update does not convert the value
 				// again.
-				SensorSensitivity.ConvertSensitivityUnits(UnitsEnum.StandardGravity, PreviousSensorSensitivityUnits.CurrentValue, SensorSensitivityUnits.CurrentValue, UnitConverterUtility.ConvertAccelerationUnits, false);
+				SensorSensitivity.ConvertSensitivityUnits(UnitsEnum.Gravity, PreviousSensorSensitivityUnits.CurrentValue, SensorSensitivityUnits.CurrentValue, UnitConverterUtility.ConvertAccelerationUnits, false);
 				PreviousSensorSensitivityUnits.CurrentValue = SensorSensitivityUnits.CurrentValue;
 			}
 		}
@@ -308,7 +308,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationFourWi
 
 		public UIInformation UIInformation => uiInformation;
 
-		public AnalogInput.Internal.SensorConfiguration CreateSensorConfiguration(AnalogInput.Internal.IDeviceCapabilities deviceCapabilities)
+		public AnalogInput.Internal.SensorConfiguration CreateSensorConfiguration(IDeviceCapabilities deviceCapabilities)
 		{
 			return new SensorConfiguration(deviceCapabilities, UIInformation);
 		}

@@ -1,7 +1,5 @@
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Custom
 {
-    using global::NationalInstruments.InstrumentFramework;
-
     /// <summary>
     /// This class is an interface of the bridge custom sensor capabilities.
     /// </summary>

@@ -52,7 +52,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Custom
     {
       // Takes the last range the device reports for this sensor setup, so the ranges are expected
       // in ascending order; an empty list throws InvalidOperationException.
-      return deviceCapabilities.CapabilitiesForSource(channelParameters.Source).RangesForSensor(channelParameters, sensorParameters).Last();
+      return ((ISourceCapabilities)deviceCapabilities.CapabilitiesForSource(channelParameters.Source)).RangesForSensor(channelParameters, sensorParameters).Last();
     }
   }
 }

@@ -5,7 +5,7 @@ using System.Linq;
 using NationalInstruments.Controls.Primitives;
 using NationalInstruments.DataManagement.Design;
 using NationalInstruments.InstrumentFramework.AnalogInput.Bridge;
-using NationalInstruments.InstrumentFramework.Internal;
+using NationalInstruments.InstrumentFramework.AnalogInput.Internal;
 using Newtonsoft.Json.Linq;
 
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
@@ -22,7 +22,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
 
 		protected abstract IEnumerable<IAttribute> CollectSynchronizedBridgeSensorAttributes();
 
-		protected abstract void ExchangeBridgeSensorConfiguration(Lexicon.ConfigurationLexicon lexicon, JContainer container, bool export);
+		protected abstract void ExchangeBridgeSensorConfiguration(ConfigurationLexicon lexicon, JContainer container, bool export);
 
 		protected abstract IEnumerable<IViewModelAttribute> CreateBridgeViewModelAttributes(IInstrument instrument, IGroupViewModelAttribute parent);
 
@@ -33,15 +33,15 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
 			this.ExcitationSource = CreateExcitationSourceAttribute(deviceCapabilities, new HelpSource(this, "ExcitationSource"));
 			// External excitation is limited to 0 to 100 V, starts at 2.5 V, and is shown with 5
 			// significant digits.
-			ExternalExcitationVoltage = CreateDoubleAttribute(Units.Volts, 0.0, 100.0, 2.5, 5, true, new HelpSource(this, "ExcitationVoltage"));
+			ExternalExcitationVoltage = CreateDoubleAttribute(InstrumentFramework.Units.Volts, 0.0, 100.0, 2.5, 5, true, new HelpSource(this, "ExcitationVoltage"));
 			// Starts with a single NaN placeholder entry. The real voltage list is filled in by
 			// ResetSensor.
 			InternalExcitationVoltage = AttributeFactory.CreateEnumAttribute<Double>(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.UserInterface, new HelpSource(this, "InternalExcitationVoltage"), new Dictionary<Double, String> { { double.NaN, String.Empty } }, double.NaN);
-			InitialVoltage = CreateDoubleAttribute(Units.Volts, -10.0, 10.0, 0.0, 5, true, new HelpSource(this, "BridgeOffsetVoltage"));
+			InitialVoltage = CreateDoubleAttribute(InstrumentFramework.Units.Volts, -10.0, 10.0, 0.0, 5, true, new HelpSource(this, "BridgeOffsetVoltage"));
 			EnableNullOffset = AttributeFactory.CreateBooleanAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.UserInterface, new HelpSource(this, "EnableNullOffset"), false);
 			MeasureInitialVoltage = AttributeFactory.CreateBooleanAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.UserInterface, new HelpSource(this, "MeasureInitialVoltage"), false);
 			// A gain adjustment of 1.0 means no scaling, and the allowed range is -10 to 10.
-			GainAdjustment = CreateDoubleAttribute(Units.None, -10.0, 10.0, 1.0, 5, true, new HelpSource(this, "GainAdjustment"));
+			GainAdjustment = CreateDoubleAttribute(InstrumentFramework.Units.None, -10.0, 10.0, 1.0, 5, true, new HelpSource(this, "GainAdjustment"));
 			EnableShuntCalibration = AttributeFactory.CreateBooleanAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.UserInterface, new HelpSource(this, "EnableShuntCalibration"), false);
 			MeasureGainAdjustment = AttributeFactory.CreateBooleanAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.UserInterface, new HelpSource(this, "MeasureGainAdjustment"), false);
 			SupportsShuntCalibration = AttributeFactory.CreateBooleanAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.UserInterface, new HelpSource(this, "SupportsShuntCalibration"), false);
@@ -49,7 +49,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
 			this.ShuntCalibrationSource = AttributeFactory.CreateEnumCoercibleAttribute<ShuntCalibrationSource>(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.UserInterface, new HelpSource(this, "ShuntCalibrationSource"), new Dictionary<ShuntCalibrationSource, String>() { { NationalInstruments.InstrumentFramework.AnalogInput.ShuntCalibrationSource.Internal, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.Internal }, { NationalInstruments.InstrumentFramework.AnalogInput.ShuntCalibrationSource.External, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.External } }, NationalInstruments.InstrumentFramework.AnalogInput.ShuntCalibrationSource.Internal);
 			// The external shunt resistance is unbounded and starts at 100 kΩ, which matches the
 			// single initial internal choice.
-			ExternalShuntCalibrationResistance = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.UserInterface, new HelpSource(this, "ExternalShuntCalibrationResistance"), UnitsFactory.CreateMetricUnits(Units.Ohms), Double.NegativeInfinity, Double.PositiveInfinity, 100000.0);
+			ExternalShuntCalibrationResistance = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.UserInterface, new HelpSource(this, "ExternalShuntCalibrationResistance"), UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.Ohms), Double.NegativeInfinity, Double.PositiveInfinity, 100000.0);
 			InternalShuntCalibrationResistance = AttributeFactory.CreateEnumCoercibleAttribute<Double>(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.UserInterface, new HelpSource(this, "ExternalShuntCalibrationResistance"), new Dictionary<Double, String>() { { 100000.0, ((IMeasurementValueFormatter)ExternalShuntCalibrationResistance.ValueFormatter).FormatValueWithUnit(100000.0, new ValuePresenterArgs(null, CultureInfo.CurrentUICulture)) } }, 100000.0);
 			this.ShuntElementLocation = AttributeFactory.CreateEnumCoercibleAttribute<ShuntElementLocation>(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.UserInterface, new HelpSource(this, "ShuntElementLocation"), new Dictionary<ShuntElementLocation, String>() { { NationalInstruments.InstrumentFramework.AnalogInput.ShuntElementLocation.R1, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.R1 }, { NationalInstruments.InstrumentFramework.AnalogInput.ShuntElementLocation.R2, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.R2 }, { NationalInstruments.InstrumentFramework.AnalogInput.ShuntElementLocation.R3, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.R3 }, { NationalInstruments.InstrumentFramework.AnalogInput.ShuntElementLocation.R4, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.R4 } }, NationalInstruments.InstrumentFramework.AnalogInput.ShuntElementLocation.R3);
 		}
@@ -270,7 +270,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
 		/// of the derived sensor. The shunt select, source, resistance and location attributes are
 		/// not exchanged here.
 		/// </summary>
-		protected sealed override void ExchangeSensorConfiguration(Lexicon.ConfigurationLexicon lexicon, JContainer container, Boolean export)
+		protected sealed override void ExchangeSensorConfiguration(ConfigurationLexicon lexicon, JContainer container, Boolean export)
 		{
 			var currentLexicon = lexicon;
 			lexicon.ExchangeConfiguration(container, currentLexicon.BridgeConfiguration, this.BridgeConfiguration, export);
@@ -485,7 +485,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
 		{
 			var calibrationGroup = ViewModelAttributeFactory.CreateGroupViewModelAttribute(NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.Calibration, false, false, parent, new HelpSource(this, "CalibrationGroup"));
 			var removeInitialVoltage = EnableNullOffset.CreateBooleanViewModelAttribute(instrument, calibrationGroup, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.RemoveInitialVoltageForCalibration, BooleanControlType.CheckBox);
-			var initialVoltage = InitialVoltage.CreateDoubleViewModelAttribute(instrument, calibrationGroup, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.InitialVoltage, NumericTextBoxInteractionModes.SingleEditingMode);
+			var initialVoltage = InitialVoltage.CreateDoubleViewModelAttribute(instrument, calibrationGroup, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.InitialVoltage, Controls.NumericTextBoxInteractionModes.SingleEditingMode);
 			var measureInitialVoltage = MeasureInitialVoltage.CreateBooleanViewModelAttribute(instrument, calibrationGroup, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.MeasureInitialVoltageForCalibration, BooleanControlType.ContentPresenter);
 			// The measure action is a button-like presenter, so it is kept out of the table view.
 			measureInitialVoltage.ShowInTable = false;
@@ -493,13 +493,13 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
             if (SupportsShuntCalibration.CurrentValue)
             {
                 childrenAttributes.Add(EnableShuntCalibration.CreateBooleanViewModelAttribute(instrument, calibrationGroup, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.EnableGainAdjustmentForCalibration, BooleanControlType.CheckBox));
-                childrenAttributes.Add(GainAdjustment.CreateDoubleViewModelAttribute(instrument, calibrationGroup, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.GainAdjustmentForCalibration, NumericTextBoxInteractionModes.SingleEditingMode));
+                childrenAttributes.Add(GainAdjustment.CreateDoubleViewModelAttribute(instrument, calibrationGroup, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.GainAdjustmentForCalibration, Controls.NumericTextBoxInteractionModes.SingleEditingMode));
                 childrenAttributes.Add(this.ShuntCalibrationSelect.CreateEnumViewModelAttribute(instrument, calibrationGroup, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.Select, EnumControlType.ComboBox));
                 childrenAttributes.Add(this.ShuntCalibrationSource.CreateEnumViewModelAttribute(instrument, calibrationGroup, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.Source, EnumControlType.ComboBox));
 
                 if (this.ShuntCalibrationSource.CurrentValue == NationalInstruments.InstrumentFramework.AnalogInput.ShuntCalibrationSource.External)
                 {
-                    childrenAttributes.Add(ExternalShuntCalibrationResistance.CreateDoubleViewModelAttribute(instrument, calibrationGroup, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.Value, NumericTextBoxInteractionModes.SingleEditingMode));
+                    childrenAttributes.Add(ExternalShuntCalibrationResistance.CreateDoubleViewModelAttribute(instrument, calibrationGroup, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.Value, Controls.NumericTextBoxInteractionModes.SingleEditingMode));
                 }
                 else if (this.ShuntCalibrationSource.CurrentValue == NationalInstruments.InstrumentFramework.AnalogInput.ShuntCalibrationSource.Internal)
                 {
@@ -527,7 +527,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
 			};
 			if (this.ExcitationSource.CurrentValue == NationalInstruments.InstrumentFramework.AnalogInput.ExcitationSource.External)
 			{
-				viewModelAttributes.Add(ExternalExcitationVoltage.CreateDoubleViewModelAttribute(instrument, parent, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.ExcitationValue, NumericTextBoxInteractionModes.SingleEditingMode));
+				viewModelAttributes.Add(ExternalExcitationVoltage.CreateDoubleViewModelAttribute(instrument, parent, NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings.ExcitationValue, Controls.NumericTextBoxInteractionModes.SingleEditingMode));
 			}
 			else if (this.ExcitationSource.CurrentValue == NationalInstruments.InstrumentFramework.AnalogInput.ExcitationSource.Internal)
 			{

@@ -1,7 +1,5 @@
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.LoadCell
 {
-    using global::NationalInstruments.InstrumentFramework;
-
     /// <summary>
     /// This class is an interface of the Load Cell sensor capabilities.
     /// </summary>

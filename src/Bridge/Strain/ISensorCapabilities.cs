@@ -1,7 +1,5 @@
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Strain
 {
-    using global::NationalInstruments.InstrumentFramework;
-
     /// <summary>
     /// This class is an interface of the Bridge sensor capabilities.
     /// </summary>

@@ -18,12 +18,12 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Current.Internal
             : base(deviceCapabilities, uiInformation)
         {
             ShuntLocation = CreateShuntLocationAttribute(deviceCapabilities);
-            // Shunt value is in amps and must be at least 1E-07, with no upper limit; it starts at
+            // Shunt value is in ohms and must be at least 1E-07, with no upper limit; it starts at
             // that same minimum, so a real value comes from ResetSensor or from the device.
             ShuntValue = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly,
                 UpdateBehavior.SessionStartAndSessionRestart,
                 new HelpSource(this, "ShuntValue"),
-                UnitsFactory.CreateMetricUnits(AnalogInput.Units.Amps),
+                UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.Ohms),
                 1E-07,
                 Double.PositiveInfinity,
                 1E-07);
@@ -212,16 +212,16 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Current.Internal
         {
             var castSensorCapabilities = (ISensorCapabilities)sensorCapabilities;
             UpdateShuntLocationAttribute(castSensorCapabilities, channelParameters.Source, ShuntLocation.CurrentValue);
-            // With an external shunt, the value always follows the source default and is
-            // read-only, so a user edit is overwritten on the next update.
-            if (ShuntLocation.CurrentValue == AnalogInput.ShuntLocation.External)
+            // The device knows its internal shunt, so with an internal shunt the value follows the
+            // source default and is read-only; the user supplies the value of an external shunt.
+            if (ShuntLocation.CurrentValue == AnalogInput.ShuntLocation.Internal)
             {
                 ShuntValue.CurrentValue = castSensorCapabilities.GetDefaultShuntValue(DeviceCapabilities, channelParameters.Source);
                 ShuntValue.MarkReadOnly();
                 return;
             }
 
-            // The internal location gives control back to the attribute's normal access rules and
+            // The external location gives control back to the attribute's normal access rules and
             // undoes an earlier MarkReadOnly.
             ShuntValue.UpdateReadWriteAccess();
         }

@@ -50,7 +50,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Displacement.Inter
                 AttributeAccessBehavior.MonitorModeReadOnly,
                 UpdateBehavior.Default,
                 new HelpSource(this, "InternalExcitationFrequency"),
-                UnitsFactory.CreateMetricUnits(Units.Kilohertz),
+                UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.Kilohertz),
                 double.NegativeInfinity,
                 double.PositiveInfinity,
                 double.PositiveInfinity);
@@ -61,11 +61,11 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Displacement.Inter
                 UpdateBehavior.Default,
                 new HelpSource(this, "ExcitationWireMode"),
                 new Dictionary<ExcitationWireMode, string>{
-                    { ExcitationWireMode.FourWire, Strings.FourWire },
-                    { ExcitationWireMode.FiveWire, Strings.FiveWire },
-                    { ExcitationWireMode.SixWire, Strings.SixWire }
+                    { AnalogInput.ExcitationWireMode.FourWire, Strings.FourWire },
+                    { AnalogInput.ExcitationWireMode.FiveWire, Strings.FiveWire },
+                    { AnalogInput.ExcitationWireMode.SixWire, Strings.SixWire }
                 },
-                ExcitationWireMode.FourWire);
+                AnalogInput.ExcitationWireMode.FourWire);
             // The units start as the generic current value; ratiometric displacement units are
             // applied later by ResetSensor, UpdateSensor and import.
             RatiometricSensitivity = AttributeFactory.CreateDoubleCoercibleAttribute(
@@ -189,11 +189,11 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Displacement.Inter
                 helpSource,
                 new Dictionary<ExcitationSource, string>
                 {
-                   { ExcitationSource.Internal, Strings.Internal },
-                   { ExcitationSource.External, Strings.External },
-                   { ExcitationSource.None, Strings.None }
+                   { AnalogInput.ExcitationSource.Internal, Strings.Internal },
+                   { AnalogInput.ExcitationSource.External, Strings.External },
+                   { AnalogInput.ExcitationSource.None, Strings.None }
                 },
-                ExcitationSource.Internal);
+                AnalogInput.ExcitationSource.Internal);
         }
 
         /// <summary>
@@ -294,7 +294,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Displacement.Inter
 
             // Voltages are refreshed only when internal excitation is supported; otherwise the
             // previous voltage choices stay as they were.
-            if (excitationSources.Contains(ExcitationSource.Internal))
+            if (excitationSources.Contains(AnalogInput.ExcitationSource.Internal))
             {
                 var excitationVoltages = sensorSpecificSensorCapabilites.GetSupportedExcitationVoltages(source);
                 var excitationVoltageLevels = new Dictionary<double, string>();
@@ -350,11 +350,11 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Displacement.Inter
                 // Meters is passed as the base distance unit, and both units go through the
                 // ratiometric map, so each must be Millimeters or Inches.
                 RatiometricSensitivity.ConvertSensitivityUnits(
-                        Units.Meters,
+                        InstrumentFramework.Units.Meters,
                         RatiometricUnits(PreviousUnits.CurrentValue),
                         RatiometricUnits(Units.CurrentValue),
                         UnitConverter,
-                        alwaysUse: true);
+                        true);
             }
         }
 

@@ -11,12 +11,12 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Accelerometer
             SensitivityUnits = sensitivityUnits;
         }
         /// <summary>
-        /// Defaults pair the 100.0 sensitivity with metres per second squared.
+        /// Defaults pair the 100.0 sensitivity with millivolts per gravity.
         /// </summary>
         internal SensorParameters()
         : base(SensorType.Accelerometer, SensorCapabilities.DefaultSensorSensitivity)
         {
-            SensitivityUnits = Units.MetersPerSecondSquared;
+            SensitivityUnits = Units.MilliVoltsPerGravity;
         }
 
         public override Units SensitivityUnits { get; protected set; }

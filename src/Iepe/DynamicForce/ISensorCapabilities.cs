@@ -1,7 +1,5 @@
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.DynamicForce
 {
-    using global::NationalInstruments.InstrumentFramework;
-
     /// <summary>
     /// This class is an interface of the DynamicForce sensor capabilities.
     /// </summary>

@@ -264,6 +264,23 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Internal
         }
 
         /// <summary>
+        /// Rebuilds the excitation current choices from what the active capabilities report for
+        /// the channel source; the current value is kept when it is still supported, and
+        /// otherwise falls back to the default for this source.
+        /// </summary>
+        private void RepairMutatedEnumAttributes(IChannelParameters channelParameters)
+        {
+            var iepeSensorCapabilities = (ISensorCapabilities) GetActiveSensorCapabilities(channelParameters.Source);
+            var supportedEnumValues    = CreateEnumValuePairs(iepeSensorCapabilities.GetSupportedIepeExcitationCurrentValues(channelParameters.Source));
+
+            var excitationCurrentValue = supportedEnumValues.ContainsKey(IepeExcitationCurrentValue.CurrentValue)
+                ? IepeExcitationCurrentValue.CurrentValue
+                : iepeSensorCapabilities.GetDefaultIepeExcitationCurrentValue(DeviceCapabilities, channelParameters.Source, SensorParameters);
+
+            IepeExcitationCurrentValue.UpdateSupportedEnumValueInformationPairsAndValue(supportedEnumValues, excitationCurrentValue);
+        }
+
+        /// <summary>
         /// Builds formatted, enabled choices for a set of excitation currents; duplicate values
         /// make Add throw.
         /// </summary>

@@ -1,7 +1,5 @@
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Microphone
 {
-    using global::NationalInstruments.InstrumentFramework;
-
     /// <summary>
     /// This class is an interface of the Microphone sensor capabilities.
     /// </summary>

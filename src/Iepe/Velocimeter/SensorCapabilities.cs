@@ -54,7 +54,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Velocimeter
         /// <param name="channelParameters">The channel capabilities.</param>
         /// <param name="sensorParameters">The sensor parameters.</param>
         public IRange GetMaximumRange(IDeviceCapabilities deviceCapabilities, IChannelParameters channelParameters, ISensorParameters sensorParameters) =>
-            deviceCapabilities.CapabilitiesForSource(channelParameters.Source).RangesForSensor(channelParameters, sensorParameters).Last();
+            ((ISourceCapabilities)deviceCapabilities.CapabilitiesForSource(channelParameters.Source)).RangesForSensor(channelParameters, sensorParameters).Last();
 
         /// <summary>
         /// Gets the sensor bandwidth.

@@ -23,13 +23,13 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Velocimeter
         }
 
         /// <summary>
-        /// Defaults give a sensitivity of DefaultSensorSensitivity in volts per inch per second,
-        /// with range and units left to the base defaults.
+        /// Defaults give a sensitivity of DefaultSensorSensitivity in millivolts per millimeter per
+        /// second, with range and units left to the base defaults.
         /// </summary>
         internal SensorParameters()
             : base(SensorType.Velocimeter, SensorCapabilities.DefaultSensorSensitivity)
         {
-            SensitivityUnits = Units.VoltsPerInchPerSecond;
+            SensitivityUnits = Units.MillivoltsPerMillimeterPerSecond;
         }
 
 

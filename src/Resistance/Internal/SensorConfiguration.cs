@@ -26,7 +26,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Resistance.Interna
                 AttributeAccessBehavior.MonitorModeReadOnly,
                 UpdateBehavior.ModifyNotAllowed,
                 helpSource,
-                UnitsFactory.CreateMetricUnits(Units.None),
+                UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.None),
                 0d,
                 1d,
                 1d);

@@ -25,7 +25,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Rtd.Internal
             // External excitation is a free double from 0 to 1 volt; NaN is the starting value
             // until ResetSensor or QuerySensor sets one.
             ExternalExcitationValue = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.LoadValueDuringConfigureOnly, new HelpSource(this, nameof(ExternalExcitationValue)),
-                UnitsFactory.CreateMetricUnits(Units.Volts), 0, 1, double.NaN);
+                UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.Volts), 0, 1, double.NaN);
             // Starts with a single NaN entry so the enum has a value; ResetSensor replaces the
             // list with the device's internal excitation values when internal excitation is
             // supported.
@@ -35,13 +35,13 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Rtd.Internal
             // R0, A, B and C accept any double, and start at positive infinity until ResetSensor
             // loads the defaults.
             R0 = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.LoadValueDuringConfigureOnly,
-                new HelpSource("AnalogInput.Rtd.SensorConfiguration.R0"), UnitsFactory.CreateMetricUnits(Units.Ohms), double.NegativeInfinity, double.PositiveInfinity, double.PositiveInfinity);
+                new HelpSource("AnalogInput.Rtd.SensorConfiguration.R0"), UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.Ohms), double.NegativeInfinity, double.PositiveInfinity, double.PositiveInfinity);
             A = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.LoadValueDuringConfigureOnly,
-                new HelpSource("AnalogInput.Rtd.SensorConfiguration.A"), UnitsFactory.CreateMetricUnits(Units.UnitsLess), double.NegativeInfinity, double.PositiveInfinity, double.PositiveInfinity);
+                new HelpSource("AnalogInput.Rtd.SensorConfiguration.A"), UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.UnitsLess), double.NegativeInfinity, double.PositiveInfinity, double.PositiveInfinity);
             B = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.LoadValueDuringConfigureOnly,
-                new HelpSource("AnalogInput.Rtd.SensorConfiguration.B"), UnitsFactory.CreateMetricUnits(Units.UnitsLess), double.NegativeInfinity, double.PositiveInfinity, double.PositiveInfinity);
+                new HelpSource("AnalogInput.Rtd.SensorConfiguration.B"), UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.UnitsLess), double.NegativeInfinity, double.PositiveInfinity, double.PositiveInfinity);
             C = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.LoadValueDuringConfigureOnly,
-                new HelpSource("AnalogInput.Rtd.SensorConfiguration.C"), UnitsFactory.CreateMetricUnits(Units.UnitsLess), double.NegativeInfinity, double.PositiveInfinity, double.PositiveInfinity);
+                new HelpSource("AnalogInput.Rtd.SensorConfiguration.C"), UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.UnitsLess), double.NegativeInfinity, double.PositiveInfinity, double.PositiveInfinity);
         }
 
         /// <summary>

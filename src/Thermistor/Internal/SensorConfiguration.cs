@@ -30,7 +30,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermistor.Interna
             ExcitationValue = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly,
                 UpdateBehavior.SynchronizeViewModel,
                 new HelpSource(this, "ExcitationValue"),
-                UnitsFactory.CreateMetricUnits(Units.Amps),
+                UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.Amps),
                 0,
                 MaximumCurrentExcitation,
                 MaximumCurrentExcitation
@@ -39,7 +39,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermistor.Interna
             A = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly,
                 UpdateBehavior.SynchronizeViewModel,
                 new HelpSource(this, "A"),
-                UnitsFactory.CreateMetricUnits(Units.None),
+                UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.None),
                 double.NegativeInfinity,
                 double.PositiveInfinity,
                 double.PositiveInfinity
@@ -47,7 +47,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermistor.Interna
             B = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly,
                 UpdateBehavior.SynchronizeViewModel,
                 new HelpSource(this, "B"),
-                UnitsFactory.CreateMetricUnits(Units.None),
+                UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.None),
                 double.NegativeInfinity,
                 double.PositiveInfinity,
                 double.PositiveInfinity
@@ -55,7 +55,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermistor.Interna
             C = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly,
                 UpdateBehavior.SynchronizeViewModel,
                 new HelpSource(this, "C"),
-                UnitsFactory.CreateMetricUnits(Units.None),
+                UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.None),
                 double.NegativeInfinity,
                 double.PositiveInfinity,
                 double.PositiveInfinity
@@ -64,7 +64,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermistor.Interna
             R1 = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly,
                 UpdateBehavior.SynchronizeViewModel,
                 new HelpSource(this, "R1"),
-                UnitsFactory.CreateMetricUnits(Units.Ohms),
+                UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.Ohms),
                 0,
                 double.PositiveInfinity,
                 double.PositiveInfinity
@@ -208,7 +208,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermistor.Interna
                 out baseChannelParameters, out baseSensorParameters);
             var thermistorSensorParameters = (SensorParameters) baseSensorParameters;
             var excitationChannelParameters = (ChannelParametersWithExcitation) baseChannelParameters;
-            // ThermistorExcitationType is not read back here, so it keeps its current value.
+            ThermistorExcitationType.CurrentValue = thermistorSensorParameters.ThermistorExcitationType;
             ResistanceConnection.CurrentValue = thermistorSensorParameters.ResistanceConnection;
             ExcitationSource.CurrentValue = excitationChannelParameters.ExcitationSource;
             ExcitationValue.CurrentValue = thermistorSensorParameters.ExcitationValue;
@@ -312,12 +312,12 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermistor.Interna
                 {
 
                     ExcitationValue.UpdateRangeAndValue(defaultExcitationValue, 0,
-                       MaximumCurrentExcitation, UnitsFactory.CreateMetricUnits(Units.Amps));
+                       MaximumCurrentExcitation, UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.Amps));
                 }
                 else
                 {
                     ExcitationValue.UpdateRangeAndValue(defaultExcitationValue, 0,
-                       MaximumVoltageExcitation, UnitsFactory.CreateMetricUnits(Units.Volts));
+                       MaximumVoltageExcitation, UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.Volts));
                 }
             }
         }

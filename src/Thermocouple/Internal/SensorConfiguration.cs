@@ -21,7 +21,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermocouple.Inter
         /// </summary>
         private static readonly double AbsoluteZeroInCelsius = -273.15;
 
-        private const Units DefaultUnits = Units.DegreesCelsius;
+        private const Units DefaultUnits = InstrumentFramework.Units.DegreesCelsius;
 
         /// <summary>
         /// Display strings for every CJC source. UpdateCjcSource indexes this by each source the
@@ -221,6 +221,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermocouple.Inter
             // the sensor source only when it is Sensor, so values for the inactive source keep
             // their previous contents.
             ThermocoupleType.CurrentValue = sensorParameters.ThermocoupleType;
+            CjcSource.CurrentValue = sensorParameters.CjcSource;
 
             if (sensorParameters.CjcSource.Equals(AnalogInput.CjcSource.Constant))
             {

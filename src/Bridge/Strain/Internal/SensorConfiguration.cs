@@ -32,12 +32,12 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Strain.Inte
 
 			// The arguments are units, minimum, maximum, default and 5; the boolean is true only
 			// for the two ohm values and false for gage factor and Poisson ratio.
-			LeadResistance = CreateDoubleAttribute(AnalogInput.Units.Ohms, 0.0, 1000.0, SensorCapabilities.DefaultLeadResistance, 5, true, new HelpSource(this, nameof(LeadResistance)));
-			GageFactor = CreateDoubleAttribute(AnalogInput.Units.StrainPercent, 0.0, 10.0, SensorCapabilities.DefaultGageFactor, 5, false, new HelpSource(this, nameof(GageFactor)));
-			GageResistance = CreateDoubleAttribute(AnalogInput.Units.Ohms, 0.0, 1000.0, SensorCapabilities.DefaultGageResistance, 5, true, new HelpSource(this, nameof(GageResistance)));
+			LeadResistance = CreateDoubleAttribute(InstrumentFramework.Units.Ohms, 0.0, 1000.0, SensorCapabilities.DefaultLeadResistance, 5, true, new HelpSource(this, nameof(LeadResistance)));
+			GageFactor = CreateDoubleAttribute(InstrumentFramework.Units.StrainPercent, 0.0, 10.0, SensorCapabilities.DefaultGageFactor, 5, false, new HelpSource(this, nameof(GageFactor)));
+			GageResistance = CreateDoubleAttribute(InstrumentFramework.Units.Ohms, 0.0, 1000.0, SensorCapabilities.DefaultGageResistance, 5, true, new HelpSource(this, nameof(GageResistance)));
 			// The help key is the literal "PoissonRation", not nameof(PoissonRatio); renaming the
 			// property does not change this key, and the key must match its help entry.
-			PoissonRatio = CreateDoubleAttribute(AnalogInput.Units.StrainPercent, 0, 1, SensorCapabilities.DefaultPoissonRatio, 5, false, new HelpSource(this, "PoissonRation"));
+			PoissonRatio = CreateDoubleAttribute(InstrumentFramework.Units.StrainPercent, 0, 1, SensorCapabilities.DefaultPoissonRatio, 5, false, new HelpSource(this, "PoissonRation"));
 			// Set after the base constructor so the strain defaults replace whatever minimum and
 			// maximum the base class gives.
 			Minimum.CurrentValue = DefaultMinimumValue;

@@ -14,8 +14,8 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Displacement.Lvdt.
         /// </summary>
         private static readonly IDictionary<Units, Units> RatiometricUnitsConverter = new Dictionary<Units, Units>()
         {
-            { Units.Millimeters, Units.MillimetersPerVolt },
-            { Units.Inches, Units.InchesPerVolt }
+            { InstrumentFramework.Units.Millimeters, InstrumentFramework.Units.MillimetersPerVolt },
+            { InstrumentFramework.Units.Inches, InstrumentFramework.Units.InchesPerVolt }
         };
 
         /// <summary>

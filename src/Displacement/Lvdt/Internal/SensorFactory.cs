@@ -66,7 +66,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Displacement.Lvdt.
         /// </summary>
         /// <param name="sensorCapabilitiesList">List of sensor capabilities.</param>
         /// <returns>New instance of ISensorCapabilities specific to the sensor implementation.</returns>
-        public ISensorCapabilities CreateCompositeSensorCapabilities(IEnumerable<ISensorCapabilities> sensorCapabilitiesList)
+        public AnalogInput.ISensorCapabilities CreateCompositeSensorCapabilities(IEnumerable<AnalogInput.ISensorCapabilities> sensorCapabilitiesList)
         {
             // Capabilities from every place on the device that reports this sensor type are merged
             // into one composite that dispatches by source.

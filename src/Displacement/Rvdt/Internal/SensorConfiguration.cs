@@ -3,7 +3,6 @@ using NationalInstruments.InstrumentFramework.AnalogInput.Internal;
 using NationalInstruments.Core;
 
 using NationalInstruments.InstrumentFramework.AnalogInput.Displacement.Internal;
-using NationalInstruments.InstrumentFramework.AnalogInput.Displacement.Monitor.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Resources;
 using NationalInstruments.InstrumentFramework.Resources;
 using D = NationalInstruments.InstrumentFramework.AnalogInput.Displacement;

@@ -2,7 +2,6 @@ using Newtonsoft.Json.Linq;
 using NationalInstruments.Controls;
 using NationalInstruments.Core;
 using System.Collections.Generic;
-using NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Monitor.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Resources;
 using NationalInstruments.InstrumentFramework.Resources;

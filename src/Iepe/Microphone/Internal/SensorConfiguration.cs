@@ -21,21 +21,21 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Microphone.In
             // SensorSensitivityUnitsChanged stays false in practice.
             var sensitivityUnitsDictionary = new Dictionary<Units, string>
             {
-                {Units.MillivoltsPerPascal, NationalInstruments.InstrumentFramework.Resources.Strings.MilliVoltsPerPascal}
+                {InstrumentFramework.Units.MillivoltsPerPascal, NationalInstruments.InstrumentFramework.Resources.Strings.MilliVoltsPerPascal}
             };
 
             SensorSensitivity =
                 AttributeFactory.CreateDoubleCoercibleAttribute(
                     AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.OnConfigurationUpdate,
                     new HelpSource("AnalogInput.Iepe.Microphone.SensorSensitivity"),
-                    UnitsFactory.CreateSensitivityUnits(Units.MillivoltsPerPascal, Units.Millivolts),
+                    UnitsFactory.CreateSensitivityUnits(InstrumentFramework.Units.MillivoltsPerPascal, InstrumentFramework.Units.Millivolts),
                     double.NegativeInfinity, double.PositiveInfinity, double.PositiveInfinity);
 
             SensorSensitivityUnits =
                 AttributeFactory.CreateEnumAttribute<Units>(
                     AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.OnConfigurationUpdate,
                     new HelpSource("AnalogInput.Iepe.Microphone.SensorSensitivityUnits"), sensitivityUnitsDictionary,
-                    Units.MillivoltsPerPascal);
+                    InstrumentFramework.Units.MillivoltsPerPascal);
 
             // Tracks which units the sensitivity value is expressed in, the same way as in the
             // velocimeter configuration.
@@ -43,7 +43,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Microphone.In
                 AttributeFactory.CreateEnumAttribute<Units>(
                     AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.OnConfigurationUpdate,
                     new HelpSource("AnalogInput.Iepe.Microphone.PreviousSensorSensitivityUnits"), sensitivityUnitsDictionary,
-                    Units.MillivoltsPerPascal);
+                    InstrumentFramework.Units.MillivoltsPerPascal);
         }
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Microphone.In
             if (SensorSensitivityUnitsChanged)
             {
                 // Pressure conversion is used here where the velocimeter uses velocity conversion.
-                SensorSensitivity.ConvertSensitivityUnits(Units.Millivolts, PreviousSensorSensitivityUnits.CurrentValue, SensorSensitivityUnits.CurrentValue, UnitConverterUtility.ConvertPressureUnits, false);
+                SensorSensitivity.ConvertSensitivityUnits(InstrumentFramework.Units.Millivolts, PreviousSensorSensitivityUnits.CurrentValue, SensorSensitivityUnits.CurrentValue, UnitConverterUtility.ConvertPressureUnits, false);
                 PreviousSensorSensitivityUnits.CurrentValue = SensorSensitivityUnits.CurrentValue;
             }
         }

@@ -21,8 +21,8 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Velocimeter.I
             // can only hold one of these two velocity units.
             var sensitivityUnitsDictionary = new Dictionary<Units, string>
             {
-                {Units.MillivoltsPerMillimeterPerSecond, NationalInstruments.InstrumentFramework.Resources.Strings.MilliVoltsPerMilliMetersPerSecond},
-                {Units.MillivoltsPerInchPerSecond, NationalInstruments.InstrumentFramework.Resources.Strings.MilliVoltsPerInchesPerSecond},
+                {InstrumentFramework.Units.MillivoltsPerMillimeterPerSecond, NationalInstruments.InstrumentFramework.Resources.Strings.MilliVoltsPerMilliMetersPerSecond},
+                {InstrumentFramework.Units.MillivoltsPerInchPerSecond, NationalInstruments.InstrumentFramework.Resources.Strings.MilliVoltsPerInchesPerSecond},
             };
 
             // Sensitivity is unbounded in both directions; only the units attribute limits what
@@ -31,14 +31,14 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Velocimeter.I
                 AttributeFactory.CreateDoubleCoercibleAttribute(
                     AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.OnConfigurationUpdate,
                     new HelpSource("AnalogInput.Iepe.Velocimeter.SensorSensitivity"),
-                    UnitsFactory.CreateSensitivityUnits(Units.MillivoltsPerMillimeterPerSecond, Units.Millivolts),
+                    UnitsFactory.CreateSensitivityUnits(InstrumentFramework.Units.MillivoltsPerMillimeterPerSecond, InstrumentFramework.Units.Millivolts),
                     double.NegativeInfinity, double.PositiveInfinity, double.PositiveInfinity);
 
             SensorSensitivityUnits =
                 AttributeFactory.CreateEnumAttribute<Units>(
                     AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.OnConfigurationUpdate,
                     new HelpSource("AnalogInput.Iepe.Velocimeter.SensorSensitivityUnits"), sensitivityUnitsDictionary,
-                    Units.MillivoltsPerMillimeterPerSecond);
+                    InstrumentFramework.Units.MillivoltsPerMillimeterPerSecond);
 
             // Holds the units the sensitivity value is currently expressed in; it lags
             // SensorSensitivityUnits until UpdateIepeSensor converts the value and catches it up.
@@ -46,7 +46,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Velocimeter.I
                 AttributeFactory.CreateEnumAttribute<Units>(
                     AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.OnConfigurationUpdate,
                     new HelpSource("AnalogInput.Iepe.Velocimeter.PreviousSensorSensitivityUnits"), sensitivityUnitsDictionary,
-                    Units.MillivoltsPerMillimeterPerSecond);
+                    InstrumentFramework.Units.MillivoltsPerMillimeterPerSecond);
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Velocimeter.I
             // skip the conversion or convert from the wrong units.
             if (SensorSensitivityUnitsChanged)
             {
-                SensorSensitivity.ConvertSensitivityUnits(Units.Millivolts, PreviousSensorSensitivityUnits.CurrentValue, SensorSensitivityUnits.CurrentValue, UnitConverterUtility.ConvertVelocityUnits, false);
+                SensorSensitivity.ConvertSensitivityUnits(InstrumentFramework.Units.Millivolts, PreviousSensorSensitivityUnits.CurrentValue, SensorSensitivityUnits.CurrentValue, UnitConverterUtility.ConvertVelocityUnits, false);
                 PreviousSensorSensitivityUnits.CurrentValue = SensorSensitivityUnits.CurrentValue;
             }
         }
