@@ -1,0 +1,185 @@
+// Stand-in for the DAQ driver (not a real driver): keeps what it is configured with, gives it back
+// on query, and reads samples it generates for the channels in the task.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NationalInstruments.InstrumentFramework.AnalogInput;
+using NationalInstruments.InstrumentFramework.AnalogInput.Advanced;
+using NationalInstruments.InstrumentFramework.AnalogInput.Scale;
+using NationalInstruments.InstrumentFramework.AnalogInput.Triggers;
+using NationalInstruments.InstrumentFramework.Timing;
+
+namespace NationalInstruments.InstrumentFramework.SimulatedDevice
+{
+    /// <summary>Hands the simulated driver to the host.</summary>
+    public sealed class SimulatedDriverFactory : IDriverFactory
+    {
+        public SimulatedDriverOperations LastDriverOperations { get; private set; }
+
+        public InstrumentFramework.IDriverOperations CreateDriverOperations(IDeviceManager deviceManager) => LastDriverOperations = new SimulatedDriverOperations(deviceManager);
+        public INameValidator CreateNameValidator() => new NameValidator();
+        public IDriverAttributeFactory CreateDriverAttributeFactory() => new DriverAttributeFactory();
+    }
+
+    /// <summary>What the driver keeps of one channel.</summary>
+    public sealed class SimulatedChannel
+    {
+        public AnalogInput.IChannelParameters ChannelParameters { get; set; }
+        public ISensorParameters SensorParameters { get; set; }
+        public IScaleParameters ScaleParameters { get; set; }
+        public double? RangeMinimum { get; set; }
+        public double? RangeMaximum { get; set; }
+    }
+
+    public sealed class SimulatedDriverOperations : AnalogInput.IDriverOperations
+    {
+        private readonly Dictionary<string, SimulatedChannel> channels = new Dictionary<string, SimulatedChannel>();
+        private ITimingOperations timing;
+        private long samplesRead;
+
+        public SimulatedDriverOperations(IDeviceManager deviceManager)
+        {
+            DeviceManager = deviceManager;
+            StartTriggerOperations = new SimulatedTriggerOperations();
+            ReferenceTriggerOperations = new SimulatedTriggerOperations();
+        }
+
+        public IDeviceManager DeviceManager { get; }
+        public ITriggerOperations StartTriggerOperations { get; }
+        public ITriggerOperations ReferenceTriggerOperations { get; }
+        public IReadOnlyDictionary<string, SimulatedChannel> Channels => channels;
+        public bool Running { get; private set; }
+        public bool IsDone { get; private set; }
+        public IEnumerable<string> AvailableSensors => channels.Keys.ToList();
+
+        private SimulatedChannel Channel(string name) => channels.TryGetValue(name, out var channel) ? channel : throw new ArgumentException($"The task has no channel {name}.");
+
+        public void QuerySensor(string sensor, out bool enabled, out SensorType sensorType)
+        {
+            var channel = Channel(sensor);
+            enabled = channel.ChannelParameters.Enabled;
+            sensorType = channel.SensorParameters.SensorType;
+        }
+
+        public void ConfigureSensor(AnalogInput.IChannelParameters channelParameters, ISensorParameters sensorParameters, IUpdateInformation updateInformation)
+            => ConfigureSensor(channelParameters, sensorParameters, null, updateInformation);
+
+        public void ConfigureSensor(AnalogInput.IChannelParameters channelParameters, ISensorParameters sensorParameters, IScaleParameters scaleParameters, IUpdateInformation updateInformation)
+        {
+            if (DeviceManager.GetDeviceCapabilitiesForSource(channelParameters.Source) is not SimulatedDevice device || device.FamilyOf(sensorParameters.SensorType) == null)
+                throw new NotSupportedException($"{channelParameters.Source} cannot measure {sensorParameters.SensorType}.");
+            channels[channelParameters.Name] = new SimulatedChannel { ChannelParameters = channelParameters, SensorParameters = sensorParameters, ScaleParameters = scaleParameters };
+        }
+
+        public void QuerySensor(string sensorName, SensorType sensorType, out AnalogInput.IChannelParameters channelParameters, out ISensorParameters sensorParameters)
+            => QuerySensor(sensorName, sensorType, out channelParameters, out sensorParameters, out _);
+
+        public void QuerySensor(string sensorName, SensorType sensorType, out AnalogInput.IChannelParameters channelParameters, out ISensorParameters sensorParameters, out IScaleParameters scaleParameters)
+        {
+            var channel = Channel(sensorName);
+            channelParameters = channel.ChannelParameters;
+            sensorParameters = channel.SensorParameters;
+            scaleParameters = channel.ScaleParameters;
+        }
+
+        public void ConfigureSensorRange(AnalogInput.IChannelParameters channelParameters, double minimum, double maximum)
+        {
+            var channel = Channel(channelParameters.Name);
+            channel.RangeMinimum = minimum;
+            channel.RangeMaximum = maximum;
+        }
+
+        /// <summary>The voltage the source measures with its sensor at rest: a small offset that grows with the source's index.</summary>
+        public void PerformNullOffsetCalibration(string sensor, out double initialVoltage)
+            => initialVoltage = 1e-4 * (1 + SourceIndex(Channel(sensor).ChannelParameters.Source));
+
+        /// <summary>
+        /// Shunts one arm of a 350 Ω bridge whose leads add 0.5 Ω, and returns the gain that brings
+        /// the measured change to the one the shunt resistance gives in theory.
+        /// </summary>
+        public void PerformShuntCalibration(string sensor, SensorType sensorType, double shuntCalibrationResistance, ShuntElementLocation shuntElementLocation, out double gainAdjustment)
+        {
+            Channel(sensor);
+            const double arm = 350, leads = 0.5;
+            double Ratio(double r) => r * shuntCalibrationResistance / (r + shuntCalibrationResistance) / (r * shuntCalibrationResistance / (r + shuntCalibrationResistance) + r) - 0.5;
+            gainAdjustment = Ratio(arm) / Ratio(arm + leads);
+        }
+
+        public void ConfigureTiming(ITimingOperations timingOperations) => timing = new SimulatedTiming(timingOperations.TimingMode, timingOperations.SampleRate, timingOperations.SampleCount);
+        public ITimingOperations QueryTiming() => timing;
+
+        public void ClearConfiguration()
+        {
+            channels.Clear();
+            timing = null;
+        }
+
+        public void Start()
+        {
+            Running = true;
+            IsDone = false;
+            samplesRead = 0;
+        }
+
+        public void Stop() => Running = false;
+        public void Abort() => Running = false;
+
+        /// <summary>Each enabled channel reads the middle of its range plus a ramp of a thousandth of the range a sample.</summary>
+        public void Read(ITimingOperations timingOperations, long sampleCount, out string[] sensors, out DateTime[] startTimes, out double[] sampleIntervalsInSeconds, out double[][] samples)
+        {
+            if (!Running)
+                throw new InvalidOperationException("The task is not running.");
+            var enabled = channels.Where(c => c.Value.ChannelParameters.Enabled).ToList();
+            double dt = 1 / timingOperations.SampleRate;
+            var start = DateTime.UtcNow;
+            sensors = enabled.Select(c => c.Key).ToArray();
+            startTimes = enabled.Select(c => start).ToArray();
+            sampleIntervalsInSeconds = enabled.Select(c => dt).ToArray();
+            samples = enabled.Select(c => Generate(c.Value, sampleCount)).ToArray();
+            samplesRead += sampleCount;
+            IsDone = timingOperations.TimingMode == TimingMode.NSamples && samplesRead >= timingOperations.SampleCount;
+        }
+
+        private double[] Generate(SimulatedChannel channel, long count)
+        {
+            double minimum = channel.RangeMinimum ?? channel.SensorParameters.Minimum, maximum = channel.RangeMaximum ?? channel.SensorParameters.Maximum;
+            bool bounded = !double.IsInfinity(minimum) && !double.IsInfinity(maximum);
+            double middle = bounded ? (minimum + maximum) / 2 : 0, step = bounded ? (maximum - minimum) / 1000 : 1e-3;
+            return Enumerable.Range(0, (int)count).Select(k => middle + step * ((samplesRead + k) % 100)).ToArray();
+        }
+
+        private static int SourceIndex(string source) => int.TryParse(new string(source.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray()), out var index) ? index : 0;
+
+        private sealed class SimulatedTiming : ITimingOperations
+        {
+            public SimulatedTiming(TimingMode mode, double rate, long count)
+            {
+                TimingMode = mode;
+                SampleRate = rate;
+                SampleCount = count;
+            }
+
+            public TimingMode TimingMode { get; }
+            public double SampleRate { get; }
+            public long SampleCount { get; }
+        }
+    }
+
+    /// <summary>Keeps the trigger each type was last configured with.</summary>
+    public sealed class SimulatedTriggerOperations : ITriggerOperations
+    {
+        private readonly Dictionary<TriggerType, ITriggerParameters> triggers = new Dictionary<TriggerType, ITriggerParameters>();
+
+        public TriggerType ConfiguredTriggerType { get; private set; } = TriggerType.None;
+
+        public void ConfigureTrigger(TriggerType triggerType, ITriggerParameters triggerParameters)
+        {
+            ConfiguredTriggerType = triggerType;
+            triggers[triggerType] = triggerParameters;
+        }
+
+        public void QueryTrigger(TriggerType triggerType, out ITriggerParameters triggerParameters) => triggers.TryGetValue(triggerType, out triggerParameters);
+
+        public void QueryTriggerType(out TriggerType startTriggerType) => startTriggerType = ConfiguredTriggerType;
+    }
+}
