@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 
 namespace NationalInstruments.InstrumentFramework
@@ -34,6 +36,9 @@ namespace NationalInstruments.InstrumentFramework
     {
         public const string FunctionKey = "Function";
 
+        /// <summary>Enumerations are written by name.</summary>
+        private static readonly JsonSerializer Serializer = JsonSerializer.Create(new JsonSerializerSettings { Converters = { new StringEnumConverter() } });
+
         public abstract string InstrumentCategory { get; }
         public string Channels => "Channels";
         public string Timing => "Timing";
@@ -44,7 +49,7 @@ namespace NationalInstruments.InstrumentFramework
         {
             if (export)
             {
-                container[key] = attribute.Value == null ? JValue.CreateNull() : JToken.FromObject(attribute.Value);
+                container[key] = attribute.Value == null ? JValue.CreateNull() : JToken.FromObject(attribute.Value, Serializer);
                 return;
             }
 

@@ -158,10 +158,10 @@ namespace NationalInstruments.InstrumentFramework
         protected IEnumerable<IChannel> GetEnabledAndPresentChannelsFromMemento(TMemento memento)
             => memento.HardwareChannels.Where(c => c.Enabled.CurrentValue && c.DevicePresence == DevicePresence.Present).ToList();
 
-        /// <summary>The enabled channels to configure: all of them when the configuration starts from scratch.</summary>
+        /// <summary>The channels to configure, enabled or not: the driver is told which are enabled.</summary>
         protected IEnumerable<TChannel> DetermineChannelsToConfigure<TChannel, TDeviceCapabilities>(TMemento memento, IUpdateInformation updateInformation)
             where TChannel : class, IHardwareChannel
-            => memento.HardwareChannels.OfType<TChannel>().Where(c => c.Enabled.CurrentValue).ToList();
+            => memento.HardwareChannels.OfType<TChannel>().ToList();
 
         protected AnalogWaveform<double> CreateAnalogWaveform(PrecisionDateTime startTime, PrecisionTimeSpan sampleInterval, double[] values, string channelName, IUnits units)
             => new AnalogWaveform<double>(channelName, startTime, sampleInterval, values, units);
@@ -331,7 +331,17 @@ namespace NationalInstruments.InstrumentFramework
             return container;
         }
 
-        public void ImportConfiguration(JObject configuration) => Memento.ExchangeConfiguration(Lexicon, configuration, false);
+        /// <summary>Loads a configuration: first adds the channels the file has beyond the instrument's, with their functions.</summary>
+        public void ImportConfiguration(JObject configuration)
+        {
+            if (configuration[Lexicon.Channels] is JArray channels)
+            {
+                foreach (var channel in channels.Skip(Memento.HardwareChannels.Count()).OfType<JObject>())
+                    AddChannel(new ChannelSpecification(channel["Source"]?.ToString(), Lexicon.GetFunction(channel)));
+            }
+
+            Memento.ExchangeConfiguration(Lexicon, configuration, false);
+        }
 
         /// <summary>Takes the sources the driver latched during configuration into the channels.</summary>
         protected void SynchronizeLatchedSourcesFromDriverToModel()
