@@ -65,6 +65,7 @@ namespace NationalInstruments.InstrumentFramework
         void UnlatchSourceChange();
         void Configure(IDriverOperations driverOperations, IUpdateInformation updateInformation);
         IEnumerable<IAttribute> CollectSynchronizedAttributes();
+        ISelectableItemViewModel CreateSelectableItemViewModel(IInstrument instrument);
     }
 
     public sealed class HardwareChannelConstructorParameters<TDeviceCapabilities>
@@ -121,7 +122,6 @@ namespace NationalInstruments.InstrumentFramework
             PlotThickness = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.UserInterface, new HelpSource(this, nameof(PlotThickness)), UnitsFactory.CreateMetricUnits(Units.None), 1, 10, 1);
             PlotVisible = AttributeFactory.CreateBooleanAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.UserInterface, new HelpSource(this, nameof(PlotVisible)), true);
             Description = AttributeFactory.CreateStringAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.UserInterface, new HelpSource(this, nameof(Description)), string.Empty);
-            var device = DeviceCapabilities?.DeviceName;
             DeviceModelName = AttributeFactory.CreateStringAttribute(AttributeAccessBehavior.AlwaysReadOnly, UpdateBehavior.None, new HelpSource(this, nameof(DeviceModelName)), parameters.ProductIdentifier ?? string.Empty);
             AccessoryModelName = AttributeFactory.CreateStringAttribute(AttributeAccessBehavior.AlwaysReadOnly, UpdateBehavior.None, new HelpSource(this, nameof(AccessoryModelName)), string.Empty);
         }
@@ -246,7 +246,6 @@ namespace NationalInstruments.InstrumentFramework
             }
 
             Source.UpdateSupportedEnumValueInformationPairsAndValue(pairs, current);
-            OnDiscoveredChannelsChanged();
         }
 
         protected void UpdateDevicePresence(DevicePresence devicePresence) => DevicePresence = devicePresence;
@@ -272,7 +271,10 @@ namespace NationalInstruments.InstrumentFramework
             var device = deviceManager.GetDeviceInformationForSource(Source.CurrentValue);
             DevicePresence = device?.DevicePresence ?? DevicePresence.Missing;
             if (ShouldConsiderSource(Source.CurrentValue))
+            {
                 UpdateSourceAttribute();
+                OnDiscoveredChannelsChanged();
+            }
         }
     }
 }

@@ -144,7 +144,7 @@ namespace NationalInstruments.InstrumentFramework
         public bool LayoutChanged { get; private set; }
 
         public IEnumerable<ISelectableItemViewModel> SelectableItems
-            => Instrument.Memento.HardwareChannels.OfType<IHardwareChannelViewModelSource>().Select(c => c.CreateSelectableItemViewModel(Instrument)).ToList();
+            => Instrument.Memento.HardwareChannels.Select(c => c.CreateSelectableItemViewModel(Instrument)).ToList();
 
         public abstract IEnumerable<IData> CaptureData { get; }
         public abstract bool CanCapture { get; }
@@ -155,11 +155,6 @@ namespace NationalInstruments.InstrumentFramework
         /// <summary>Notes whether any changed attribute changes the layout.</summary>
         public virtual void OnChangeAttributes(IInstrument instrument, IReadOnlyCollection<IAttribute> attributes)
             => LayoutChanged = GetAttributesCausingLayoutChange().Intersect(attributes).Any();
-    }
-
-    public interface IHardwareChannelViewModelSource
-    {
-        ISelectableItemViewModel CreateSelectableItemViewModel(IInstrument instrument);
     }
 
     public static class Features

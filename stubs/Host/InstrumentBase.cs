@@ -107,7 +107,6 @@ namespace NationalInstruments.InstrumentFramework
         /// <summary>Marks each channel present or missing by whether its device is in the list.</summary>
         protected void UpdateDevicePresenceForChannels(DeviceListInformation deviceListInformation)
         {
-            var names = deviceListInformation.Devices.Select(d => d.Name).ToList();
             foreach (var observer in HardwareChannels)
                 observer.OnUpdateDevice(new DeviceManager(deviceListInformation.Devices.ToArray()), null);
         }
