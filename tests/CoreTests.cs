@@ -70,12 +70,17 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
         }
 
         [Fact]
-        public void OperationsClearTheDriverForRemovedChannelsAndTheForceFlag()
+        public void OperationsClearTheDriverForRemovedChannelsTheForceFlagAndAfterAFailure()
         {
             var simulation = new Simulation();
-            simulation.CreateInstrument();
+            var memento = (InstrumentMemento)simulation.CreateInstrument().Memento;
             var operations = new InstrumentOperations(simulation.DriverFactory, simulation.Driver, new InstrumentNotificationCollection());
 
+            memento.Timing.SampleRate.CurrentValue = 1e6;
+            Assert.Throws<ArgumentOutOfRangeException>(() => operations.UpdateConfiguration(memento, new UpdateInformation()));
+            Assert.True(operations.ShouldClearConfiguration(new UpdateInformation()));
+            memento.Timing.SampleRate.CurrentValue = 1e3;
+            operations.UpdateConfiguration(memento, new UpdateInformation());
             Assert.False(operations.ShouldClearConfiguration(new UpdateInformation { UpdateBehaviorFlags = UpdateBehavior.Synchronize }));
             Assert.True(operations.ShouldClearConfiguration(new UpdateInformation { RemovedChannels = new IChannel[] { new HostChannel("a", "Dev1/ai0") } }));
             Assert.True(operations.ShouldClearConfiguration(new UpdateInformation { UpdateBehaviorFlags = UpdateBehavior.ForceConfigurationOfDriverFromScratch | UpdateBehavior.Synchronize }));

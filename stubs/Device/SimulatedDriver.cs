@@ -105,7 +105,15 @@ namespace NationalInstruments.InstrumentFramework.SimulatedDevice
             gainAdjustment = Ratio(arm) / Ratio(arm + leads);
         }
 
-        public void ConfigureTiming(ITimingOperations timingOperations) => timing = new SimulatedTiming(timingOperations.TimingMode, timingOperations.SampleRate, timingOperations.SampleCount);
+        /// <summary>The fastest the simulated device samples.</summary>
+        public const double MaximumSampleRate = 250e3;
+
+        public void ConfigureTiming(ITimingOperations timingOperations)
+        {
+            if (timingOperations.SampleRate > MaximumSampleRate)
+                throw new ArgumentOutOfRangeException(nameof(timingOperations), $"The device samples at {MaximumSampleRate} S/s at most.");
+            timing = new SimulatedTiming(timingOperations.TimingMode, timingOperations.SampleRate, timingOperations.SampleCount);
+        }
         public ITimingOperations QueryTiming() => timing;
 
         public void ClearConfiguration()

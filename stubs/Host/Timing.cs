@@ -104,8 +104,7 @@ namespace NationalInstruments.InstrumentFramework.Timing
             UpdateChannelDependentAttributes(driverOperations, channels, constraints);
             PollInterval = pollInterval;
             configuredDriverOperations = driverOperations;
-            if (channels.Any())
-                driverOperations.ConfigureTiming(this);
+            driverOperations.ConfigureTiming(this);
         }
 
         /// <summary>Reads back the timing the driver was last configured with.</summary>
