@@ -6,9 +6,9 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.EddyCurrentProximi
     public interface ISensorCapabilities : InstrumentFramework.AnalogInput.ISensorCapabilities
     {
         /// <summary>
-        /// Gets the sensor bandwidth in Hz.
+        /// Gets or sets the sensor bandwidth in Hz.
         /// </summary>
-        double SensorBandwidth { get; }
+        double SensorBandwidth { get; set; }
 
         /// <summary>
         /// Gets the sensor bandwidth in Hz.

@@ -2,7 +2,6 @@ using Newtonsoft.Json.Linq;
 using NationalInstruments.Controls;
 using NationalInstruments.InstrumentFramework.AnalogInput.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Resources;
-using NationalInstruments.ViewModel;
 using System.Collections.Generic;
 using System.Linq;
 
