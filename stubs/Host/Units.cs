@@ -211,11 +211,16 @@ namespace NationalInstruments.InstrumentFramework
         /// <summary>
         /// Converts a sensitivity from one sensitivity unit to another: each side of the ratio is
         /// converted, the voltage side by its own scale and the physical side by the converter.
+        /// A sensitivity is an output per physical unit: a unit with no ratio (degrees for an RVDT)
+        /// is the physical unit it is per, and so is the physical side of a unit written over volts
+        /// (the LVDT's MillimetersPerVolt: mV/V per millimeter).
         /// </summary>
         public static void ConvertSensitivityUnits(this IDoubleAttribute attribute, Units referenceUnits, Units fromUnits, Units toUnits, UnitConverterDelegate converter, bool raiseEventOnly)
         {
-            if (fromUnits == toUnits || !UnitsFactory.Ratios.TryGetValue(fromUnits, out var from) || !UnitsFactory.Ratios.TryGetValue(toUnits, out var to))
+            if (fromUnits == toUnits)
                 return;
+            var from = PerPhysicalUnit(fromUnits);
+            var to = PerPhysicalUnit(toUnits);
             double Side(Units a, Units b) => a == b ? 1 : IsVoltage(a) ? UnitConverterUtility.ConvertVoltageUnits(1, a, b) : converter(1, a, b);
             // One numerator unit of the old sensitivity in new numerator units, per one new denominator unit in old ones.
             double factor = Side(from.Item1, to.Item1) * Side(to.Item2, from.Item2);
@@ -225,5 +230,12 @@ namespace NationalInstruments.InstrumentFramework
         }
 
         private static bool IsVoltage(Units units) => units == Units.Volts || units == Units.Millivolts;
+
+        private static Tuple<Units, Units> PerPhysicalUnit(Units units)
+        {
+            if (!UnitsFactory.Ratios.TryGetValue(units, out var ratio))
+                return Tuple.Create(Units.None, units);
+            return IsVoltage(ratio.Item2) ? Tuple.Create(ratio.Item2, ratio.Item1) : ratio;
+        }
     }
 }
