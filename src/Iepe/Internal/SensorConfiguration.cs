@@ -21,13 +21,13 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Internal
             : base(deviceCapabilities, uiInformation)
         {
             // One formatter is built per instance and shared by clones; it renders currents with
-            // five significant digits and a single SI prefix, in volts as its units accessor.
+            // five significant digits and a single SI prefix, in amps.
             doubleValueFormatter =
             new DoubleValueFormatter(formatMode: DoubleFormattingMode.EngineeringUseSingleSISymbol,
                                      significantDigits: 5,
                                      removeTrailingZeros: true,
                                      unitsAccessor:
-                                     UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.Volts));
+                                     UnitsFactory.CreateMetricUnits(InstrumentFramework.Units.Amps));
 
             // Internal is the initial source; the supported set is later narrowed per channel
             // source by UpdateExcitationSource.
@@ -156,7 +156,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Internal
 
         /// <summary>
         /// Order matters: supported sources are refreshed for the channel source before the current
-        /// is reset and the derived sensor resets its own attributes.
+        /// is reset to the device's default and the derived sensor resets its own attributes.
         /// </summary>
         protected override void ResetSensor(NationalInstruments.InstrumentFramework.AnalogInput.ISensorCapabilities sensorCapabilities, string source)
         {
@@ -165,7 +165,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Internal
             var iepeSensorCapabilities = (ISensorCapabilities) sensorCapabilities;
 
             UpdateExcitationSource(iepeSensorCapabilities, source);
-            ResetExcitationCurrent();
+            ResetExcitationCurrent(iepeSensorCapabilities, source);
             ResetIepeSensor(iepeSensorCapabilities, source);
         }
 
@@ -200,13 +200,14 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Internal
                                             out ISensorParameters      baseSensorParameters)
         {
             // The derived sensor runs the driver query first so the out parameters exist before
-            // the excitation current is copied from them.
+            // the excitation source and current are copied from them.
             QueryIepeSensor(sensorName, driverOperations, out baseChannelParameters, out baseSensorParameters);
 
             // Assumes the query returned this module's ChannelParameters; another type throws
             // here.
             var channelParameters = (ChannelParameters) baseChannelParameters;
 
+            IepeExcitationSource.CurrentValue = channelParameters.ExcitationSource;
             IepeExcitationCurrentValue.CurrentValue = channelParameters.ExcitationValue;
 
             RepairMutatedEnumAttributes(channelParameters);
@@ -258,23 +259,30 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Internal
             IepeExcitationSource.UpdateSupportedEnumValueInformationPairs(newEnumValueInformationByValue);
         }
 
-        private void ResetExcitationCurrent()
+        /// <summary>
+        /// The choices are those of the source and the value is the device's default, so a value
+        /// loaded or queried afterwards is kept among the choices instead of being coerced away.
+        /// </summary>
+        private void ResetExcitationCurrent(ISensorCapabilities iepeSensorCapabilities, string source)
         {
-            IepeExcitationCurrentValue.CurrentValue = DefaultExcitationCurrent;
+            IepeExcitationCurrentValue.UpdateSupportedEnumValueInformationPairsAndValue(
+                CreateEnumValuePairs(iepeSensorCapabilities.GetSupportedIepeExcitationCurrentValues(source)),
+                iepeSensorCapabilities.GetDefaultIepeExcitationCurrentValue(DeviceCapabilities, source, SensorParameters));
         }
 
         /// <summary>
         /// Rebuilds the excitation current choices from what the active capabilities report for
-        /// the channel source; the current value is kept when it is still supported, and
+        /// the channel source; the parameters' current is kept when it is supported, and
         /// otherwise falls back to the default for this source.
         /// </summary>
         private void RepairMutatedEnumAttributes(IChannelParameters channelParameters)
         {
             var iepeSensorCapabilities = (ISensorCapabilities) GetActiveSensorCapabilities(channelParameters.Source);
             var supportedEnumValues    = CreateEnumValuePairs(iepeSensorCapabilities.GetSupportedIepeExcitationCurrentValues(channelParameters.Source));
+            var parametersCurrentValue = ((ChannelParameters) channelParameters).ExcitationValue;
 
-            var excitationCurrentValue = supportedEnumValues.ContainsKey(IepeExcitationCurrentValue.CurrentValue)
-                ? IepeExcitationCurrentValue.CurrentValue
+            var excitationCurrentValue = supportedEnumValues.ContainsKey(parametersCurrentValue)
+                ? parametersCurrentValue
                 : iepeSensorCapabilities.GetDefaultIepeExcitationCurrentValue(DeviceCapabilities, channelParameters.Source, SensorParameters);
 
             IepeExcitationCurrentValue.UpdateSupportedEnumValueInformationPairsAndValue(supportedEnumValues, excitationCurrentValue);
@@ -303,7 +311,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Internal
         }
 
         /// <summary>
-        /// Zero is both the initial current and the value restored on reset.
+        /// Zero is the initial current, the only choice until the first reset.
         /// </summary>
         private const double DefaultExcitationCurrent = 0;
         private readonly DoubleValueFormatter doubleValueFormatter;
