@@ -156,7 +156,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Internal
 
         /// <summary>
         /// Order matters: supported sources are refreshed for the channel source before the current
-        /// is reset to the device's default and the derived sensor resets its own attributes.
+        /// is reset and the derived sensor resets its own attributes.
         /// </summary>
         protected override void ResetSensor(NationalInstruments.InstrumentFramework.AnalogInput.ISensorCapabilities sensorCapabilities, string source)
         {
@@ -165,7 +165,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Internal
             var iepeSensorCapabilities = (ISensorCapabilities) sensorCapabilities;
 
             UpdateExcitationSource(iepeSensorCapabilities, source);
-            ResetExcitationCurrent(iepeSensorCapabilities, source);
+            ResetExcitationCurrent();
             ResetIepeSensor(iepeSensorCapabilities, source);
         }
 
@@ -259,30 +259,23 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Internal
             IepeExcitationSource.UpdateSupportedEnumValueInformationPairs(newEnumValueInformationByValue);
         }
 
-        /// <summary>
-        /// The choices are those of the source and the value is the device's default, so a value
-        /// loaded or queried afterwards is kept among the choices instead of being coerced away.
-        /// </summary>
-        private void ResetExcitationCurrent(ISensorCapabilities iepeSensorCapabilities, string source)
+        private void ResetExcitationCurrent()
         {
-            IepeExcitationCurrentValue.UpdateSupportedEnumValueInformationPairsAndValue(
-                CreateEnumValuePairs(iepeSensorCapabilities.GetSupportedIepeExcitationCurrentValues(source)),
-                iepeSensorCapabilities.GetDefaultIepeExcitationCurrentValue(DeviceCapabilities, source, SensorParameters));
+            IepeExcitationCurrentValue.CurrentValue = DefaultExcitationCurrent;
         }
 
         /// <summary>
         /// Rebuilds the excitation current choices from what the active capabilities report for
-        /// the channel source; the parameters' current is kept when it is supported, and
+        /// the channel source; the current value is kept when it is still supported, and
         /// otherwise falls back to the default for this source.
         /// </summary>
         private void RepairMutatedEnumAttributes(IChannelParameters channelParameters)
         {
             var iepeSensorCapabilities = (ISensorCapabilities) GetActiveSensorCapabilities(channelParameters.Source);
             var supportedEnumValues    = CreateEnumValuePairs(iepeSensorCapabilities.GetSupportedIepeExcitationCurrentValues(channelParameters.Source));
-            var parametersCurrentValue = ((ChannelParameters) channelParameters).ExcitationValue;
 
-            var excitationCurrentValue = supportedEnumValues.ContainsKey(parametersCurrentValue)
-                ? parametersCurrentValue
+            var excitationCurrentValue = supportedEnumValues.ContainsKey(IepeExcitationCurrentValue.CurrentValue)
+                ? IepeExcitationCurrentValue.CurrentValue
                 : iepeSensorCapabilities.GetDefaultIepeExcitationCurrentValue(DeviceCapabilities, channelParameters.Source, SensorParameters);
 
             IepeExcitationCurrentValue.UpdateSupportedEnumValueInformationPairsAndValue(supportedEnumValues, excitationCurrentValue);
@@ -311,7 +304,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Internal
         }
 
         /// <summary>
-        /// Zero is the initial current, the only choice until the first reset.
+        /// Zero is both the initial current and the value restored on reset.
         /// </summary>
         private const double DefaultExcitationCurrent = 0;
         private readonly DoubleValueFormatter doubleValueFormatter;
