@@ -61,7 +61,7 @@ namespace NationalInstruments.InstrumentFramework
         double Maximum { get; }
         IUnits Units { get; }
         double MetricValue { get; }
-        IValueFormatter ValueFormatter { get; set; }
+        ValueFormatter ValueFormatter { get; set; }
         void UpdateRange(double minimum, double maximum, IUnits units);
         void UpdateRangeAndValue(double value, double minimum, double maximum, IUnits units);
         IDoubleAttribute Duplicate();
@@ -201,7 +201,7 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>A double with a range and units; coercible ones keep the value inside the range.</summary>
-    public class DoubleAttribute : Attribute<double>, IDoubleAttribute
+    public class DoubleAttribute : Attribute<double>, IDoubleAttribute, IDoubleViewModelAttributeFactory
     {
         private readonly bool coercible;
 
@@ -220,7 +220,7 @@ namespace NationalInstruments.InstrumentFramework
         public double Maximum { get; private set; }
         public IUnits Units { get; private set; }
         public double MetricValue => CurrentValue;
-        public IValueFormatter ValueFormatter { get; set; }
+        public ValueFormatter ValueFormatter { get; set; }
 
         protected override double Coerce(double value)
         {
@@ -247,6 +247,9 @@ namespace NationalInstruments.InstrumentFramework
 
         public IDoubleAttribute Duplicate()
             => CopyState(new DoubleAttribute(AccessBehavior, UpdateBehavior, HelpSource, Units, Minimum, Maximum, CurrentValue, coercible));
+
+        IDoubleViewModelAttribute IDoubleViewModelAttributeFactory.CreateDoubleViewModelAttribute(IInstrument instrument, IGroupViewModelAttribute parent, string label, NumericTextBoxInteractionModes modes)
+            => this.CreateDoubleViewModelAttribute(instrument, parent, label, modes);
     }
 
     public class IntegerAttribute : Attribute<long>, IIntegerAttribute
@@ -277,7 +280,7 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>An enum attribute; a coercible one keeps its value among the supported ones.</summary>
-    public class EnumAttribute<T> : Attribute<T>, IEnumAttribute<T>
+    public class EnumAttribute<T> : Attribute<T>, IEnumAttribute<T>, IEnumViewModelAttributeFactory
     {
         private readonly bool coercible;
 
@@ -321,6 +324,9 @@ namespace NationalInstruments.InstrumentFramework
 
         public IEnumAttribute<T> Duplicate()
             => CopyState(new EnumAttribute<T>(AccessBehavior, UpdateBehavior, HelpSource, SupportedEnumValueInformationPairs, CurrentValue, coercible));
+
+        IEnumViewModelAttribute IEnumViewModelAttributeFactory.CreateEnumViewModelAttribute(IInstrument instrument, IGroupViewModelAttribute parent, string label)
+            => this.CreateEnumViewModelAttribute(instrument, parent, label);
     }
 
     /// <summary>Creates attributes.</summary>

@@ -91,7 +91,7 @@ namespace NationalInstruments.InstrumentFramework
 
     public interface IDoubleViewModelAttributeFactory
     {
-        IDoubleViewModelAttribute CreateDoubleViewModelAttribute(IInstrument instrument, IGroupViewModelAttribute parent, string label);
+        IDoubleViewModelAttribute CreateDoubleViewModelAttribute(IInstrument instrument, IGroupViewModelAttribute parent, string label, NumericTextBoxInteractionModes modes = NumericTextBoxInteractionModes.KeyboardEntryOnly);
     }
 
     /// <summary>Creates the view-model attributes of attributes.</summary>
