@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NationalInstruments.Common;
 using NationalInstruments.InstrumentFramework.AnalogInput.Resources;
 using Newtonsoft.Json.Linq;
 

@@ -1,7 +1,7 @@
 using Newtonsoft.Json.Linq;
 using NationalInstruments.InstrumentFramework.AnalogInput.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Resources;
-using NationalInstruments.InstrumentFramework.Design;
+using NationalInstruments.Restricted;
 using NationalInstruments.DataManagement;
 using System;
 using System.Collections.Generic;
