@@ -40,8 +40,11 @@ namespace NationalInstruments.InstrumentFramework
         bool Available { get; }
         bool Enabled { get; set; }
         object Value { get; set; }
+        bool IsReadOnly { get; }
         void MarkAvailable();
         void MarkNotAvailable();
+        void MarkReadOnly();
+        void UpdateReadWriteAccess();
         event EventHandler ValueChanged;
     }
 
@@ -134,6 +137,7 @@ namespace NationalInstruments.InstrumentFramework
             currentValue = value;
             Available = true;
             Enabled = true;
+            IsReadOnly = accessBehavior == AttributeAccessBehavior.AlwaysReadOnly;
         }
 
         public HelpSource HelpSource { get; }
@@ -141,6 +145,7 @@ namespace NationalInstruments.InstrumentFramework
         public AttributeAccessBehavior AccessBehavior { get; }
         public bool Available { get; private set; }
         public bool Enabled { get; set; }
+        public bool IsReadOnly { get; private set; }
         public event EventHandler ValueChanged;
 
         public T CurrentValue
@@ -161,6 +166,12 @@ namespace NationalInstruments.InstrumentFramework
         public void MarkAvailable() => Available = true;
         public void MarkNotAvailable() => Available = false;
 
+        /// <summary>The user may no longer edit the value; the plug-in still sets it.</summary>
+        public void MarkReadOnly() => IsReadOnly = true;
+
+        /// <summary>Gives the access back to the attribute's access behaviour.</summary>
+        public void UpdateReadWriteAccess() => IsReadOnly = AccessBehavior == AttributeAccessBehavior.AlwaysReadOnly;
+
         protected virtual T Coerce(T value) => value;
 
         protected void SetWithoutCoercion(T value) => currentValue = value;
@@ -170,6 +181,7 @@ namespace NationalInstruments.InstrumentFramework
             copy.currentValue = currentValue;
             copy.Available = Available;
             copy.Enabled = Enabled;
+            copy.IsReadOnly = IsReadOnly;
             return copy;
         }
 
