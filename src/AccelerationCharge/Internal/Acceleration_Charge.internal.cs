@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using NationalInstruments.Controls;
-using NationalInstruments.Controls.Numerics;
 using NationalInstruments.InstrumentFramework.AnalogInput.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Resources;
 
@@ -146,9 +145,9 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationCharge
 		{
 			SensorParameters defaultSensorParameters = SensorCapabilities.DefaultSensorParameters;
 			SensorSensitivity.CurrentValue = defaultSensorParameters.Sensitivity;
-			// The supported units come from the capabilities' general Units list, not from a
-			// per-source query.
-			IEnumerable<Units> units = sensorCapabilities.Units;
+			// Only the default sensitivity unit is offered, as in the constructor: the capabilities'
+			// Units are the measurement units, and these capabilities list no sensitivity units.
+			IEnumerable<Units> units = new[] { defaultSensorParameters.SensitivityUnits };
 			Dictionary<Units, string> supportedSensitivityUnits = new Dictionary<Units, string>();
 			foreach (Units item in units)
 			{

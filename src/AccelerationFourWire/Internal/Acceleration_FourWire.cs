@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using NationalInstruments.Controls;
-using NationalInstruments.Controls.Numerics;
 using NationalInstruments.InstrumentFramework.AnalogInput.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Resources;
 

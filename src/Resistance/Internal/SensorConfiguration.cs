@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using NationalInstruments.Controls.Primitives;
-using NationalInstruments.DataManagement.Design;
 using NationalInstruments.InstrumentFramework.AnalogInput.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Resources;
 
