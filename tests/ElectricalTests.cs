@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NationalInstruments.InstrumentFramework.AnalogInput.Internal;
+using Xunit;
+
+namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
+{
+    using SimulatedDevice = global::NationalInstruments.InstrumentFramework.SimulatedDevice.SimulatedDevice;
+
+    /// <summary>
+    /// The electrical sensors on two simulated devices: each composite holds the capabilities the
+    /// devices give for Dev1/ai0 and Dev2/ai1, and asks the devices through the plug-in's composite
+    /// device capabilities.
+    /// </summary>
+    public class ElectricalTests
+    {
+        private static readonly CompositeDeviceCapabilities Devices = new CompositeDeviceCapabilities(new DeviceManager(
+            new SimulatedDevice("Dev1").CreateDeviceInformation(DeviceType.AnalogInput), new SimulatedDevice("Dev2", 2).CreateDeviceInformation(DeviceType.AnalogInput)));
+
+        private static List<ISensorCapabilities> Members(SensorType sensorType) => new[] { "Dev1/ai0", "Dev2/ai1" }.Select(source => Devices.CapabilitiesForSensorType(sensorType, source)).ToList();
+
+        private static ChannelParameters On(string source) => new ChannelParameters("channel", true, source, TerminalConfiguration.Differential, Coupling.DC);
+
+        private static void AssertSymmetric(double limit, Units units, IRange range)
+        {
+            Assert.Equal(units, range.Units);
+            Assert.Equal(-limit, range.Minimum, limit * 1e-12);
+            Assert.Equal(limit, range.Maximum, limit * 1e-12);
+        }
+
+        [Fact]
+        public void CurrentShuntIsTheDevicesInternalResistorFirstAndItsValueInOhms()
+        {
+            var defaults = Current.SensorCapabilities.DefaultSensorParameters;
+            Assert.Equal((SensorType.Current, ShuntLocation.External, 0.0, Units.None), (defaults.SensorType, defaults.ShuntLocation, defaults.ShuntValue, defaults.Units));
+
+            var current = new Current.Internal.CompositeSensorCapabilities(Members(SensorType.Current));
+            Assert.Equal(new[] { ShuntLocation.Internal, ShuntLocation.External }, current.GetSupportedShuntLocations(Devices, "Dev2/ai1", out var location));
+            Assert.Equal(ShuntLocation.Internal, location);
+            Assert.Equal(249, current.GetDefaultShuntValue(Devices, "Dev2/ai1"));
+            AssertSymmetric(0.02, Units.Amps, current.GetMaximumRange(Devices, On("Dev2/ai1"), new Current.SensorParameters(-0.01, 0.01, Units.Amps, ShuntLocation.Internal, 249)));
+            // Dev1/ai1 is on a device, but no member of the composite holds it.
+            Assert.Throws<InvalidOperationException>(() => current.GetDefaultShuntValue(Devices, "Dev1/ai1"));
+        }
+
+        [Fact]
+        public void ResistanceDefaultsAreTheFirstOfTheListsOfTheMemberThatOwnsTheSource()
+        {
+            var defaults = Resistance.SensorCapabilities.DefaultSensorParameters;
+            Assert.Equal((ResistanceConnectionType.TwoWire, 0.001, Units.None), (defaults.ResistanceConnection, defaults.ExcitationValue, defaults.Units));
+
+            // Dev3 offers only four-wire, externally excited resistance.
+            var members = Members(SensorType.Resistance);
+            members.Add(new Resistance.SensorCapabilities(new[] { "Dev3/ai0" }, new[] { Units.Ohms }, new[] { ResistanceConnectionType.FourWire }, new[] { ExcitationSource.External }, new double[0]));
+            var resistance = new Resistance.Internal.CompositeSensorCapabilities(members);
+            Assert.Equal(new[] { ResistanceConnectionType.TwoWire, ResistanceConnectionType.ThreeWire, ResistanceConnectionType.FourWire }, resistance.GetSupportedResistanceConnectionTypes("Dev2/ai1"));
+            Assert.Equal((ResistanceConnectionType.TwoWire, ExcitationSource.Internal), (resistance.GetDefaultResistanceConnectionType("Dev2/ai1"), resistance.GetDefaultExcitationSource("Dev2/ai1")));
+            Assert.Equal((ResistanceConnectionType.FourWire, ExcitationSource.External), (resistance.GetDefaultResistanceConnectionType("Dev3/ai0"), resistance.GetDefaultExcitationSource("Dev3/ai0")));
+            Assert.Equal(new[] { 0.0005, 0.001 }, resistance.GetSupportedInternalExcitationValues("Dev2/ai1"));
+            var range = resistance.GetMaximumRange(Devices, On("Dev2/ai1"), defaults);
+            Assert.Equal((0.0, 10000.0, Units.Ohms), (range.Minimum, range.Maximum, range.Units));
+        }
+
+        [Theory]
+        [InlineData(Units.Coulombs, 5e-8)]
+        [InlineData(Units.PicoCoulombs, 5e4)]
+        public void ChargeMaximumRangeIsTheWidestInTheSensorsUnits(Units units, double limit)
+        {
+            var defaults = Charge.SensorCapabilities.DefaultSensorParameters;
+            Assert.Equal((SensorType.Charge, double.NegativeInfinity, double.PositiveInfinity, Units.None), (defaults.SensorType, defaults.Minimum, defaults.Maximum, defaults.Units));
+
+            var charge = new Charge.Internal.CompositeSensorCapabilities(Members(SensorType.Charge));
+            Assert.Equal(new[] { Units.Coulombs, Units.PicoCoulombs }, charge.Units);
+            var parameters = new Charge.SensorParameters(-1, 1, units);
+            AssertSymmetric(limit, units, charge.GetMaximumRange(Devices, On("Dev2/ai1"), parameters));
+            Assert.Throws<InvalidOperationException>(() => charge.GetMaximumRange(Devices, On("Dev1/ai1"), parameters));
+        }
+
+        [Theory]
+        [InlineData(Units.Gravity, 100, 50)]
+        [InlineData(Units.MetersPerSecondSquared, 100, 50 * 9.80665)]
+        [InlineData(Units.Gravity, 10, 500)]
+        public void AccelerationChargeMaximumRangeFollowsTheSensitivityAndTheUnits(Units units, double millivoltsPerGravity, double limit)
+        {
+            var defaults = AccelerationCharge.SensorCapabilities.DefaultSensorParameters;
+            Assert.Equal((SensorType.AccelerationCharge, AccelerationCharge.SensorCapabilities.DefaultSensorSensitivity, Units.MilliVoltsPerGravity), (defaults.SensorType, defaults.Sensitivity, defaults.SensitivityUnits));
+
+            var acceleration = new AccelerationCharge.Internal.CompositeSensorCapabilities(Members(SensorType.AccelerationCharge));
+            Assert.Equal(new[] { Units.Gravity, Units.MetersPerSecondSquared }, acceleration.Units);
+            var parameters = new AccelerationCharge.SensorParameters(-1, 1, units, millivoltsPerGravity, Units.MilliVoltsPerGravity);
+            AssertSymmetric(limit, units, acceleration.GetMaximumRange(Devices, On("Dev2/ai1"), parameters));
+            Assert.Throws<InvalidOperationException>(() => acceleration.GetMaximumRange(Devices, On("Dev1/ai1"), parameters));
+        }
+
+        [Fact]
+        public void AccelerationFourWireDefaultsComeFromTheMemberThatOwnsTheSource()
+        {
+            var defaults = AccelerationFourWire.SensorCapabilities.DefaultSensorParameters;
+            Assert.Equal((100.0, Units.MilliVoltsPerGravity, 2.5, false), (defaults.Sensitivity, defaults.SensitivityUnits, defaults.ExcitationVoltage, defaults.UseExcitationForScaling));
+
+            // Dev3 has no internal excitation.
+            var members = Members(SensorType.AccelerationFourWire);
+            members.Add(new AccelerationFourWire.SensorCapabilities(new[] { "Dev3/ai0" }, new[] { Units.Gravity }, new[] { ExcitationSource.External }, new double[0], new[] { Units.VoltsPerGravity }));
+            var fourWire = new AccelerationFourWire.Internal.CompositeSensorCapabilities(members);
+            Assert.Equal(new[] { ExcitationSource.Internal, ExcitationSource.External }, fourWire.GetSupportedExcitationSources("Dev2/ai1"));
+            Assert.Equal(new[] { 2.5, 5 }, fourWire.GetSupportedExcitationVoltages("Dev2/ai1"));
+            Assert.Equal(new[] { Units.MilliVoltsPerGravity, Units.VoltsPerGravity }, fourWire.GetSupportedSensitivityUnits("Dev2/ai1"));
+            // With internal excitation the default is its last voltage; without, the external 2.5 V.
+            Assert.Equal((ExcitationSource.Internal, 5.0, Units.MilliVoltsPerGravity), (fourWire.GetDefaultExcitationSource("Dev2/ai1"), fourWire.GetDefaultExcitationVoltage("Dev2/ai1"), fourWire.GetDefaultSensitivityUnits("Dev2/ai1")));
+            Assert.Equal((ExcitationSource.External, 2.5, Units.VoltsPerGravity), (fourWire.GetDefaultExcitationSource("Dev3/ai0"), fourWire.GetDefaultExcitationVoltage("Dev3/ai0"), fourWire.GetDefaultSensitivityUnits("Dev3/ai0")));
+            AssertSymmetric(5, Units.Gravity, fourWire.GetMaximumRange(Devices, On("Dev2/ai1"), new AccelerationFourWire.SensorParameters(-1, 1, Units.Gravity, 1, Units.VoltsPerGravity, 5, false)));
+        }
+    }
+}
