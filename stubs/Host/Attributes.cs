@@ -137,7 +137,7 @@ namespace NationalInstruments.InstrumentFramework
             currentValue = value;
             Available = true;
             Enabled = true;
-            IsReadOnly = accessBehavior == AttributeAccessBehavior.AlwaysReadOnly;
+            UpdateReadWriteAccess();
         }
 
         public HelpSource HelpSource { get; }
