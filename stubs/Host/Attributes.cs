@@ -25,7 +25,12 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>Where the help for an attribute is found.</summary>
-    public class HelpSource
+    public interface IHelpSource
+    {
+        string Key { get; }
+    }
+
+    public class HelpSource : IHelpSource
     {
         public HelpSource(string key) { Key = key; }
         public HelpSource(object owner, string name) : this((owner?.GetType().Name ?? string.Empty) + "." + name) { }
@@ -34,7 +39,7 @@ namespace NationalInstruments.InstrumentFramework
 
     public interface IAttribute
     {
-        HelpSource HelpSource { get; }
+        IHelpSource HelpSource { get; }
         UpdateBehavior UpdateBehavior { get; }
         AttributeAccessBehavior AccessBehavior { get; }
         bool Available { get; }
@@ -126,7 +131,7 @@ namespace NationalInstruments.InstrumentFramework
     {
         private T currentValue;
 
-        public Attribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, HelpSource helpSource, T value)
+        public Attribute(AttributeAccessBehavior accessBehavior, UpdateBehavior updateBehavior, IHelpSource helpSource, T value)
         {
             AccessBehavior = accessBehavior;
             UpdateBehavior = updateBehavior;
@@ -136,7 +141,7 @@ namespace NationalInstruments.InstrumentFramework
             Enabled = true;
         }
 
-        public HelpSource HelpSource { get; }
+        public IHelpSource HelpSource { get; }
         public UpdateBehavior UpdateBehavior { get; }
         public AttributeAccessBehavior AccessBehavior { get; }
         public bool Available { get; private set; }
@@ -176,27 +181,29 @@ namespace NationalInstruments.InstrumentFramework
         public override string ToString() => Convert.ToString(currentValue, System.Globalization.CultureInfo.InvariantCulture);
     }
 
-    public class BooleanAttribute : Attribute<bool>, IBooleanAttribute
+    public class BooleanAttribute : Attribute<bool>, IBooleanAttribute, IBooleanViewModelAttributeFactory
     {
-        public BooleanAttribute(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, bool value) : base(a, u, h, value) { }
+        public BooleanAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, bool value) : base(a, u, h, value) { }
         public IBooleanAttribute Duplicate() => CopyState(new BooleanAttribute(AccessBehavior, UpdateBehavior, HelpSource, CurrentValue));
+        public IBooleanViewModelAttribute CreateBooleanViewModelAttribute(IInstrument instrument, IGroupViewModelAttribute parent, string label, BooleanControlType controlType)
+            => BridgeAttributeExtensions.CreateBooleanViewModelAttribute(this, instrument, parent, label, controlType);
     }
 
     public class StringAttribute : Attribute<string>, IStringAttribute
     {
-        public StringAttribute(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, string value) : base(a, u, h, value) { }
+        public StringAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, string value) : base(a, u, h, value) { }
         public IStringAttribute Duplicate() => CopyState(new StringAttribute(AccessBehavior, UpdateBehavior, HelpSource, CurrentValue));
     }
 
     public class TimestampAttribute : Attribute<PrecisionDateTime>, ITimestampAttribute
     {
-        public TimestampAttribute(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, PrecisionDateTime value) : base(a, u, h, value) { }
+        public TimestampAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, PrecisionDateTime value) : base(a, u, h, value) { }
         public ITimestampAttribute Duplicate() => CopyState(new TimestampAttribute(AccessBehavior, UpdateBehavior, HelpSource, CurrentValue));
     }
 
     public class ArrayAttribute<T> : Attribute<T[]>, IArrayAttribute<T>
     {
-        public ArrayAttribute(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, T[] value) : base(a, u, h, value) { }
+        public ArrayAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, T[] value) : base(a, u, h, value) { }
         public IArrayAttribute<T> Duplicate() => CopyState(new ArrayAttribute<T>(AccessBehavior, UpdateBehavior, HelpSource, (T[])CurrentValue.Clone()));
     }
 
@@ -205,7 +212,7 @@ namespace NationalInstruments.InstrumentFramework
     {
         private readonly bool coercible;
 
-        public DoubleAttribute(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, IUnits units, double minimum, double maximum, double value, bool coercible)
+        public DoubleAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, IUnits units, double minimum, double maximum, double value, bool coercible)
             : base(a, u, h, value)
         {
             this.coercible = coercible;
@@ -251,7 +258,7 @@ namespace NationalInstruments.InstrumentFramework
 
     public class IntegerAttribute : Attribute<long>, IIntegerAttribute
     {
-        public IntegerAttribute(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, IUnits units, long minimum, long maximum, long value)
+        public IntegerAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, IUnits units, long minimum, long maximum, long value)
             : base(a, u, h, value)
         {
             Units = units;
@@ -281,7 +288,7 @@ namespace NationalInstruments.InstrumentFramework
     {
         private readonly bool coercible;
 
-        public EnumAttribute(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, IDictionary<T, IEnumValueInformation> pairs, T value, bool coercible)
+        public EnumAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, IDictionary<T, IEnumValueInformation> pairs, T value, bool coercible)
             : base(a, u, h, value)
         {
             this.coercible = coercible;
@@ -328,40 +335,43 @@ namespace NationalInstruments.InstrumentFramework
     {
         private static UpdateBehavior Of(bool synchronize) => synchronize ? UpdateBehavior.Synchronize : UpdateBehavior.None;
 
-        public static IBooleanAttribute CreateBooleanAttribute(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, bool value) => new BooleanAttribute(a, u, h, value);
-        public static IStringAttribute CreateStringAttribute(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, string value) => new StringAttribute(a, u, h, value);
-        public static ITimestampAttribute CreateTimestampAttribute(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, PrecisionDateTime value, TimestampFormat format = TimestampFormat.DateTime) => new TimestampAttribute(a, u, h, value);
-        public static IArrayAttribute<T> CreateArrayAttribute<T>(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, T[] value) => new ArrayAttribute<T>(a, u, h, value);
+        public static IBooleanAttribute CreateBooleanAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, bool value) => new BooleanAttribute(a, u, h, value);
+        public static IStringAttribute CreateStringAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, string value) => new StringAttribute(a, u, h, value);
+        public static ITimestampAttribute CreateTimestampAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, PrecisionDateTime value, TimestampFormat format = TimestampFormat.DateTime) => new TimestampAttribute(a, u, h, value);
+        public static IArrayAttribute<T> CreateArrayAttribute<T>(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, T[] value) => new ArrayAttribute<T>(a, u, h, value);
 
-        public static IDoubleAttribute CreateDoubleAttribute(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, IUnits units, double value)
+        public static IDoubleAttribute CreateDoubleAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, IUnits units, double value)
             => new DoubleAttribute(a, u, h, units, double.NegativeInfinity, double.PositiveInfinity, value, false);
-        public static IDoubleAttribute CreateDoubleAttribute(AttributeAccessBehavior a, bool synchronize, HelpSource h, IUnits units, double value)
+        public static IDoubleAttribute CreateDoubleAttribute(AttributeAccessBehavior a, bool synchronize, IHelpSource h, IUnits units, double value)
             => CreateDoubleAttribute(a, Of(synchronize), h, units, value);
-        public static IDoubleAttribute CreateDoubleAttribute(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, IUnits units, double minimum, double maximum, double value)
+        public static IDoubleAttribute CreateDoubleAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, IUnits units, double minimum, double maximum, double value)
             => new DoubleAttribute(a, u, h, units, minimum, maximum, value, false);
-        public static IDoubleAttribute CreateDoubleAttribute(AttributeAccessBehavior a, bool synchronize, HelpSource h, IUnits units, double minimum, double maximum, double value)
+        public static IDoubleAttribute CreateDoubleAttribute(AttributeAccessBehavior a, bool synchronize, IHelpSource h, IUnits units, double minimum, double maximum, double value)
             => CreateDoubleAttribute(a, Of(synchronize), h, units, minimum, maximum, value);
-        public static IDoubleAttribute CreateDoubleCoercibleAttribute(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, IUnits units, double minimum, double maximum, double value)
+        public static IDoubleAttribute CreateDoubleCoercibleAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, IUnits units, double minimum, double maximum, double value)
             => new DoubleAttribute(a, u, h, units, minimum, maximum, value, true);
-        public static IDoubleAttribute CreateDoubleCoercibleAttribute(AttributeAccessBehavior a, bool synchronize, HelpSource h, IUnits units, double minimum, double maximum, double value)
+        public static IDoubleAttribute CreateDoubleCoercibleAttribute(AttributeAccessBehavior a, bool synchronize, IHelpSource h, IUnits units, double minimum, double maximum, double value)
             => CreateDoubleCoercibleAttribute(a, Of(synchronize), h, units, minimum, maximum, value);
+        /// <summary>A coercible double shown by the given formatter, in the formatter's units.</summary>
+        public static IDoubleAttribute CreateDoubleCoercibleAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, double minimum, double maximum, double value, IValueFormatter formatter)
+            => new DoubleAttribute(a, u, h, (formatter as ValueFormatter)?.Units, minimum, maximum, value, true) { ValueFormatter = formatter };
 
-        public static IIntegerAttribute CreateIntegerAttribute(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, IUnits units, long minimum, long maximum, long value)
+        public static IIntegerAttribute CreateIntegerAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, IUnits units, long minimum, long maximum, long value)
             => new IntegerAttribute(a, u, h, units, minimum, maximum, value);
-        public static IIntegerAttribute CreateIntegerAttribute(AttributeAccessBehavior a, bool synchronize, HelpSource h, IUnits units, long minimum, long maximum, long value)
+        public static IIntegerAttribute CreateIntegerAttribute(AttributeAccessBehavior a, bool synchronize, IHelpSource h, IUnits units, long minimum, long maximum, long value)
             => CreateIntegerAttribute(a, Of(synchronize), h, units, minimum, maximum, value);
 
-        public static IEnumAttribute<T> CreateEnumAttribute<T>(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, IDictionary<T, string> pairs, T value)
+        public static IEnumAttribute<T> CreateEnumAttribute<T>(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, IDictionary<T, string> pairs, T value)
             => new EnumAttribute<T>(a, u, h, EnumAttribute<T>.ToInformation(pairs), value, false);
-        public static IEnumAttribute<T> CreateEnumAttribute<T>(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, IDictionary<T, IEnumValueInformation> pairs, T value)
+        public static IEnumAttribute<T> CreateEnumAttribute<T>(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, IDictionary<T, IEnumValueInformation> pairs, T value)
             => new EnumAttribute<T>(a, u, h, pairs, value, false);
-        public static IEnumAttribute<T> CreateEnumAttribute<T>(AttributeAccessBehavior a, bool synchronize, HelpSource h, IDictionary<T, string> pairs, T value)
+        public static IEnumAttribute<T> CreateEnumAttribute<T>(AttributeAccessBehavior a, bool synchronize, IHelpSource h, IDictionary<T, string> pairs, T value)
             => CreateEnumAttribute(a, Of(synchronize), h, pairs, value);
-        public static IEnumAttribute<T> CreateEnumCoercibleAttribute<T>(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, IDictionary<T, string> pairs, T value)
+        public static IEnumAttribute<T> CreateEnumCoercibleAttribute<T>(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, IDictionary<T, string> pairs, T value)
             => new EnumAttribute<T>(a, u, h, EnumAttribute<T>.ToInformation(pairs), value, true);
-        public static IEnumAttribute<T> CreateEnumCoercibleAttribute<T>(AttributeAccessBehavior a, UpdateBehavior u, HelpSource h, IDictionary<T, IEnumValueInformation> pairs, T value)
+        public static IEnumAttribute<T> CreateEnumCoercibleAttribute<T>(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, IDictionary<T, IEnumValueInformation> pairs, T value)
             => new EnumAttribute<T>(a, u, h, pairs, value, true);
-        public static IEnumAttribute<T> CreateEnumCoercibleAttribute<T>(AttributeAccessBehavior a, bool synchronize, HelpSource h, IDictionary<T, string> pairs, T value)
+        public static IEnumAttribute<T> CreateEnumCoercibleAttribute<T>(AttributeAccessBehavior a, bool synchronize, IHelpSource h, IDictionary<T, string> pairs, T value)
             => CreateEnumCoercibleAttribute(a, Of(synchronize), h, pairs, value);
     }
 }

@@ -11,6 +11,7 @@ namespace NationalInstruments.InstrumentFramework
         UnitsLess,
         Samples,
         Volts, Millivolts,
+        VoltsPerVolt,
         Amps, Milliamps,
         Ohms,
         Hertz, Kilohertz,
@@ -68,7 +69,7 @@ namespace NationalInstruments.InstrumentFramework
         private static readonly Dictionary<Units, string> Symbols = new Dictionary<Units, string>
         {
             { InstrumentFramework.Units.None, string.Empty }, { InstrumentFramework.Units.UnitsLess, string.Empty }, { InstrumentFramework.Units.Samples, "S" },
-            { InstrumentFramework.Units.Volts, "V" }, { InstrumentFramework.Units.Millivolts, "mV" }, { InstrumentFramework.Units.Amps, "A" }, { InstrumentFramework.Units.Milliamps, "mA" },
+            { InstrumentFramework.Units.Volts, "V" }, { InstrumentFramework.Units.Millivolts, "mV" }, { InstrumentFramework.Units.VoltsPerVolt, "V/V" }, { InstrumentFramework.Units.Amps, "A" }, { InstrumentFramework.Units.Milliamps, "mA" },
             { InstrumentFramework.Units.Ohms, "Ω" }, { InstrumentFramework.Units.Hertz, "Hz" }, { InstrumentFramework.Units.Kilohertz, "kHz" },
             { InstrumentFramework.Units.DegreesCelsius, "°C" }, { InstrumentFramework.Units.DegreesFahrenheit, "°F" }, { InstrumentFramework.Units.Kelvins, "K" }, { InstrumentFramework.Units.DegreesRankine, "°R" },
             { InstrumentFramework.Units.Strain, "ε" }, { InstrumentFramework.Units.StrainPercent, "%ε" },
@@ -214,7 +215,18 @@ namespace NationalInstruments.InstrumentFramework
         /// </summary>
         public static void ConvertSensitivityUnits(this IDoubleAttribute attribute, Units referenceUnits, Units fromUnits, Units toUnits, UnitConverterDelegate converter, bool raiseEventOnly)
         {
-            if (fromUnits == toUnits || !UnitsFactory.Ratios.TryGetValue(fromUnits, out var from) || !UnitsFactory.Ratios.TryGetValue(toUnits, out var to))
+            if (fromUnits == toUnits)
+                return;
+            // A ratiometric sensitivity (mV/V per physical unit) is given with the physical units:
+            // it scales by one new physical unit in old ones.
+            if (attribute.Units?.Unit == fromUnits && !UnitsFactory.Ratios.ContainsKey(fromUnits))
+            {
+                double perUnit = converter(1, toUnits, fromUnits);
+                attribute.UpdateRangeAndValue(attribute.CurrentValue * perUnit, Math.Min(attribute.Minimum * perUnit, attribute.Maximum * perUnit),
+                    Math.Max(attribute.Minimum * perUnit, attribute.Maximum * perUnit), UnitsFactory.CreateRatiometricSensitivityUnits(toUnits));
+                return;
+            }
+            if (!UnitsFactory.Ratios.TryGetValue(fromUnits, out var from) || !UnitsFactory.Ratios.TryGetValue(toUnits, out var to))
                 return;
             double Side(Units a, Units b) => a == b ? 1 : IsVoltage(a) ? UnitConverterUtility.ConvertVoltageUnits(1, a, b) : converter(1, a, b);
             // One numerator unit of the old sensitivity in new numerator units, per one new denominator unit in old ones.
