@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using NationalInstruments.Controls.Primitives;
-using NationalInstruments.DataManagement.Design;
 using NationalInstruments.InstrumentFramework.AnalogInput.Bridge;
 using NationalInstruments.InstrumentFramework.AnalogInput.Internal;
 using Newtonsoft.Json.Linq;
@@ -327,10 +326,10 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
 					InitialVoltage.CurrentValue = actualInitialVoltage;
 					EnableNullOffset.CurrentValue = true;
 				}
-				catch (Exception unexpectedException)
+				catch (Exception)
 				{
 					EnableNullOffset.CurrentValue = false;
-					throw unexpectedException;
+					throw;
 				}
 			}
 			// This is the shunt counterpart of the null-offset step. It uses the resistance that
@@ -346,10 +345,10 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
 					// the exception on, so the final range is not set.
 					EnableShuntCalibration.CurrentValue = true;
 				}
-				catch (Exception unexpectedException)
+				catch (Exception)
 				{
 					EnableShuntCalibration.CurrentValue = false;
-					throw unexpectedException;
+					throw;
 				}
 			}
 			// The final range is based on the channel parameters after calibration, and the driver

@@ -8,7 +8,6 @@ using NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Internal;
 using NationalInstruments.InstrumentFramework.AnalogInput.Resources;
 using Strings = NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings;
-using NationalInstruments.InstrumentFramework.Settings;
 
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Strain.Internal {
 	/// <summary>
@@ -38,6 +37,9 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Strain.Inte
 			// The help key is the literal "PoissonRation", not nameof(PoissonRatio); renaming the
 			// property does not change this key, and the key must match its help entry.
 			PoissonRatio = CreateDoubleAttribute(InstrumentFramework.Units.StrainPercent, 0, 1, SensorCapabilities.DefaultPoissonRatio, 5, false, new HelpSource(this, "PoissonRation"));
+			// Strain gages offer the numbered bridge configurations, not the base's full, half and
+			// quarter ones.
+			BridgeConfiguration = CreateBridgeConfigurationAttribute(deviceCapabilities, new HelpSource(this, nameof(BridgeConfiguration)));
 			// Set after the base constructor so the strain defaults replace whatever minimum and
 			// maximum the base class gives.
 			Minimum.CurrentValue = DefaultMinimumValue;
@@ -244,7 +246,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Strain.Inte
 		{
 		}
 
-		private static IEnumAttribute<BridgeConfiguration> CreateBridgeConfigurationAttribute(
+		private new static IEnumAttribute<BridgeConfiguration> CreateBridgeConfigurationAttribute(
 			IDeviceCapabilities deviceCapabilities, [NotNull] IHelpSource helpSource)
 			=>
 			AttributeFactory.CreateEnumAttribute(
