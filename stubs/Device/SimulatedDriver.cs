@@ -89,20 +89,21 @@ namespace NationalInstruments.InstrumentFramework.SimulatedDevice
             channel.RangeMaximum = maximum;
         }
 
-        /// <summary>The voltage the source measures with its sensor at rest: a small offset that grows with the source's index.</summary>
+        /// <summary>The voltage the source's bridge gives at rest with the configured excitation (see <see cref="SimulatedBridge"/>).</summary>
         public void PerformNullOffsetCalibration(string sensor, out double initialVoltage)
-            => initialVoltage = 1e-4 * (1 + SourceIndex(Channel(sensor).ChannelParameters.Source));
+            => initialVoltage = SimulatedBridge.Of(Channel(sensor)).InitialVoltage();
 
         /// <summary>
-        /// Shunts one arm of a 350 Ω bridge whose leads add 0.5 Ω, and returns the gain that brings
-        /// the measured change to the one the shunt resistance gives in theory.
+        /// Shunts the element of the source's bridge with the resistance and returns the gain that
+        /// brings the measured change to the one the shunt gives on a bridge of the configured
+        /// nominal resistance (see <see cref="SimulatedBridge"/>).
         /// </summary>
         public void PerformShuntCalibration(string sensor, SensorType sensorType, double shuntCalibrationResistance, ShuntElementLocation shuntElementLocation, out double gainAdjustment)
         {
-            Channel(sensor);
-            const double arm = 350, leads = 0.5;
-            double Ratio(double r) => r * shuntCalibrationResistance / (r + shuntCalibrationResistance) / (r * shuntCalibrationResistance / (r + shuntCalibrationResistance) + r) - 0.5;
-            gainAdjustment = Ratio(arm) / Ratio(arm + leads);
+            var channel = Channel(sensor);
+            if (channel.SensorParameters.SensorType != sensorType)
+                throw new ArgumentException($"{sensor} measures {channel.SensorParameters.SensorType}, not {sensorType}.", nameof(sensorType));
+            gainAdjustment = SimulatedBridge.Of(channel).GainAdjustment(shuntCalibrationResistance, shuntElementLocation);
         }
 
         public void ConfigureTiming(ITimingOperations timingOperations) => timing = new SimulatedTiming(timingOperations.TimingMode, timingOperations.SampleRate, timingOperations.SampleCount);
@@ -148,7 +149,7 @@ namespace NationalInstruments.InstrumentFramework.SimulatedDevice
             return Enumerable.Range(0, (int)count).Select(k => middle + step * ((samplesRead + k) % 100)).ToArray();
         }
 
-        private static int SourceIndex(string source) => int.TryParse(new string(source.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray()), out var index) ? index : 0;
+        internal static int SourceIndex(string source) => int.TryParse(new string(source.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray()), out var index) ? index : 0;
 
         private sealed class SimulatedTiming : ITimingOperations
         {
