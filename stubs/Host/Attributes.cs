@@ -25,6 +25,11 @@ namespace NationalInstruments.InstrumentFramework
     }
 
     /// <summary>Where the help for an attribute is found.</summary>
+    public interface IHelpSource
+    {
+        string Key { get; }
+    }
+
     public class HelpSource : IHelpSource
     {
         public HelpSource(string key) { Key = key; }
@@ -188,10 +193,12 @@ namespace NationalInstruments.InstrumentFramework
         public override string ToString() => Convert.ToString(currentValue, System.Globalization.CultureInfo.InvariantCulture);
     }
 
-    public class BooleanAttribute : Attribute<bool>, IBooleanAttribute
+    public class BooleanAttribute : Attribute<bool>, IBooleanAttribute, IBooleanViewModelAttributeFactory
     {
         public BooleanAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, bool value) : base(a, u, h, value) { }
         public IBooleanAttribute Duplicate() => CopyState(new BooleanAttribute(AccessBehavior, UpdateBehavior, HelpSource, CurrentValue));
+        public IBooleanViewModelAttribute CreateBooleanViewModelAttribute(IInstrument instrument, IGroupViewModelAttribute parent, string label, BooleanControlType controlType)
+            => BridgeAttributeExtensions.CreateBooleanViewModelAttribute(this, instrument, parent, label, controlType);
     }
 
     public class StringAttribute : Attribute<string>, IStringAttribute
@@ -363,6 +370,9 @@ namespace NationalInstruments.InstrumentFramework
             => new DoubleAttribute(a, u, h, units, minimum, maximum, value, true);
         public static IDoubleAttribute CreateDoubleCoercibleAttribute(AttributeAccessBehavior a, bool synchronize, IHelpSource h, IUnits units, double minimum, double maximum, double value)
             => CreateDoubleCoercibleAttribute(a, Of(synchronize), h, units, minimum, maximum, value);
+        /// <summary>A coercible double shown by the given formatter, in the formatter's units.</summary>
+        public static IDoubleAttribute CreateDoubleCoercibleAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, double minimum, double maximum, double value, ValueFormatter formatter)
+            => new DoubleAttribute(a, u, h, formatter.Units, minimum, maximum, value, true) { ValueFormatter = formatter };
 
         public static IIntegerAttribute CreateIntegerAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, IUnits units, long minimum, long maximum, long value)
             => new IntegerAttribute(a, u, h, units, minimum, maximum, value);

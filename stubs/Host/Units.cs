@@ -11,6 +11,7 @@ namespace NationalInstruments.InstrumentFramework
         UnitsLess,
         Samples,
         Volts, Millivolts,
+        VoltsPerVolt,
         Amps, Milliamps,
         Ohms,
         Hertz, Kilohertz,
@@ -68,7 +69,7 @@ namespace NationalInstruments.InstrumentFramework
         private static readonly Dictionary<Units, string> Symbols = new Dictionary<Units, string>
         {
             { InstrumentFramework.Units.None, string.Empty }, { InstrumentFramework.Units.UnitsLess, string.Empty }, { InstrumentFramework.Units.Samples, "S" },
-            { InstrumentFramework.Units.Volts, "V" }, { InstrumentFramework.Units.Millivolts, "mV" }, { InstrumentFramework.Units.Amps, "A" }, { InstrumentFramework.Units.Milliamps, "mA" },
+            { InstrumentFramework.Units.Volts, "V" }, { InstrumentFramework.Units.Millivolts, "mV" }, { InstrumentFramework.Units.VoltsPerVolt, "V/V" }, { InstrumentFramework.Units.Amps, "A" }, { InstrumentFramework.Units.Milliamps, "mA" },
             { InstrumentFramework.Units.Ohms, "Ω" }, { InstrumentFramework.Units.Hertz, "Hz" }, { InstrumentFramework.Units.Kilohertz, "kHz" },
             { InstrumentFramework.Units.DegreesCelsius, "°C" }, { InstrumentFramework.Units.DegreesFahrenheit, "°F" }, { InstrumentFramework.Units.Kelvins, "K" }, { InstrumentFramework.Units.DegreesRankine, "°R" },
             { InstrumentFramework.Units.Strain, "ε" }, { InstrumentFramework.Units.StrainPercent, "%ε" },
@@ -226,7 +227,9 @@ namespace NationalInstruments.InstrumentFramework
             double factor = Side(from.Item1, to.Item1) * Side(to.Item2, from.Item2);
             double Convert(double v) => double.IsInfinity(v) || double.IsNaN(v) ? v : v * factor;
             double minimum = Convert(attribute.Minimum), maximum = Convert(attribute.Maximum);
-            attribute.UpdateRangeAndValue(Convert(attribute.CurrentValue), Math.Min(minimum, maximum), Math.Max(minimum, maximum), UnitsFactory.CreateMetricUnits(toUnits));
+            // A sensitivity given per physical unit (mV/V per unit) keeps its ratiometric label.
+            var units = UnitsFactory.Ratios.ContainsKey(toUnits) ? UnitsFactory.CreateMetricUnits(toUnits) : UnitsFactory.CreateRatiometricSensitivityUnits(toUnits);
+            attribute.UpdateRangeAndValue(Convert(attribute.CurrentValue), Math.Min(minimum, maximum), Math.Max(minimum, maximum), units);
         }
 
         private static bool IsVoltage(Units units) => units == Units.Volts || units == Units.Millivolts;

@@ -1,16 +1,7 @@
-// Stand-in for the host application's framework (not the real framework): what the IEPE,
-// displacement and proximity-probe sensors use and the other stand-in files lack.
+// Stand-in for the host application's framework (not the real framework): the export of a
+// plug-in's serializable element types, which the displacement and proximity-probe sensors use.
 using System;
 using System.ComponentModel.Composition;
-
-namespace NationalInstruments.InstrumentFramework
-{
-    /// <summary>Where the help for an attribute is found.</summary>
-    public interface IHelpSource
-    {
-        string Key { get; }
-    }
-}
 
 namespace NationalInstruments.InstrumentFramework.Plugin.Attributes
 {
