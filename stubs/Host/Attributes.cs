@@ -50,7 +50,6 @@ namespace NationalInstruments.InstrumentFramework
         void MarkNotAvailable();
         void MarkReadOnly();
         void UpdateReadWriteAccess();
-        event EventHandler ValueChanged;
     }
 
     public interface IAttribute<T> : IAttribute
@@ -87,7 +86,6 @@ namespace NationalInstruments.InstrumentFramework
     public interface IEnumAttribute<T> : IAttribute<T>
     {
         IDictionary<T, IEnumValueInformation> SupportedEnumValueInformationPairs { get; }
-        IEnumerable<T> SupportedValues { get; }
         void UpdateSupportedEnumValuePairs(IDictionary<T, string> pairs);
         void UpdateSupportedEnumValuePairsAndValue(IDictionary<T, string> pairs, T value);
         void UpdateSupportedEnumValueInformationPairs(IDictionary<T, IEnumValueInformation> pairs);
@@ -151,18 +149,13 @@ namespace NationalInstruments.InstrumentFramework
         public bool Available { get; private set; }
         public bool Enabled { get; set; }
         public bool IsReadOnly { get; private set; }
-        public event EventHandler ValueChanged;
 
         public T CurrentValue
         {
             get => currentValue;
             set
             {
-                var coerced = Coerce(value);
-                if (EqualityComparer<T>.Default.Equals(coerced, currentValue))
-                    return;
-                currentValue = coerced;
-                ValueChanged?.Invoke(this, EventArgs.Empty);
+                currentValue = Coerce(value);
             }
         }
 
@@ -312,8 +305,6 @@ namespace NationalInstruments.InstrumentFramework
         }
 
         public IDictionary<T, IEnumValueInformation> SupportedEnumValueInformationPairs { get; private set; }
-
-        public IEnumerable<T> SupportedValues => SupportedEnumValueInformationPairs.Keys;
 
         internal static IDictionary<T, IEnumValueInformation> ToInformation(IDictionary<T, string> pairs)
             => pairs.ToDictionary(p => p.Key, p => (IEnumValueInformation)new EnumValueInformation { ValueAsString = p.Value });
