@@ -85,7 +85,6 @@ namespace NationalInstruments.Controls
 
         public T Minimum { get; }
         public T Maximum { get; }
-        public bool Contains(T value) => value.CompareTo(Minimum) >= 0 && value.CompareTo(Maximum) <= 0;
     }
 
     public static class Range
@@ -123,7 +122,6 @@ namespace NationalInstruments.InstrumentFramework
     /// <summary>Formats values for display; it saves its settings to a configuration.</summary>
     public interface IValueFormatter : IConfigurationExchange
     {
-        string FormatValue(double value);
     }
 
     public interface IMeasurementValueFormatter : IValueFormatter
@@ -153,8 +151,6 @@ namespace NationalInstruments.InstrumentFramework
         public int SignificantDigits { get; private set; }
         public bool RemoveTrailingZeros { get; private set; }
         public IUnits Units => units();
-
-        public string FormatValue(double value) => value.ToString("G" + SignificantDigits, CultureInfo.InvariantCulture);
 
         public string FormatValueWithUnit(double value, Controls.Primitives.ValuePresenterArgs args)
         {

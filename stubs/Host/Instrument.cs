@@ -85,13 +85,11 @@ namespace NationalInstruments.InstrumentFramework
     public interface IInstrumentNotificationCollection
     {
         bool CanRecord { get; }
-        IList<string> Notifications { get; }
     }
 
     public sealed class InstrumentNotificationCollection : IInstrumentNotificationCollection
     {
         public bool CanRecord => true;
-        public IList<string> Notifications { get; } = new List<string>();
     }
 
     /// <summary>The usage logger; it does nothing.</summary>

@@ -98,11 +98,7 @@ namespace NationalInstruments.InstrumentFramework
 
         public IEnumerable<IViewModelAttribute> CreateConfigurationPaneViewModelAttributesForDocument(IInstrument instrument) => CreateMementoConfigurationPaneViewModelAttributesForDocument(instrument);
 
-        public IEnumerable<IAttribute> CollectAllSynchronizedAttributes() => CollectSynchronizedAttributes().Concat(HardwareChannels.SelectMany(c => c.CollectSynchronizedAttributes())).ToList();
-
         public void ExchangeConfiguration(IConfigurationLexicon lexicon, JContainer container, bool export) => ExchangeMementoConfiguration(lexicon, container, export);
-
-        public IEnumerable<IDeviceDiscoveryObserver> Observers => DeviceDiscoveryObservers;
 
         /// <summary>Marks each channel present or missing by whether its device is in the list.</summary>
         protected void UpdateDevicePresenceForChannels(DeviceListInformation deviceListInformation)
