@@ -127,8 +127,14 @@ namespace NationalInstruments.InstrumentFramework
         public override string ToString() => ValueAsString;
     }
 
+    /// <summary>An attribute whose value a configuration file sets as the file holds it.</summary>
+    internal interface ILoadableAttribute
+    {
+        void Load(object value);
+    }
+
     /// <summary>A stored attribute value.</summary>
-    public class Attribute<T> : IAttribute<T>
+    public class Attribute<T> : IAttribute<T>, ILoadableAttribute
     {
         private T currentValue;
 
@@ -173,6 +179,9 @@ namespace NationalInstruments.InstrumentFramework
         protected virtual T Coerce(T value) => value;
 
         protected void SetWithoutCoercion(T value) => currentValue = value;
+
+        /// <summary>Loading a file takes the value uncoerced: the plug-in reconciles it at the next configure.</summary>
+        void ILoadableAttribute.Load(object value) => currentValue = (T)value;
 
         protected TCopy CopyState<TCopy>(TCopy copy) where TCopy : Attribute<T>
         {

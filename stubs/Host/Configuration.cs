@@ -1,5 +1,6 @@
 // Stand-in for the host application's framework (not the real framework): configuration files.
-// ExchangeConfiguration writes to and reads from the JSON container under the key.
+// ExchangeConfiguration writes to and reads from the JSON container under the key; a loaded value is
+// taken as the file holds it, uncoerced.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -58,7 +59,7 @@ namespace NationalInstruments.InstrumentFramework
                 return;
             var valueType = attribute.GetType().GetInterfaces()
                 .First(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IAttribute<>)).GetGenericArguments()[0];
-            attribute.Value = token.ToObject(valueType);
+            ((ILoadableAttribute)attribute).Load(token.ToObject(valueType));
         }
 
         public void ExchangeConfiguration(JContainer container, string key, IConfigurationExchange configuration, bool export)

@@ -80,10 +80,12 @@ namespace NationalInstruments.InstrumentFramework
         protected abstract IChannel CreateChannel(string name, string alias, int channelIndex, IChannelCollection channelCollection, IChannelSpecification specification);
         protected abstract void UpdateAttributeAccessInternal(bool initialize);
 
-        /// <summary>Adds a channel as the host does, named by the memento's formats.</summary>
+        /// <summary>Adds a channel as the host does, named by the memento's formats, past the names and aliases in use.</summary>
         public IChannel AddChannel(IChannelSpecification specification, IDeviceManager deviceManager)
         {
             int index = channels.Count;
+            while (channels.Any(c => c.Name == string.Format(ChannelNameFormat, index) || c.Alias.CurrentValue == string.Format(ChannelAliasFormat, index)))
+                ++index;
             var channel = CreateChannel(string.Format(ChannelNameFormat, index), string.Format(ChannelAliasFormat, index), index, this, specification);
             channels.Add(channel);
             OnChannelsAdded(new[] { channel }, new DeviceListInformation(deviceManager.Devices));
@@ -285,7 +287,7 @@ namespace NationalInstruments.InstrumentFramework
             removedChannels.Add(channel);
         }
 
-        /// <summary>Applies the configuration to the driver, then tells the instrument.</summary>
+        /// <summary>Applies the configuration and the immediate attributes to the driver, then tells the instrument.</summary>
         public void UpdateConfiguration() => UpdateConfiguration(UpdateBehavior.None);
 
         public void UpdateConfiguration(UpdateBehavior flags)
@@ -296,6 +298,7 @@ namespace NationalInstruments.InstrumentFramework
                 operations.Configure(Memento, updateInformation);
             else
                 InstrumentOperations.UpdateConfiguration(Memento, updateInformation);
+            InstrumentOperations.UpdateImmediateAttributes(Memento, Enumerable.Empty<IAttribute>());
             OnNotifyUpdateConfiguration();
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for the host application's framework (not the real framework): view-model attributes
-// and view models are plain objects that hold what they were given.
+// and view models are plain objects that hold what they were given; a dynamic one reads its delegate on every get.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,17 +48,25 @@ namespace NationalInstruments.InstrumentFramework
     /// <summary>A view-model attribute: holds the attribute, its label and parent.</summary>
     public class ViewModelAttribute : IGroupViewModelAttribute, IDoubleViewModelAttribute, IEnumViewModelAttribute, IStringViewModelAttribute, IBooleanViewModelAttribute, IPlotThicknessViewModelAttribute
     {
+        private readonly Func<IAttribute> attribute;
+
         public ViewModelAttribute(IInstrument instrument, IAttribute attribute, IGroupViewModelAttribute parent, string label)
+            : this(instrument, () => attribute, parent, label)
+        {
+        }
+
+        /// <summary>A view-model attribute that reads its attribute from the delegate on every get.</summary>
+        public ViewModelAttribute(IInstrument instrument, Func<IAttribute> attribute, IGroupViewModelAttribute parent, string label)
         {
             Instrument = instrument;
-            Attribute = attribute;
+            this.attribute = attribute;
             Parent = parent;
             Label = label;
         }
 
         public IInstrument Instrument { get; }
         public string Label { get; }
-        public IAttribute Attribute { get; }
+        public IAttribute Attribute => attribute();
         public IGroupViewModelAttribute Parent { get; }
         public bool ShowInTable { get; set; } = true;
         public bool ShowInConfigurationPane { get; set; } = true;
@@ -75,13 +83,13 @@ namespace NationalInstruments.InstrumentFramework
     public static class ViewModelAttributeFactory
     {
         public static IGroupViewModelAttribute CreateGroupViewModelAttribute(string label, bool isExpanded, bool isCollapsible, IGroupViewModelAttribute parent, HelpSource helpSource)
-            => new ViewModelAttribute(null, null, parent, label) { IsExpanded = isExpanded, HelpSource = helpSource };
+            => new ViewModelAttribute(null, (IAttribute)null, parent, label) { IsExpanded = isExpanded, HelpSource = helpSource };
     }
 
     public static class DynamicViewModelAttributeFactory
     {
         public static IDoubleViewModelAttribute CreateDynamicDoubleViewModelAttribute(IInstrument instrument, Func<IDoubleAttribute> attribute, IGroupViewModelAttribute parent, string label, bool showInTable, bool isReadOnly, NumericTextBoxInteractionModes modes)
-            => new ViewModelAttribute(instrument, attribute(), parent, label) { ShowInTable = showInTable, IsReadOnly = isReadOnly, Options = modes };
+            => new ViewModelAttribute(instrument, attribute, parent, label) { ShowInTable = showInTable, IsReadOnly = isReadOnly, Options = modes };
     }
 
     public interface IEnumViewModelAttributeFactory
