@@ -1,5 +1,6 @@
 // Stand-in for the DAQ driver and device (not a real driver): the simulated device's IEPE inputs,
-// which excite the sensor with a current and measure ±0.5 V or ±5 V, AC coupled by default.
+// which excite the sensor with a current (a current they do not offer becomes the default) and
+// measure ±0.5 V or ±5 V, AC coupled by default.
 using System;
 using System.Collections.Generic;
 using NationalInstruments.InstrumentFramework.AnalogInput;
@@ -47,6 +48,17 @@ namespace NationalInstruments.InstrumentFramework.SimulatedDevice
             var sensitivity = Sensitivities[parameters.SensitivityUnits];
             double perVolt = sensitivity.Item3(1 / (parameters.Sensitivity * sensitivity.Item1), sensitivity.Item2, parameters.Units);
             return Symmetric(parameters.Units, 0.5 * perVolt, 5 * perVolt);
+        }
+
+        /// <summary>A current the source does not offer becomes the source's default current.</summary>
+        public override AnalogInput.IChannelParameters Coerce(SimulatedDevice device, AnalogInput.IChannelParameters channelParameters, ISensorParameters sensorParameters)
+        {
+            var parameters = (Iepe.ChannelParameters)channelParameters;
+            if (Array.IndexOf(ExcitationCurrents, parameters.ExcitationValue) >= 0)
+                return parameters;
+            var capabilities = (Iepe.SensorCapabilities)CreateCapabilities(sensorParameters.SensorType, new[] { parameters.Source });
+            return new Iepe.ChannelParameters(parameters.Name, parameters.Enabled, parameters.Source, parameters.TerminalConfiguration, parameters.Coupling, parameters.ExcitationSource,
+                capabilities.GetDefaultIepeExcitationCurrentValue(device, parameters.Source, sensorParameters));
         }
 
         public override Coupling DefaultCoupling => Coupling.AC;

@@ -107,6 +107,9 @@ namespace NationalInstruments.InstrumentFramework.SimulatedDevice
         public virtual double Reading(ISensorParameters sensorParameters)
             => double.IsInfinity(sensorParameters.Minimum) || double.IsInfinity(sensorParameters.Maximum) ? 0 : (sensorParameters.Minimum + sensorParameters.Maximum) / 2;
 
+        /// <summary>The channel parameters as the device holds them: a value it does not offer becomes its default.</summary>
+        public virtual AnalogInput.IChannelParameters Coerce(SimulatedDevice device, AnalogInput.IChannelParameters channelParameters, ISensorParameters sensorParameters) => channelParameters;
+
         public virtual Coupling DefaultCoupling => Coupling.DC;
         public virtual IEnumerable<Coupling> Couplings => new[] { Coupling.DC, Coupling.AC };
         public virtual IEnumerable<double> ExcitationValues(ISensorParameters sensorParameters) => Enumerable.Empty<double>();

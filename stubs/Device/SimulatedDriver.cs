@@ -40,8 +40,8 @@ namespace NationalInstruments.InstrumentFramework.SimulatedDevice
         public SimulatedDriverOperations(IDeviceManager deviceManager)
         {
             DeviceManager = deviceManager;
-            StartTriggerOperations = new SimulatedTriggerOperations();
-            ReferenceTriggerOperations = new SimulatedTriggerOperations();
+            StartTriggerOperations = new SimulatedTriggerOperations(false);
+            ReferenceTriggerOperations = new SimulatedTriggerOperations(true);
         }
 
         public IDeviceManager DeviceManager { get; }
@@ -68,7 +68,9 @@ namespace NationalInstruments.InstrumentFramework.SimulatedDevice
         {
             if (DeviceManager.GetDeviceCapabilitiesForSource(channelParameters.Source) is not SimulatedDevice device || device.FamilyOf(sensorParameters.SensorType) == null)
                 throw new NotSupportedException($"{channelParameters.Source} cannot measure {sensorParameters.SensorType}.");
-            channels[channelParameters.Name] = new SimulatedChannel { ChannelParameters = channelParameters, SensorParameters = sensorParameters, ScaleParameters = scaleParameters };
+            // One channel per physical source: a channel renamed on its source replaces its old name.
+            channels.Remove(channels.FirstOrDefault(c => c.Value.ChannelParameters.Source == channelParameters.Source).Key ?? channelParameters.Name);
+            channels[channelParameters.Name] = new SimulatedChannel { ChannelParameters = device.FamilyOf(sensorParameters.SensorType).Coerce(device, channelParameters, sensorParameters), SensorParameters = sensorParameters, ScaleParameters = scaleParameters };
         }
 
         public void QuerySensor(string sensorName, SensorType sensorType, out AnalogInput.IChannelParameters channelParameters, out ISensorParameters sensorParameters)
@@ -174,10 +176,16 @@ namespace NationalInstruments.InstrumentFramework.SimulatedDevice
         }
     }
 
-    /// <summary>Keeps the trigger each type was last configured with.</summary>
+    /// <summary>Keeps the trigger each type was last configured with; a type never configured answers with the device's defaults and no source.</summary>
     public sealed class SimulatedTriggerOperations : ITriggerOperations
     {
+        /// <summary>The fewest pretrigger samples the device takes.</summary>
+        public const long MinimumPretriggerSamples = 2;
+
         private readonly Dictionary<TriggerType, ITriggerParameters> triggers = new Dictionary<TriggerType, ITriggerParameters>();
+        private readonly bool reference;
+
+        public SimulatedTriggerOperations(bool reference) => this.reference = reference;
 
         public TriggerType ConfiguredTriggerType { get; private set; } = TriggerType.None;
 
@@ -187,7 +195,30 @@ namespace NationalInstruments.InstrumentFramework.SimulatedDevice
             triggers[triggerType] = triggerParameters;
         }
 
-        public void QueryTrigger(TriggerType triggerType, out ITriggerParameters triggerParameters) => triggers.TryGetValue(triggerType, out triggerParameters);
+        public void QueryTrigger(TriggerType triggerType, out ITriggerParameters triggerParameters)
+        {
+            if (!triggers.TryGetValue(triggerType, out triggerParameters))
+                triggerParameters = Unconfigured(triggerType);
+        }
+
+        private ITriggerParameters Unconfigured(TriggerType triggerType)
+        {
+            switch (triggerType)
+            {
+                case TriggerType.AnalogEdge:
+                    return reference ? new AnalogInput.Triggers.Analog.Edge.Reference.TriggerParameters(string.Empty, TriggerEdge.Rising, 0, MinimumPretriggerSamples)
+                        : new AnalogInput.Triggers.Analog.Edge.TriggerParameters(string.Empty, TriggerEdge.Rising, 0);
+                case TriggerType.AnalogWindow:
+                    return new AnalogInput.Triggers.Analog.Window.TriggerParameters(string.Empty, TriggerWindowCondition.Entering, 0, 0);
+                case TriggerType.DigitalEdge:
+                    return reference ? new AnalogInput.Triggers.Digital.Edge.Reference.TriggerParameters(string.Empty, TriggerEdge.Rising, MinimumPretriggerSamples)
+                        : new AnalogInput.Triggers.Digital.Edge.TriggerParameters(string.Empty, TriggerEdge.Rising);
+                case TriggerType.Time:
+                    return new AnalogInput.Triggers.Time.TriggerParameters(DateTime.MinValue);
+                default:
+                    return new BaseTriggerParameters(string.Empty);
+            }
+        }
 
         public void QueryTriggerType(out TriggerType startTriggerType) => startTriggerType = ConfiguredTriggerType;
     }
