@@ -227,6 +227,15 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermistor.Interna
             // ReSharper disable ConvertToLocalFunction
             ConfigurationLexicon l = lexicon;
             lexicon.ExchangeConfiguration(container, l.ThermistorExcitationType, ThermistorExcitationType, export);
+            // On load, the previous type follows the loaded one, so the next UpdateSensor does not
+            // take the load for a type change, and the value loads in that type's units and bounds.
+            if (!export)
+            {
+                PreviousThermistorExcitationType = ThermistorExcitationType.CurrentValue;
+                var isCurrent = ThermistorExcitationType.CurrentValue == NationalInstruments.InstrumentFramework.AnalogInput.ThermistorExcitationType.Current;
+                ExcitationValue.UpdateRange(0, isCurrent ? MaximumCurrentExcitation : MaximumVoltageExcitation,
+                    UnitsFactory.CreateMetricUnits(isCurrent ? InstrumentFramework.Units.Amps : InstrumentFramework.Units.Volts));
+            }
             lexicon.ExchangeConfiguration(container, l.ResistanceConnection, ResistanceConnection, export);
             lexicon.ExchangeConfiguration(container, l.ExcitationSource, ExcitationSource, export);
             lexicon.ExchangeConfiguration(container, l.ExcitationValue, ExcitationValue, export);
