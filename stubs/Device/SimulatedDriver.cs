@@ -69,7 +69,9 @@ namespace NationalInstruments.InstrumentFramework.SimulatedDevice
             if (DeviceManager.GetDeviceCapabilitiesForSource(channelParameters.Source) is not SimulatedDevice device || device.FamilyOf(sensorParameters.SensorType) == null)
                 throw new NotSupportedException($"{channelParameters.Source} cannot measure {sensorParameters.SensorType}.");
             // One channel per physical source: a channel renamed on its source replaces its old name.
-            channels.Remove(channels.FirstOrDefault(c => c.Value.ChannelParameters.Source == channelParameters.Source).Key ?? channelParameters.Name);
+            var previousName = channels.FirstOrDefault(c => c.Value.ChannelParameters.Source == channelParameters.Source).Key;
+            if (previousName != null)
+                channels.Remove(previousName);
             channels[channelParameters.Name] = new SimulatedChannel { ChannelParameters = device.FamilyOf(sensorParameters.SensorType).Coerce(device, channelParameters, sensorParameters), SensorParameters = sensorParameters, ScaleParameters = scaleParameters };
         }
 
