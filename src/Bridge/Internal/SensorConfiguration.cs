@@ -326,10 +326,10 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
 					InitialVoltage.CurrentValue = actualInitialVoltage;
 					EnableNullOffset.CurrentValue = true;
 				}
-				catch (Exception)
+				catch (Exception unexpectedException)
 				{
 					EnableNullOffset.CurrentValue = false;
-					throw;
+					throw unexpectedException;
 				}
 			}
 			// This is the shunt counterpart of the null-offset step. It uses the resistance that
@@ -345,10 +345,10 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
 					// the exception on, so the final range is not set.
 					EnableShuntCalibration.CurrentValue = true;
 				}
-				catch (Exception)
+				catch (Exception unexpectedException)
 				{
 					EnableShuntCalibration.CurrentValue = false;
-					throw;
+					throw unexpectedException;
 				}
 			}
 			// The final range is based on the channel parameters after calibration, and the driver

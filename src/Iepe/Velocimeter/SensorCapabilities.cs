@@ -39,7 +39,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Velocimeter
         /// <summary>
         /// Gets the default Sensor parameters for the Velocimeter sensor.
         /// </summary>
-        public static SensorParameters DefaultSensorParameters => new SensorParameters();
+        public new static SensorParameters DefaultSensorParameters => new SensorParameters();
 
         /// <summary>
         /// Gets or sets the SensorBandwidth
