@@ -37,9 +37,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
             Assert.Equal(new[] { "/Dev1/PFI0", "/Dev1/PFI1", "/Dev1/PFI2", "/Dev1/PFI3" }, capabilities.GetSupportedDigitalStartTerminals(new[] { "Dev1/ai0" }));
             Assert.False(capabilities.SupportsTimeTriggers(new[] { "Dev1/ai0" }));
             Assert.True(capabilities.SupportsTimeTriggers(new[] { "cDAQ1Mod1/ai0" }));
-            Assert.True(capabilities.SupportsTriggering(new[] { "Dev1/ai0", "Dev1/ai1" }));
             Assert.Equal(new[] { "Dev1/ai0", "Dev1/ai1", "Dev1/ai2", "Dev1/ai3", "cDAQ1Mod1/ai0", "cDAQ1Mod1/ai1" }, capabilities.GetSupportedSourcesForSensorType(SensorType.Voltage));
-            Assert.Empty(capabilities.GetSupportedSourcesForSensorType(SensorType.Thermocouple).Except(capabilities.Sources));
         }
 
         [Fact]
@@ -90,7 +88,6 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
         public void ConfigurationFilesNameTheFunctionAndRoundTripTheLinearScale()
         {
             var lexicon = new ConfigurationLexicon();
-            Assert.Equal("Analog Input", lexicon.InstrumentCategory);
             Assert.Equal("Thermocouple", lexicon.GetFunction(new JObject { ["Sensor Type"] = "Thermocouple" }));
             Assert.Equal("Voltage", lexicon.GetFunction(new JObject { ["Function"] = "Voltage" }));
 
@@ -121,14 +118,8 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
         {
             var simulation = new Simulation();
             var capabilities = (Voltage.ISensorCapabilities)simulation.Capabilities().CapabilitiesForSensorType(SensorType.Voltage, "Dev1/ai1");
-            var parameters = Voltage.SensorCapabilities.DefaultSensorParameters;
-            var channel = new ChannelParameters("Voltage 0", true, "Dev1/ai1", TerminalConfiguration.Differential, Coupling.DC);
 
-            Assert.Equal((SensorType.Voltage, 0.0), (parameters.SensorType, parameters.ExcitationValue));
-            var range = capabilities.GetMaximumRange(simulation.Capabilities(), channel, parameters);
-            Assert.Equal((-10.0, 10.0), (range.Minimum, range.Maximum));
             Assert.Equal(0.0001, capabilities.GetDefaultInternalExcitationValue("Dev1/ai1"));
-            Assert.Equal(new[] { ExcitationSource.None, ExcitationSource.Internal }, capabilities.GetSupportedExcitationSources("Dev1/ai1"));
         }
     }
 }

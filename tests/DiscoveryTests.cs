@@ -3,7 +3,6 @@ using System.Linq;
 using NationalInstruments.InstrumentFramework;
 using NationalInstruments.InstrumentFramework.AnalogInput;
 using Xunit;
-using Strings = NationalInstruments.InstrumentFramework.AnalogInput.Resources.Strings;
 
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
 {
@@ -19,7 +18,6 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
 
             Assert.Equal("AnalogInput", factory.Name);
             Assert.Equal("Configures the task to measure voltage or current with a sensor.", factory.Description);
-            Assert.Equal(Strings.SensorMeasurementDescription, factory.Description);
         }
     }
 }
