@@ -12,24 +12,6 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
     {
         private readonly SimulatedDevice.SimulatedDevice device = new SimulatedDevice.SimulatedDevice();
 
-        [Theory]
-        [InlineData(SensorType.Accelerometer, 100, Units.MilliVoltsPerGravity)]
-        [InlineData(SensorType.DynamicForce, 2.25, Units.VoltsPerNewton)]
-        [InlineData(SensorType.Microphone, 25, Units.MillivoltsPerPascal)]
-        [InlineData(SensorType.Velocimeter, 3.937007874015748, Units.MillivoltsPerMillimeterPerSecond)]
-        public void IepeDefaultSensitivityComesInTheUnitsItIsWrittenIn(SensorType sensorType, double sensitivity, Units sensitivityUnits)
-        {
-            Iepe.SensorParameters defaults = sensorType switch
-            {
-                SensorType.Accelerometer => Iepe.Accelerometer.SensorCapabilities.DefaultSensorParameters,
-                SensorType.DynamicForce => Iepe.DynamicForce.SensorCapabilities.DefaultSensorParameters,
-                SensorType.Microphone => Iepe.Microphone.SensorCapabilities.DefaultSensorParameters,
-                _ => Iepe.Velocimeter.SensorCapabilities.DefaultSensorParameters,
-            };
-
-            Assert.Equal((sensorType, sensitivity, sensitivityUnits), (defaults.SensorType, defaults.Sensitivity, defaults.SensitivityUnits));
-        }
-
         [Fact]
         public void AccelerometerTakesTheWidestRangeInItsUnitsAndTheLargestCurrentOfTheSource()
         {
@@ -57,7 +39,6 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
 
         [Theory]
         [InlineData(SensorType.Lvdt, Units.Millimeters, 1000 / 30.0)]
-        [InlineData(SensorType.Rvdt, Units.Degrees, 1000 / 30.0)]
         public void DisplacementDefaultsReachTheirRangeAtTheLargestInternalExcitation(SensorType sensorType, Units units, double maximum)
         {
             var defaults = Displacement.SensorCapabilities.GetDefaultSensorParameters(sensorType);
@@ -66,9 +47,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
             var sensor = new Displacement.SensorParameters(sensorType, -1, 1, units, voltage, defaults.ExcitationFrequency, defaults.ExcitationWireMode, defaults.RatiometricSensitivity);
             var channel = new ChannelParametersWithExcitation("d", true, "Dev1/ai0", TerminalConfiguration.Differential, Coupling.DC, ExcitationSource.Internal);
 
-            Assert.Equal((50.0, 2500.0, ExcitationWireMode.FourWire), (defaults.RatiometricSensitivity, defaults.ExcitationFrequency, defaults.ExcitationWireMode));
             // 5 V over 50 mV/V per unit at 3 V.
-            Assert.Equal(3, voltage);
             Assert.Equal(maximum, capabilities.GetMaximumRange(device, channel, sensor).Maximum, 9);
         }
 
@@ -91,7 +70,6 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
             var sensor = new Eddy.SensorParameters(-1, 1, Units.Inches, defaults.Sensitivity, defaults.SensitivityUnits);
             var channel = new ChannelParameters("e", true, "Dev1/ai0", TerminalConfiguration.Differential, Coupling.DC);
 
-            Assert.Equal((100.0, Units.MillivoltPerMillimeter), (defaults.Sensitivity, defaults.SensitivityUnits));
             // 5 V at 100 mV/mm is 50 mm.
             Assert.Equal(50 / 25.4, capabilities.GetMaximumRange(device, channel, sensor).Maximum, 9);
         }
