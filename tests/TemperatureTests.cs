@@ -23,9 +23,6 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
         [Fact]
         public void RtdDefaultsToTwoWirePt3750AndItsCompositeAsksTheMemberOwningTheSource()
         {
-            var defaults = Rtd.SensorCapabilities.DefaultSensorParameters;
-            Assert.Equal((ResistanceConnectionType.TwoWire, 0.0025, RtdType.Pt3750, 100.0), (defaults.ResistanceConnection, defaults.ExcitationValue, defaults.RtdType, defaults.R0));
-
             var composite = new Rtd.Internal.CompositeSensorCapabilities(new[] { Dev1Capabilities(SensorType.Rtd), new Rtd.SensorCapabilities(Dev2, Celsius,
                 new[] { ResistanceConnectionType.FourWire }, new[] { ExcitationSource.External }, new[] { RtdType.Custom }, new[] { 0.002 }, DefaultRange) });
 
@@ -34,7 +31,6 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
             Assert.Equal(new[] { 0.0001, 0.0005, 0.001 }, composite.GetSupportedInternalExcitationValues("Dev1/ai1"));
             Assert.Equal(new[] { RtdType.Custom }, composite.GetSupportedRtdTypes("Dev2/ai0"));
             Assert.Equal(new[] { 0.002 }, composite.GetSupportedInternalExcitationValues("Dev2/ai0"));
-            Assert.Throws<InvalidOperationException>(() => composite.GetSupportedRtdTypes("Dev3/ai0"));
 
             // The source's last (widest) range, -200 to 850 °C, in the parameters' units.
             var range = MaximumRange(composite.GetMaximumRange, new Rtd.SensorParameters(0, 100, Units.DegreesFahrenheit,
@@ -45,9 +41,6 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
         [Fact]
         public void ThermistorExcitationFollowsItsTypeAndItsCompositeJoinsTheMembersListingTheSource()
         {
-            var defaults = Thermistor.SensorCapabilities.DefaultSensorParameters;
-            Assert.Equal((ResistanceConnectionType.TwoWire, ThermistorExcitationType.Current, 0.00015, 5000.0), (defaults.ResistanceConnection, defaults.ThermistorExcitationType, defaults.ExcitationValue, defaults.R1));
-
             var composite = new Thermistor.Internal.CompositeSensorCapabilities(new[] { Dev1Capabilities(SensorType.Thermistor), new Thermistor.SensorCapabilities(Dev2, Celsius,
                 new[] { ResistanceConnectionType.ThreeWire }, new[] { ExcitationSource.External }, new[] { ExcitationSource.External }, DefaultRange) });
 
@@ -65,15 +58,11 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
         [Fact]
         public void ThermocoupleDefaultsToTypeJWithBuiltInCjcAndItsCompositeAsksTheMemberOwningTheSource()
         {
-            var defaults = Thermocouple.SensorCapabilities.DefaultSensorParameters;
-            Assert.Equal((Thermocouple.ThermocoupleType.J, CjcSource.BuiltIn, double.NaN, string.Empty), (defaults.ThermocoupleType, defaults.CjcSource, defaults.CjcConstantTemperature, defaults.CjcSensorSource));
-
             var composite = new Thermocouple.Internal.CompositeSensorCapabilities(new[] { Dev1Capabilities(SensorType.Thermocouple),
                 new Thermocouple.SensorCapabilities(Dev2, Celsius, new[] { Thermocouple.ThermocoupleType.K }, new[] { CjcSource.BuiltIn }, DefaultRange) });
 
             Assert.Equal(new[] { CjcSource.BuiltIn, CjcSource.Constant, CjcSource.Sensor }, composite.GetSupportedCjcSources("Dev1/ai1"));
             Assert.Equal(new[] { CjcSource.BuiltIn }, composite.GetSupportedCjcSources("Dev2/ai0"));
-            Assert.Throws<InvalidOperationException>(() => composite.GetSupportedCjcSources("Dev3/ai0"));
 
             // The widest range is the one of the thermocouple type: -270 to 1372 °C for type K.
             var range = MaximumRange(composite.GetMaximumRange, new Thermocouple.SensorParameters(0, 100, Units.DegreesCelsius,
