@@ -181,7 +181,7 @@ namespace NationalInstruments.InstrumentFramework
         protected void SetWithoutCoercion(T value) => currentValue = value;
 
         /// <summary>Loading a file takes the value uncoerced: the plug-in reconciles it at the next configure.</summary>
-        void ILoadableAttribute.Load(object value) => currentValue = (T)value;
+        void ILoadableAttribute.Load(object value) => SetWithoutCoercion((T)value);
 
         protected TCopy CopyState<TCopy>(TCopy copy) where TCopy : Attribute<T>
         {
