@@ -126,8 +126,9 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationCharge
 			SensorParameters sensorParameters = (SensorParameters)baseSensorParameters;
 			SensorSensitivity.CurrentValue = sensorParameters.Sensitivity;
 			// The queried value and units arrive as a consistent pair, so no conversion is done
-			// here. Previous is left unchanged.
+			// here, and Previous follows so the next update does not convert them again.
 			SensorSensitivityUnits.CurrentValue = sensorParameters.SensitivityUnits;
+			PreviousSensorSensitivityUnits.CurrentValue = sensorParameters.SensitivityUnits;
 		}
 
 		protected override void ExchangeSensorConfiguration(ConfigurationLexicon lexicon, JContainer container, bool export)

@@ -181,9 +181,10 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationFourWi
 			ChannelParametersWithExcitation channelParameters = (ChannelParametersWithExcitation)baseChannelParameters;
 			SensorSensitivity.CurrentValue = sensorParameters.Sensitivity;
 			// The queried units are assigned without converting the sensitivity value, because the
-			// queried value is already in those units. PreviousSensorSensitivityUnits is not
-			// updated here, so the next UpdateSensor will see a units change.
+			// queried value is already in those units. PreviousSensorSensitivityUnits follows, so
+			// the next UpdateSensor does not see a units change.
 			SensorSensitivityUnits.CurrentValue = sensorParameters.SensitivityUnits;
+			PreviousSensorSensitivityUnits.CurrentValue = sensorParameters.SensitivityUnits;
 			ExcitationForScaling.CurrentValue = sensorParameters.UseExcitationForScaling;
 			ExcitationSource.CurrentValue = channelParameters.ExcitationSource;
 			// With ExcitationSource.None, neither voltage attribute is overwritten, so both keep

@@ -140,6 +140,9 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.EddyCurrentProximi
 			var sensorParameters = (SensorParameters) baseSensorParameters;
 			SensorSensitivity.CurrentValue = sensorParameters.Sensitivity;
 			SensorSensitivityUnits.CurrentValue = sensorParameters.SensitivityUnits;
+			// The queried value is already in the queried units, so the next update must not
+			// convert it again.
+			PreviousSensorSensitivityUnits.CurrentValue = sensorParameters.SensitivityUnits;
 		}
 
 		/// <inheritdoc />

@@ -115,10 +115,11 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Accelerometer
 			// yields accelerometer SensorParameters and throws otherwise.
 			driverOperations.QuerySensor(sensorName, SensorType, out channelParameters, out baseSensorParameters);
 			var sensorParameters = (SensorParameters) baseSensorParameters;
-			// Previous units are left as they were, so if the queried units differ, the next
-			// update converts the value it just read.
+			// Previous units follow the queried ones, so the next update does not convert the
+			// value it just read.
 			SensorSensitivity.CurrentValue = sensorParameters.Sensitivity;
 			SensorSensitivityUnits.CurrentValue = sensorParameters.SensitivityUnits;
+			PreviousSensorSensitivityUnits.CurrentValue = sensorParameters.SensitivityUnits;
 		}
 
 		/// <inheritdoc />

@@ -106,7 +106,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.DynamicForce.
         }
 
         /// <summary>
-        /// The query does not update PreviousSensorSensitivityUnits, so a later update may convert
+        /// The query also sets PreviousSensorSensitivityUnits, so a later update does not convert
         /// the queried value from the old units.
         /// </summary>
         protected override void QueryIepeSensor(string sensorName, IDriverOperations driverOperations, out IChannelParameters channelParameters, out ISensorParameters baseSensorParameters)
@@ -116,6 +116,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.DynamicForce.
 
             SensorSensitivity.CurrentValue        = sensorParameters.Sensitivity;
             SensorSensitivityUnits.CurrentValue    = sensorParameters.SensitivityUnits;
+            PreviousSensorSensitivityUnits.CurrentValue = sensorParameters.SensitivityUnits;
         }
 
         protected override void ExchangeIepeSensorConfiguration(ConfigurationLexicon lexicon, JContainer container, bool export)

@@ -116,9 +116,10 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Velocimeter.I
             // other type throws InvalidCastException.
             var sensorParameters = (SensorParameters)baseSensorParameters;
             SensorSensitivity.CurrentValue = sensorParameters.Sensitivity;
-            // Previous units are left as they were, so if the queried units differ, the next
-            // update converts the queried sensitivity from the old units.
+            // Previous units follow the queried ones, so the next update does not convert the
+            // queried sensitivity from the old units.
             SensorSensitivityUnits.CurrentValue = sensorParameters.SensitivityUnits;
+            PreviousSensorSensitivityUnits.CurrentValue = sensorParameters.SensitivityUnits;
         }
 
         protected override void ExchangeIepeSensorConfiguration(ConfigurationLexicon lexicon, JContainer container, bool export)
