@@ -25,6 +25,18 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
             Assert.Equal(0.002, capabilities.GetMinimumIepeExcitationCurrentValue(device, "Dev1/ai0", sensor));
         }
 
+        [Fact]
+        public void DynamicForceDefaultSensitivityIsInMillivoltsPerNewton()
+        {
+            var defaults = Iepe.DynamicForce.SensorCapabilities.DefaultSensorParameters;
+            var capabilities = (Iepe.DynamicForce.SensorCapabilities)device.CapabilitiesForSensorType(SensorType.DynamicForce, "Dev1/ai0");
+            var sensor = new Iepe.DynamicForce.SensorParameters(-1, 1, Units.Newtons, defaults.Sensitivity, defaults.SensitivityUnits);
+            var channel = new Iepe.ChannelParameters("f", true, "Dev1/ai0", TerminalConfiguration.Differential, Coupling.AC, ExcitationSource.Internal, 0.004);
+
+            // 5 V at 2.25 mV/N is about 2222 N.
+            Assert.Equal(5 / 2.25e-3, capabilities.GetMaximumRange(device, channel, sensor).Maximum, 6);
+        }
+
         [Theory]
         [InlineData("Dev1/ai0", new[] { 0.002, 0.004 }, 20e3)]
         [InlineData("Dev2/ai1", new[] { 0.004, 0.01 }, 10e3)]

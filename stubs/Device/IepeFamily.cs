@@ -18,7 +18,9 @@ namespace NationalInstruments.InstrumentFramework.SimulatedDevice
         {
             { Units.MilliVoltsPerGravity, Tuple.Create(1e-3, Units.Gravity, (UnitConverterDelegate)UnitConverterUtility.ConvertAccelerationUnits) },
             { Units.VoltsPerNewton, Tuple.Create(1.0, Units.Newtons, (UnitConverterDelegate)UnitConverterUtility.ConvertForceUnits) },
+            { Units.MillivoltsPerNewton, Tuple.Create(1e-3, Units.Newtons, (UnitConverterDelegate)UnitConverterUtility.ConvertForceUnits) },
             { Units.VoltsPerPoundForce, Tuple.Create(1.0, Units.Pounds, (UnitConverterDelegate)UnitConverterUtility.ConvertForceUnits) },
+            { Units.MillivoltsPerPoundForce, Tuple.Create(1e-3, Units.Pounds, (UnitConverterDelegate)UnitConverterUtility.ConvertForceUnits) },
             { Units.MillivoltsPerPascal, Tuple.Create(1e-3, Units.Pascals, (UnitConverterDelegate)UnitConverterUtility.ConvertPressureUnits) },
             { Units.MillivoltsPerMillimeterPerSecond, Tuple.Create(1e-3, Units.MillimetersPerSecond, (UnitConverterDelegate)UnitConverterUtility.ConvertVelocityUnits) },
             { Units.MillivoltsPerInchPerSecond, Tuple.Create(1e-3, Units.InchesPerSecond, (UnitConverterDelegate)UnitConverterUtility.ConvertVelocityUnits) },

@@ -12,12 +12,12 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.DynamicForce
         }
 
         /// <summary>
-        /// Defaults pair the 2.25 sensitivity with volts per newton.
+        /// Defaults pair the 2.25 sensitivity with millivolts per newton.
         /// </summary>
         internal SensorParameters()
         : base(SensorType.DynamicForce, SensorCapabilities.DefaultSensorSensitivity)
         {
-            SensitivityUnits = Units.VoltsPerNewton;
+            SensitivityUnits = Units.MillivoltsPerNewton;
         }
 
         public override Units SensitivityUnits { get; protected set; }

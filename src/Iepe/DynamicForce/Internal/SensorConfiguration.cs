@@ -17,8 +17,8 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.DynamicForce.
         {
             var sensorUnitsDictionary = new Dictionary<Units, string>()
             {
-                {InstrumentFramework.Units.VoltsPerNewton, NationalInstruments.InstrumentFramework.Resources.Strings.MilliVoltsPerNewton},
-                {InstrumentFramework.Units.VoltsPerPoundForce, NationalInstruments.InstrumentFramework.Resources.Strings.MilliVoltsPerPoundForce}
+                {InstrumentFramework.Units.MillivoltsPerNewton, NationalInstruments.InstrumentFramework.Resources.Strings.MilliVoltsPerNewton},
+                {InstrumentFramework.Units.MillivoltsPerPoundForce, NationalInstruments.InstrumentFramework.Resources.Strings.MilliVoltsPerPoundForce}
             };
 
             // The sensitivity is unbounded in both directions and starts at positive infinity
@@ -27,7 +27,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.DynamicForce.
                 AttributeAccessBehavior.MonitorModeReadOnly,
                 UpdateBehavior.RunModeExternal,
                 new HelpSource("AnalogInput.Iepe.DynamicForce.SensorSensitivity"),
-                UnitsFactory.CreateSensitivityUnits(InstrumentFramework.Units.VoltsPerNewton, InstrumentFramework.Units.NewtonsPerVolt),
+                UnitsFactory.CreateSensitivityUnits(InstrumentFramework.Units.MillivoltsPerNewton, InstrumentFramework.Units.NewtonsPerVolt),
                 double.NegativeInfinity,
                 double.PositiveInfinity,
                 double.PositiveInfinity);
@@ -37,7 +37,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.DynamicForce.
                 UpdateBehavior.RunModeExternal,
                 new HelpSource("AnalogInput.Iepe.DynamicForce.SensorSensitivityUnits"),
                 sensorUnitsDictionary,
-                InstrumentFramework.Units.VoltsPerNewton);
+                InstrumentFramework.Units.MillivoltsPerNewton);
 
             // Holds the units the sensitivity is currently expressed in, so it must start equal to
             // SensorSensitivityUnits.
@@ -46,7 +46,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.DynamicForce.
                 UpdateBehavior.RunModeExternal,
                 new HelpSource("AnalogInput.Iepe.DynamicForce.PreviousSensorSensitivityUnits"),
                 sensorUnitsDictionary,
-                InstrumentFramework.Units.VoltsPerNewton);
+                InstrumentFramework.Units.MillivoltsPerNewton);
         }
 
         private SensorConfiguration(SensorConfiguration clone)
