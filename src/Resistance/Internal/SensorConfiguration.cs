@@ -178,9 +178,6 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Resistance.Interna
             // entered by the user.
             ExternalExcitationValue.CurrentValue = sensorParameters.ExcitationValue;
             var sourceCapabilities = (ISourceCapabilities)DeviceCapabilities.CapabilitiesForSource(source);
-            // Queried before the connection type and excitation source are reset, so it reflects
-            // the connection type already held.
-            var supportedExcitationSources = sourceCapabilities.GetSupportedCurrentExcitationSourcesForSensor(SensorParameters);
 
             var supportedResistanceConnectionTypes = resistanceSensorCapabilities.GetSupportedResistanceConnectionTypes(source);
             ResistanceConnection.UpdateSupportedValues(
@@ -193,6 +190,9 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Resistance.Interna
                 supportedResistanceConnectionTypes.Contains(ResistanceConnection.CurrentValue) ? ResistanceConnection.CurrentValue : supportedResistanceConnectionTypes.First());
 
             ResetExcitationSourceAttribute(resistanceSensorCapabilities, source);
+            // Queried after the connection type is reset, so it reflects the new connection type,
+            // as the excitation source just reset does.
+            var supportedExcitationSources = sourceCapabilities.GetSupportedCurrentExcitationSourcesForSensor(SensorParameters);
 
             if (supportedExcitationSources.Contains(AnalogInput.ExcitationSource.Internal))
             {
