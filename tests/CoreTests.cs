@@ -101,6 +101,12 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
             var loaded = new ScaleConfiguration(simulation.Capabilities());
             lexicon.ExchangeConfiguration(file, lexicon.ScaleConfiguration, loaded, false);
             Assert.Equal((2.5, -1.0), (loaded.Slope.CurrentValue, loaded.YIntercept.CurrentValue));
+
+            // A negative slope keeps its sign and swaps the ends of the range: 0..5 becomes -11..-1.
+            loaded.Slope.CurrentValue = -2;
+            double minimum = 0, maximum = 5;
+            loaded.UpdateRange(ref minimum, ref maximum);
+            Assert.Equal((-11.0, -1.0), (minimum, maximum));
         }
 
         [Fact]

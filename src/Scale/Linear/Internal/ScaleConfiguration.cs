@@ -8,7 +8,7 @@ using NationalInstruments.Controls;
 namespace NationalInstruments.InstrumentFramework.AnalogInput.Scale.Linear.Internal
 {
 	/// <summary>
-	/// Linear scale that maps a reading x to x * |Slope| + YIntercept and exposes both values as
+	/// Linear scale that maps a reading x to x * Slope + YIntercept and exposes both values as
 	/// editable, synchronized attributes.
 	/// </summary>
 	internal sealed class ScaleConfiguration
@@ -69,14 +69,15 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Scale.Linear.Inter
 
 		/// <summary>
 		/// Both ends are mapped through the same scale; for example, with slope -2 and intercept 1,
-		/// the range [0, 5] becomes [1, 11].
+		/// the range [0, 5] becomes [-9, 1].
 		/// </summary>
 		public override void UpdateRange(ref double minimum, ref double maximum)
 		{
-			// Because the absolute slope is used, minimum stays at or below maximum for any
-			// ordered input range.
-			minimum = ApplyScale(minimum);
-			maximum = ApplyScale(maximum);
+			// A negative slope swaps the ends, so the smaller scaled end becomes the minimum.
+			double scaledMinimum = ApplyScale(minimum);
+			double scaledMaximum = ApplyScale(maximum);
+			minimum = Math.Min(scaledMinimum, scaledMaximum);
+			maximum = Math.Max(scaledMinimum, scaledMaximum);
 		}
 		
 		protected override void ResetScale()
@@ -115,9 +116,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Scale.Linear.Inter
 
 		private double ApplyScale(double data)
 		{
-			// The slope's sign is dropped here, so slopes of 2 and -2 give the same result, for
-			// example 3 * 2 + 1 = 7.
-			return (data * Math.Abs(Slope.CurrentValue)) + YIntercept.CurrentValue;
+			return (data * Slope.CurrentValue) + YIntercept.CurrentValue;
 		}
 	}
 }
