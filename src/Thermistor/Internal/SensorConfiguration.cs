@@ -209,6 +209,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermistor.Interna
             var thermistorSensorParameters = (SensorParameters) baseSensorParameters;
             var excitationChannelParameters = (ChannelParametersWithExcitation) baseChannelParameters;
             ThermistorExcitationType.CurrentValue = thermistorSensorParameters.ThermistorExcitationType;
+            FollowReadExcitationType();
             ResistanceConnection.CurrentValue = thermistorSensorParameters.ResistanceConnection;
             ExcitationSource.CurrentValue = excitationChannelParameters.ExcitationSource;
             ExcitationValue.CurrentValue = thermistorSensorParameters.ExcitationValue;
@@ -227,14 +228,9 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermistor.Interna
             // ReSharper disable ConvertToLocalFunction
             ConfigurationLexicon l = lexicon;
             lexicon.ExchangeConfiguration(container, l.ThermistorExcitationType, ThermistorExcitationType, export);
-            // On load, the previous type follows the loaded one, so the next UpdateSensor does not
-            // take the load for a type change, and the value loads in that type's units and bounds.
             if (!export)
             {
-                PreviousThermistorExcitationType = ThermistorExcitationType.CurrentValue;
-                var isCurrent = ThermistorExcitationType.CurrentValue == NationalInstruments.InstrumentFramework.AnalogInput.ThermistorExcitationType.Current;
-                ExcitationValue.UpdateRange(0, isCurrent ? MaximumCurrentExcitation : MaximumVoltageExcitation,
-                    UnitsFactory.CreateMetricUnits(isCurrent ? InstrumentFramework.Units.Amps : InstrumentFramework.Units.Volts));
+                FollowReadExcitationType();
             }
             lexicon.ExchangeConfiguration(container, l.ResistanceConnection, ResistanceConnection, export);
             lexicon.ExchangeConfiguration(container, l.ExcitationSource, ExcitationSource, export);
@@ -244,6 +240,18 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermistor.Interna
             lexicon.ExchangeConfiguration(container, l.ThermistorC, C, export);
             lexicon.ExchangeConfiguration(container, l.ThermistorR1, R1, export);
             // ReSharper restore ConvertToLocalFunction
+        }
+
+        /// <summary>
+        /// On a load or a query, the previous type follows the type read, so the next UpdateSensor
+        /// does not take it for a type change, and the value is read in that type's units and bounds.
+        /// </summary>
+        private void FollowReadExcitationType()
+        {
+            PreviousThermistorExcitationType = ThermistorExcitationType.CurrentValue;
+            var isCurrent = ThermistorExcitationType.CurrentValue == NationalInstruments.InstrumentFramework.AnalogInput.ThermistorExcitationType.Current;
+            ExcitationValue.UpdateRange(0, isCurrent ? MaximumCurrentExcitation : MaximumVoltageExcitation,
+                UnitsFactory.CreateMetricUnits(isCurrent ? InstrumentFramework.Units.Amps : InstrumentFramework.Units.Volts));
         }
 
         /// <summary>
