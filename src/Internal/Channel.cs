@@ -262,7 +262,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
             configurationPaneViewModelAttributes.Add(activeSensorConfigurationGroup);
 
             IGroupViewModelAttribute advancedGroup = ViewModelAttributeFactory.CreateGroupViewModelAttribute(Resources.Strings.Advanced, false, false, null,
-                new HelpSource(this, "AdvanceGroup))"));
+                new HelpSource(this, "AdvanceGroup"));
             // Only the attributes marked for the configuration pane are kept. The table applies
             // its own ShowInTable filter to the same list.
             advancedGroup.Children = CreateAdvancedGroupViewModelAttributes(instrument, advancedGroup).Where(a => a.ShowInConfigurationPane);

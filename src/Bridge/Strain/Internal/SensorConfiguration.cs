@@ -154,10 +154,10 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Strain.Inte
 					NumericTextBoxInteractionModes.NoSelectionOnActivated),
 				PoissonRatio.CreateDoubleViewModelAttribute(instrument, strainConfigurationGroup,
 					Strings.PoissonRatio,
-					NumericTextBoxInteractionModes.NoSelectionOnActivated),
-				LeadResistance.CreateDoubleViewModelAttribute(instrument, bridgeConfigurationGroup,
-					Strings.LeadWireResistance, NumericTextBoxInteractionModes.NoSelectionOnActivated)
+					NumericTextBoxInteractionModes.NoSelectionOnActivated)
 			};
+			commonBridgeViewModelAttributes.Add(LeadResistance.CreateDoubleViewModelAttribute(instrument, bridgeConfigurationGroup,
+					Strings.LeadWireResistance, NumericTextBoxInteractionModes.NoSelectionOnActivated));
 
 			// Children are assigned only after both child lists exist, because the lists are built
 			// against these groups as parents.
