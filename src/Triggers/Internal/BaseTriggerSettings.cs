@@ -331,7 +331,6 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal 
             // If no type has any terminal, the list shrinks to a single visible None entry. Any
             // other current type then fails the check in UpdateTriggerTypeAttribute.
             if (HasSupportedTerminals()) {
-                var supportedTriggerTypes = SupportedTriggerTypes;
                 foreach (var uiStringForTriggerTypeItem in UIStringForTriggerType) {
                     var triggerType = uiStringForTriggerTypeItem.Key;
                     var uiString = uiStringForTriggerTypeItem.Value;
