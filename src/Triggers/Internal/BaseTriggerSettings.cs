@@ -309,7 +309,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Triggers.Internal 
             }
         }
 
-        private IEnumerable<string> GetSupportedTerminalsForTriggerType(TriggerType triggerType, IEnumerable<string> enabledChannels) {
+        private IEnumerable<string> GetSupportedTerminalsForTriggerType(TriggerType triggerType, IEnumerable<string> enabledChannelSources) {
             if (triggerConfigurationForTriggerType.ContainsKey(triggerType)) {
                 return triggerConfigurationForTriggerType[triggerType].GetSupportedTerminals(DeviceCapabilities, EnabledChannelSources);
             } else {
