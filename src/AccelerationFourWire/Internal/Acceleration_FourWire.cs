@@ -222,49 +222,49 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationFourWi
 		protected override void ResetSensor(AnalogInput.ISensorCapabilities sensorCapabilities, string source)
 		{
 			SensorParameters defaultSensorParameters = SensorCapabilities.DefaultSensorParameters;
-			ISensorCapabilities sensorCapabilities2 = (ISensorCapabilities)sensorCapabilities;
-			IEnumerable<Units> supportedSensitivityUnitses = sensorCapabilities2.GetSupportedSensitivityUnits(source);
-			IEnumerable<ExcitationSource> supportedExcitationSources = sensorCapabilities2.GetSupportedExcitationSources(source);
-			Units defaultSensitivityUnits = sensorCapabilities2.GetDefaultSensitivityUnits(source);
-			ExcitationSource defaultExcitationSource = sensorCapabilities2.GetDefaultExcitationSource(source);
-			double supportedExcitationVoltage = sensorCapabilities2.GetDefaultExcitationVoltage(source);
+			ISensorCapabilities fourWireSensorCapabilities = (ISensorCapabilities)sensorCapabilities;
+			IEnumerable<Units> supportedSensitivityUnits = fourWireSensorCapabilities.GetSupportedSensitivityUnits(source);
+			IEnumerable<ExcitationSource> supportedExcitationSources = fourWireSensorCapabilities.GetSupportedExcitationSources(source);
+			Units defaultSensitivityUnits = fourWireSensorCapabilities.GetDefaultSensitivityUnits(source);
+			ExcitationSource defaultExcitationSource = fourWireSensorCapabilities.GetDefaultExcitationSource(source);
+			double defaultExcitationVoltage = fourWireSensorCapabilities.GetDefaultExcitationVoltage(source);
 			Dictionary<ExcitationSource, string> excitationSourcesEnumDictionary = new Dictionary<ExcitationSource, string>();
-			foreach (ExcitationSource item in supportedExcitationSources)
+			foreach (ExcitationSource excitationSource in supportedExcitationSources)
 			{
 				// The display text is looked up by the enum name in the resources. A missing
 				// resource gives null text.
-				string enumDisplayValue = Strings.ResourceManager.GetString(item.ToString(), Strings.Culture);
-				excitationSourcesEnumDictionary.Add(item, enumDisplayValue);
+				string enumDisplayValue = Strings.ResourceManager.GetString(excitationSource.ToString(), Strings.Culture);
+				excitationSourcesEnumDictionary.Add(excitationSource, enumDisplayValue);
 			}
 			// Internal voltages are refreshed only when Internal excitation is supported. First()
 			// throws if that list is empty.
 			if (supportedExcitationSources.Contains(AnalogInput.ExcitationSource.Internal))
 			{
-				IEnumerable<double> supportedExcitationVoltages = sensorCapabilities2.GetSupportedExcitationVoltages(source);
+				IEnumerable<double> supportedExcitationVoltages = fourWireSensorCapabilities.GetSupportedExcitationVoltages(source);
 				Dictionary<double, string> supportedExcitationVoltagesEnumDictionary = new Dictionary<double, string>();
-				foreach (double item2 in supportedExcitationVoltages)
+				foreach (double excitationVoltage in supportedExcitationVoltages)
 				{
 					// For example, 2.5 is shown as "2.50 V".
-					string enumDisplayValue2 = string.Concat(item2.ToString("F2") + " " + NationalInstruments.InstrumentFramework.Resources.Strings.V);
-					supportedExcitationVoltagesEnumDictionary.Add(item2, enumDisplayValue2);
+					string enumDisplayValue = excitationVoltage.ToString("F2") + " " + NationalInstruments.InstrumentFramework.Resources.Strings.V;
+					supportedExcitationVoltagesEnumDictionary.Add(excitationVoltage, enumDisplayValue);
 				}
 				InternalExcitationVoltage.UpdateSupportedEnumValuePairsAndValue(supportedExcitationVoltagesEnumDictionary, supportedExcitationVoltages.First());
 			}
-			Dictionary<Units, string> supportedSensitivityUnits = new Dictionary<Units, string>();
-			foreach (Units item3 in supportedSensitivityUnitses)
+			Dictionary<Units, string> sensitivityUnitsEnumDictionary = new Dictionary<Units, string>();
+			foreach (Units units in supportedSensitivityUnits)
 			{
-				IUnits sensitivityUnits = UnitsFactory.CreateSensitivityUnits(item3, UnitsEnum.Gravity);
-				supportedSensitivityUnits.Add(item3, sensitivityUnits.FormattedUnits);
+				IUnits sensitivityUnits = UnitsFactory.CreateSensitivityUnits(units, UnitsEnum.Gravity);
+				sensitivityUnitsEnumDictionary.Add(units, sensitivityUnits.FormattedUnits);
 			}
 			SensorSensitivity.CurrentValue = defaultSensorParameters.Sensitivity;
 			ExcitationSource.UpdateSupportedEnumValuePairsAndValue(excitationSourcesEnumDictionary, defaultExcitationSource);
 			// The external voltage takes the source's default excitation voltage, not the default
 			// from DefaultSensorParameters.
-			ExternalExcitationVoltage.CurrentValue = supportedExcitationVoltage;
-			SensorSensitivityUnits.UpdateSupportedEnumValuePairsAndValue(supportedSensitivityUnits, defaultSensitivityUnits);
+			ExternalExcitationVoltage.CurrentValue = defaultExcitationVoltage;
+			SensorSensitivityUnits.UpdateSupportedEnumValuePairsAndValue(sensitivityUnitsEnumDictionary, defaultSensitivityUnits);
 			// Previous is reset together with the units so that the reset does not trigger a
 			// conversion in UpdateSensor.
-			PreviousSensorSensitivityUnits.UpdateSupportedEnumValuePairsAndValue(supportedSensitivityUnits, defaultSensitivityUnits);
+			PreviousSensorSensitivityUnits.UpdateSupportedEnumValuePairsAndValue(sensitivityUnitsEnumDictionary, defaultSensitivityUnits);
 			ExcitationForScaling.CurrentValue = defaultSensorParameters.UseExcitationForScaling;
 		}
 
