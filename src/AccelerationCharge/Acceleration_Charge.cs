@@ -46,7 +46,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.AccelerationCharge
 		internal SensorParameters()
 			: base(SensorType.AccelerationCharge)
 		{
-			Sensitivity = 100.0;
+			Sensitivity = SensorCapabilities.DefaultSensorSensitivity;
 			SensitivityUnits = Units.MilliVoltsPerGravity;
 		}
 	}
