@@ -55,7 +55,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermocouple.Inter
                 UnitsFactory.CreateMetricUnits(DefaultUnits),
                 AbsoluteZeroInCelsius,
                 double.PositiveInfinity,
-                27);
+                SensorCapabilities.DefaultCjcConstantTemperature);
         }
 
         /// <summary>
@@ -286,7 +286,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermocouple.Inter
             // Reset to 27 °C, matching the constructor default; CJC source and sensor source are
             // left unchanged here.
             CjcConstantTemperature.UpdateRangeAndValue(
-                27,
+                SensorCapabilities.DefaultCjcConstantTemperature,
                 CjcConstantTemperature.Minimum,
                 CjcConstantTemperature.Maximum,
                 UnitsFactory.CreateMetricUnits(DefaultUnits));
