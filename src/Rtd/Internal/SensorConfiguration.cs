@@ -209,19 +209,17 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Rtd.Internal
 
         protected override void ExchangeSensorConfiguration(ConfigurationLexicon lexicon, JContainer container, bool export)
         {
-            // Short alias for the lexicon's key names; each key pairs with the attribute of the
-            // same meaning, and the same order serves both export and import.
-            var l = lexicon;
-
-            lexicon.ExchangeConfiguration(container, l.ResistanceConnection, ResistanceConnection, export);
-            lexicon.ExchangeConfiguration(container, l.ExcitationSource, ExcitationSource, export);
-            lexicon.ExchangeConfiguration(container, l.ExternalExcitationValue, ExternalExcitationValue, export);
-            lexicon.ExchangeConfiguration(container, l.InternalExcitationValue, InternalExcitationValue, export);
-            lexicon.ExchangeConfiguration(container, l.RtdType, RtdType, export);
-            lexicon.ExchangeConfiguration(container, l.RtdR0, R0, export);
-            lexicon.ExchangeConfiguration(container, l.RtdA, A, export);
-            lexicon.ExchangeConfiguration(container, l.RtdB, B, export);
-            lexicon.ExchangeConfiguration(container, l.RtdC, C, export);
+            // Each key pairs with the attribute of the same meaning, and the same order serves
+            // both export and import.
+            lexicon.ExchangeConfiguration(container, lexicon.ResistanceConnection, ResistanceConnection, export);
+            lexicon.ExchangeConfiguration(container, lexicon.ExcitationSource, ExcitationSource, export);
+            lexicon.ExchangeConfiguration(container, lexicon.ExternalExcitationValue, ExternalExcitationValue, export);
+            lexicon.ExchangeConfiguration(container, lexicon.InternalExcitationValue, InternalExcitationValue, export);
+            lexicon.ExchangeConfiguration(container, lexicon.RtdType, RtdType, export);
+            lexicon.ExchangeConfiguration(container, lexicon.RtdR0, R0, export);
+            lexicon.ExchangeConfiguration(container, lexicon.RtdA, A, export);
+            lexicon.ExchangeConfiguration(container, lexicon.RtdB, B, export);
+            lexicon.ExchangeConfiguration(container, lexicon.RtdC, C, export);
         }
 
         protected override void ResetSensor(NationalInstruments.InstrumentFramework.AnalogInput.ISensorCapabilities sensorCapabilities, string source)

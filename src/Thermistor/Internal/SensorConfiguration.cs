@@ -225,21 +225,18 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Thermistor.Interna
         /// </summary>
         protected override void ExchangeSensorConfiguration(ConfigurationLexicon lexicon, JContainer container, bool export)
         {
-            // ReSharper disable ConvertToLocalFunction
-            ConfigurationLexicon l = lexicon;
-            lexicon.ExchangeConfiguration(container, l.ThermistorExcitationType, ThermistorExcitationType, export);
+            lexicon.ExchangeConfiguration(container, lexicon.ThermistorExcitationType, ThermistorExcitationType, export);
             if (!export)
             {
                 FollowReadExcitationType();
             }
-            lexicon.ExchangeConfiguration(container, l.ResistanceConnection, ResistanceConnection, export);
-            lexicon.ExchangeConfiguration(container, l.ExcitationSource, ExcitationSource, export);
-            lexicon.ExchangeConfiguration(container, l.ExcitationValue, ExcitationValue, export);
-            lexicon.ExchangeConfiguration(container, l.ThermistorA, A, export);
-            lexicon.ExchangeConfiguration(container, l.ThermistorB, B, export);
-            lexicon.ExchangeConfiguration(container, l.ThermistorC, C, export);
-            lexicon.ExchangeConfiguration(container, l.ThermistorR1, R1, export);
-            // ReSharper restore ConvertToLocalFunction
+            lexicon.ExchangeConfiguration(container, lexicon.ResistanceConnection, ResistanceConnection, export);
+            lexicon.ExchangeConfiguration(container, lexicon.ExcitationSource, ExcitationSource, export);
+            lexicon.ExchangeConfiguration(container, lexicon.ExcitationValue, ExcitationValue, export);
+            lexicon.ExchangeConfiguration(container, lexicon.ThermistorA, A, export);
+            lexicon.ExchangeConfiguration(container, lexicon.ThermistorB, B, export);
+            lexicon.ExchangeConfiguration(container, lexicon.ThermistorC, C, export);
+            lexicon.ExchangeConfiguration(container, lexicon.ThermistorR1, R1, export);
         }
 
         /// <summary>
