@@ -175,18 +175,17 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Charge.Internal
                                                             JContainer container,
                                                             bool export)
         {
-            var l = lexicon;
             // On export the type is derived from the switch before it is written; on import it is
             // read first and then drives the switch. Swapping either order would save or load a
             // stale value.
             if (export)
             {
                 activeScaleType.CurrentValue = ScaleEnabled.CurrentValue ? Scale.ScaleType.Linear : Scale.ScaleType.None;
-                lexicon.ExchangeConfiguration(container, l.ActiveScaleType, activeScaleType, export);
+                lexicon.ExchangeConfiguration(container, lexicon.ActiveScaleType, activeScaleType, export);
             }
             else
             {
-                lexicon.ExchangeConfiguration(container, l.ActiveScaleType, activeScaleType, export);
+                lexicon.ExchangeConfiguration(container, lexicon.ActiveScaleType, activeScaleType, export);
                 // Any stored type other than Linear, None included, leaves scaling off.
                 ScaleEnabled.CurrentValue = activeScaleType.CurrentValue == Scale.ScaleType.Linear;
             }

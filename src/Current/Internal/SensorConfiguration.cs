@@ -192,9 +192,8 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Current.Internal
                                                             JContainer container,
                                                             bool export)
         {
-            var l = lexicon;
-            lexicon.ExchangeConfiguration(container, l.ShuntLocation, ShuntLocation, export);
-            lexicon.ExchangeConfiguration(container, l.ShuntValue, ShuntValue, export);
+            lexicon.ExchangeConfiguration(container, lexicon.ShuntLocation, ShuntLocation, export);
+            lexicon.ExchangeConfiguration(container, lexicon.ShuntValue, ShuntValue, export);
         }
 
         protected override void ResetSensor(AnalogInput.ISensorCapabilities sensorCapabilities, string source)
