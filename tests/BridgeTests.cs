@@ -18,7 +18,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
 
         [Theory]
         [InlineData(SensorType.CustomVoltageExcitation)]
-        public void BridgeCapabilitiesDefaultToTheFirstChoicesAndAskTheSourceForShunts(SensorType sensorType)
+        public void BridgeCapabilitiesDefaultToInternalExcitationAtTheFirstVoltageThatExcites(SensorType sensorType)
         {
             var capabilities = Capabilities<Bridge.ISensorCapabilities>(sensorType);
 
@@ -28,7 +28,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
         }
 
         [Fact]
-        public void CustomBridgeScalesByExcitationAndRoutesEachSourceToItsDevice()
+        public void CustomBridgeRoutesEachSourceToItsDevice()
         {
             var externalOnly = new Custom.SensorCapabilities(new[] { OtherSource }, new[] { Units.VoltsPerVolt }, new[] { BridgeConfiguration.HalfBridge }, ExternalOnly, Voltages, false, null, null);
             var composite = new Custom.Internal.CompositeSensorCapabilities(new AnalogInput.ISensorCapabilities[] { externalOnly, Capabilities<Custom.SensorCapabilities>(SensorType.CustomVoltageExcitation) });
@@ -50,7 +50,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
 
         [Theory]
         [InlineData(SensorType.BridgeForce, Units.Newtons)]
-        public void LoadCellDefaultsToItsTypesSensitivityOnAFullBridge(SensorType sensorType, Units units)
+        public void LoadCellBridgeResistanceComesFromTheMemberThatOwnsTheSource(SensorType sensorType, Units units)
         {
             var capabilities = Capabilities<LoadCell.SensorCapabilities>(sensorType);
             var other = new LoadCell.SensorCapabilities(new[] { OtherSource }, new[] { units }, new[] { BridgeConfiguration.FullBridge }, ExternalOnly, Voltages, false, null, null, 1000);

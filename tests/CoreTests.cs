@@ -120,7 +120,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
         }
 
         [Fact]
-        public void VoltageSensorDefaultsRangeAndExcitationOnTheDevice()
+        public void VoltageSensorDefaultsExcitationOnTheDevice()
         {
             var simulation = new Simulation();
             var capabilities = (Voltage.ISensorCapabilities)simulation.Capabilities().CapabilitiesForSensorType(SensorType.Voltage, "Dev1/ai1");

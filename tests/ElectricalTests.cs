@@ -30,7 +30,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
         }
 
         [Fact]
-        public void CurrentShuntIsTheDevicesInternalResistorFirstAndItsValueInOhms()
+        public void CurrentShuntIsTheDevicesInternalResistorFirst()
         {
             var current = new Current.Internal.CompositeSensorCapabilities(Members(SensorType.Current));
             current.GetSupportedShuntLocations(Devices, "Dev2/ai1", out var location);

@@ -21,7 +21,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
             => getMaximumRange(Dev1, new ChannelParameters("T0", true, "Dev1/ai1", TerminalConfiguration.Differential, Coupling.DC), sensorParameters);
 
         [Fact]
-        public void RtdDefaultsToTwoWirePt3750AndItsCompositeAsksTheMemberOwningTheSource()
+        public void RtdCompositeAsksTheMemberOwningTheSource()
         {
             var composite = new Rtd.Internal.CompositeSensorCapabilities(new[] { Dev1Capabilities(SensorType.Rtd), new Rtd.SensorCapabilities(Dev2, Celsius,
                 new[] { ResistanceConnectionType.FourWire }, new[] { ExcitationSource.External }, new[] { RtdType.Custom }, new[] { 0.002 }, DefaultRange) });
@@ -56,7 +56,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Tests
         }
 
         [Fact]
-        public void ThermocoupleDefaultsToTypeJWithBuiltInCjcAndItsCompositeAsksTheMemberOwningTheSource()
+        public void ThermocoupleCompositeAsksTheMemberOwningTheSource()
         {
             var composite = new Thermocouple.Internal.CompositeSensorCapabilities(new[] { Dev1Capabilities(SensorType.Thermocouple),
                 new Thermocouple.SensorCapabilities(Dev2, Celsius, new[] { Thermocouple.ThermocoupleType.K }, new[] { CjcSource.BuiltIn }, DefaultRange) });
