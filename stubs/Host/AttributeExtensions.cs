@@ -15,7 +15,7 @@ namespace NationalInstruments.InstrumentFramework
         IBooleanViewModelAttribute CreateBooleanViewModelAttribute(IInstrument instrument, IGroupViewModelAttribute parent, string label, BooleanControlType controlType);
     }
 
-    public static class BridgeAttributeExtensions
+    public static class AttributeExtensions
     {
         public static IBooleanViewModelAttribute CreateBooleanViewModelAttribute(this IBooleanAttribute attribute, IInstrument instrument, IGroupViewModelAttribute parent, string label, BooleanControlType controlType)
             => new ViewModelAttribute(instrument, attribute, parent, label) { Options = controlType };

@@ -200,7 +200,7 @@ namespace NationalInstruments.InstrumentFramework
         public BooleanAttribute(AttributeAccessBehavior a, UpdateBehavior u, IHelpSource h, bool value) : base(a, u, h, value) { }
         public IBooleanAttribute Duplicate() => CopyState(new BooleanAttribute(AccessBehavior, UpdateBehavior, HelpSource, CurrentValue));
         public IBooleanViewModelAttribute CreateBooleanViewModelAttribute(IInstrument instrument, IGroupViewModelAttribute parent, string label, BooleanControlType controlType)
-            => BridgeAttributeExtensions.CreateBooleanViewModelAttribute(this, instrument, parent, label, controlType);
+            => AttributeExtensions.CreateBooleanViewModelAttribute(this, instrument, parent, label, controlType);
     }
 
     public class StringAttribute : Attribute<string>, IStringAttribute
