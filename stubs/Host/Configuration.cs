@@ -81,20 +81,20 @@ namespace NationalInstruments.InstrumentFramework
         {
             if (export)
             {
-                var array = new JArray();
+                var sections = new JArray();
                 foreach (var channel in channels)
                 {
                     var section = new JObject();
                     channel.ExchangeConfiguration(this, section, true);
-                    array.Add(section);
+                    sections.Add(section);
                 }
 
-                container[key] = array;
+                container[key] = sections;
             }
-            else if (container[key] is JArray array)
+            else if (container[key] is JArray sections)
             {
-                for (int i = 0; i < Math.Min(array.Count, channels.Count); ++i)
-                    channels[i].ExchangeConfiguration(this, (JContainer)array[i], false);
+                for (int i = 0; i < Math.Min(sections.Count, channels.Count); ++i)
+                    channels[i].ExchangeConfiguration(this, (JContainer)sections[i], false);
             }
         }
     }
