@@ -1,5 +1,5 @@
-// Stand-in for the host application's framework (not the real framework): the instrument, its
-// memento and operations base classes, called the way the host calls them.
+// Stand-in for the host application's framework (not the real framework): the instrument's factory,
+// interfaces and parameters, its display settings, data store and driver attributes.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
