@@ -58,7 +58,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
 		/// affecting the source.
 		/// </summary>
 		protected SensorConfiguration(SensorConfiguration clone)
-			: base((NationalInstruments.InstrumentFramework.AnalogInput.Internal.SensorConfiguration)clone)
+			: base(clone)
 		{
 			this.BridgeConfiguration = clone.BridgeConfiguration.Duplicate();
 			this.ExcitationSource = clone.ExcitationSource.Duplicate();
@@ -181,7 +181,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
 		/// </summary>
 		public override IEnumerable<IAttribute> GetAttributesCausingLayoutChange()
 		{
-			return new List<IAttribute> { (IAttribute)this.ExcitationSource, SupportsShuntCalibration, this.ShuntCalibrationSource };
+			return new List<IAttribute> { this.ExcitationSource, SupportsShuntCalibration, this.ShuntCalibrationSource };
 		}
 
 		public override IChannelParameters CreateChannelParameters(String name, Boolean enabled, String source, TerminalConfiguration terminalConfiguration, Coupling coupling)
