@@ -271,17 +271,16 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
 		/// </summary>
 		protected sealed override void ExchangeSensorConfiguration(ConfigurationLexicon lexicon, JContainer container, Boolean export)
 		{
-			var currentLexicon = lexicon;
-			lexicon.ExchangeConfiguration(container, currentLexicon.BridgeConfiguration, this.BridgeConfiguration, export);
-			lexicon.ExchangeConfiguration(container, currentLexicon.ExcitationSource, this.ExcitationSource, export);
-			lexicon.ExchangeConfiguration(container, currentLexicon.ExternalExcitationValue, ExternalExcitationVoltage, export);
-			lexicon.ExchangeConfiguration(container, currentLexicon.InternalExcitationValue, InternalExcitationVoltage, export);
-			lexicon.ExchangeConfiguration(container, currentLexicon.InitialVoltage, InitialVoltage, export);
-			lexicon.ExchangeConfiguration(container, currentLexicon.EnableNullOffsetForCalibration, EnableNullOffset, export);
-			lexicon.ExchangeConfiguration(container, currentLexicon.MeasureInitialVoltageForCalibration, MeasureInitialVoltage, export);
-			lexicon.ExchangeConfiguration(container, currentLexicon.EnableShuntCalibration, EnableShuntCalibration, export);
-			lexicon.ExchangeConfiguration(container, currentLexicon.GainAdjustmentForCalibration, GainAdjustment, export);
-			lexicon.ExchangeConfiguration(container, currentLexicon.MeasureGainAdjustmentForCalibration, MeasureGainAdjustment, export);
+			lexicon.ExchangeConfiguration(container, lexicon.BridgeConfiguration, this.BridgeConfiguration, export);
+			lexicon.ExchangeConfiguration(container, lexicon.ExcitationSource, this.ExcitationSource, export);
+			lexicon.ExchangeConfiguration(container, lexicon.ExternalExcitationValue, ExternalExcitationVoltage, export);
+			lexicon.ExchangeConfiguration(container, lexicon.InternalExcitationValue, InternalExcitationVoltage, export);
+			lexicon.ExchangeConfiguration(container, lexicon.InitialVoltage, InitialVoltage, export);
+			lexicon.ExchangeConfiguration(container, lexicon.EnableNullOffsetForCalibration, EnableNullOffset, export);
+			lexicon.ExchangeConfiguration(container, lexicon.MeasureInitialVoltageForCalibration, MeasureInitialVoltage, export);
+			lexicon.ExchangeConfiguration(container, lexicon.EnableShuntCalibration, EnableShuntCalibration, export);
+			lexicon.ExchangeConfiguration(container, lexicon.GainAdjustmentForCalibration, GainAdjustment, export);
+			lexicon.ExchangeConfiguration(container, lexicon.MeasureGainAdjustmentForCalibration, MeasureGainAdjustment, export);
 			ExchangeBridgeSensorConfiguration(lexicon, container, export);
 		}
 

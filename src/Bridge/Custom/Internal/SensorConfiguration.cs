@@ -162,8 +162,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Custom.Inte
 
     protected override void ExchangeBridgeSensorConfiguration(ConfigurationLexicon lexicon, JContainer container, bool export)
     {
-      var l = lexicon;
-      lexicon.ExchangeConfiguration(container, l.ExcitationForScaling, ExcitationForScaling, export);
+      lexicon.ExchangeConfiguration(container, lexicon.ExcitationForScaling, ExcitationForScaling, export);
       // On export the scale type comes from ScaleEnabled; on import the order is reversed and
       // ScaleEnabled comes from the loaded scale type.
       if (export)
@@ -176,11 +175,11 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Custom.Inte
         {
           activeScaleType.CurrentValue = ScaleType.None;
         }
-        lexicon.ExchangeConfiguration(container, l.ActiveScaleType, activeScaleType, export);
+        lexicon.ExchangeConfiguration(container, lexicon.ActiveScaleType, activeScaleType, export);
       }
       else
       {
-        lexicon.ExchangeConfiguration(container, l.ActiveScaleType, activeScaleType, export);
+        lexicon.ExchangeConfiguration(container, lexicon.ActiveScaleType, activeScaleType, export);
         // Any loaded value except Linear, None included, leaves scaling off.
         ScaleEnabled.CurrentValue = activeScaleType.CurrentValue == ScaleType.Linear;
       }
