@@ -548,9 +548,9 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.Internal
 			var max = Double.IsInfinity(range.Maximum) ? sensorParameters.Maximum : range.Maximum;
 			// The span comes from the bounds after they have been replaced, so it stays finite
 			// when the hardware reports an infinite bound.
-			var range10 = max - min;
-			var lowerRange = Math.Max(sensorParameters.Minimum, min + range10 * .1);
-			var upperRange = Math.Min(sensorParameters.Maximum, max - range10 * .1);
+			var span = max - min;
+			var lowerRange = Math.Max(sensorParameters.Minimum, min + span * .1);
+			var upperRange = Math.Min(sensorParameters.Maximum, max - span * .1);
 			driverOperations.ConfigureSensorRange(channelParameters, lowerRange, upperRange);
 		}
 
