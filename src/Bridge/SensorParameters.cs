@@ -12,7 +12,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge
         /// select A and 1e5 ohms.
         /// </summary>
         internal SensorParameters(SensorType sensorType) : 
-            this(sensorType, double.NegativeInfinity, double.PositiveInfinity, Units.None, Bridge.BridgeConfiguration.FullBridge, double.NaN, false, 0, false, 1, ShuntCalibrationSelect.B, ShuntCalibrationSource.Internal, 1e6)
+            this(sensorType, double.NegativeInfinity, double.PositiveInfinity, Units.None, Bridge.BridgeConfiguration.FullBridge, double.NaN, false, SensorCapabilities.DefaultInitialVoltage, false, SensorCapabilities.DefaultGainAdjustment, ShuntCalibrationSelect.B, ShuntCalibrationSource.Internal, 1e6)
         {
 
         }

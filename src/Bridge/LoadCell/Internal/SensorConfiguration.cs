@@ -16,7 +16,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Bridge.LoadCell.In
         {
             // Resistance must lie between 0 and infinity and starts at 350 ohms. Sensitivity has
             // no bounds, so negative sensitivities are accepted.
-            NominalBridgeResistance = CreateDoubleAttribute(InstrumentFramework.Units.Ohms, 0, double.PositiveInfinity, 350, 5, true, new HelpSource(this, nameof(NominalBridgeResistance)));
+            NominalBridgeResistance = CreateDoubleAttribute(InstrumentFramework.Units.Ohms, 0, double.PositiveInfinity, SensorCapabilities.DefaultBridgeResistance, 5, true, new HelpSource(this, nameof(NominalBridgeResistance)));
             // The default sensitivity is looked up by the sensor type in uiInformation. A type
             // missing from that table makes the constructor throw.
             RatiometricSensitivity = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly,
