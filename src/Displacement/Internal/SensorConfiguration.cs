@@ -241,14 +241,12 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Displacement.Inter
         /// <param name="export">True when exporting to file.</param>
         protected sealed override void ExchangeSensorConfiguration(ConfigurationLexicon lexicon, JContainer container, bool export)
         {
-            var localLexicon = lexicon;
-
             // Each attribute is read or written under its lexicon key, so renaming a key breaks
             // files saved earlier. The voltage is stored under the InternalExcitationValue key.
-            lexicon.ExchangeConfiguration(container, localLexicon.ExcitationSource, ExcitationSource, export);
-            lexicon.ExchangeConfiguration(container, localLexicon.InternalExcitationValue, InternalExcitationVoltage, export);
-            lexicon.ExchangeConfiguration(container, localLexicon.InternalExcitationFrequency, InternalExcitationFrequency, export);
-            lexicon.ExchangeConfiguration(container, localLexicon.ExcitationWireMode, ExcitationWireMode, export);
+            lexicon.ExchangeConfiguration(container, lexicon.ExcitationSource, ExcitationSource, export);
+            lexicon.ExchangeConfiguration(container, lexicon.InternalExcitationValue, InternalExcitationVoltage, export);
+            lexicon.ExchangeConfiguration(container, lexicon.InternalExcitationFrequency, InternalExcitationFrequency, export);
+            lexicon.ExchangeConfiguration(container, lexicon.ExcitationWireMode, ExcitationWireMode, export);
             lexicon.ExchangeConfiguration(container, lexicon.RatiometricSensitivity, RatiometricSensitivity, export);
 
             // Imports must always be performed in terms of the last selected units, so that the imported

@@ -40,11 +40,11 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.EddyCurrentProximi
 			};
 			// The default of 200 is a separate constant from the capabilities default of 100,
 			// which reset uses instead.
-			SensorSensitivity = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.Coerce, new HelpSource(this, nameof(SensorSensitivity)), UnitsFactory.CreateSensitivityUnits((InstrumentFramework.Units.MillivoltPerMil), (InstrumentFramework.Units.Gravity)), double.NegativeInfinity, double.PositiveInfinity, DefaultSensorSensitivity);
+			SensorSensitivity = AttributeFactory.CreateDoubleCoercibleAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.Coerce, new HelpSource(this, nameof(SensorSensitivity)), UnitsFactory.CreateSensitivityUnits(InstrumentFramework.Units.MillivoltPerMil, InstrumentFramework.Units.Gravity), double.NegativeInfinity, double.PositiveInfinity, DefaultSensorSensitivity);
 			// Current and previous units both start at millivolts per mil, so no conversion
 			// happens before the first change.
-			SensorSensitivityUnits = AttributeFactory.CreateEnumAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.Coerce, new HelpSource(this, nameof(SensorSensitivityUnits)), unitsMap, (InstrumentFramework.Units.MillivoltPerMil));
-			PreviousSensorSensitivityUnits = AttributeFactory.CreateEnumAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.Coerce, new HelpSource(this, nameof(PreviousSensorSensitivityUnits)), unitsMap, (InstrumentFramework.Units.MillivoltPerMil));
+			SensorSensitivityUnits = AttributeFactory.CreateEnumAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.Coerce, new HelpSource(this, nameof(SensorSensitivityUnits)), unitsMap, InstrumentFramework.Units.MillivoltPerMil);
+			PreviousSensorSensitivityUnits = AttributeFactory.CreateEnumAttribute(AttributeAccessBehavior.MonitorModeReadOnly, UpdateBehavior.Coerce, new HelpSource(this, nameof(PreviousSensorSensitivityUnits)), unitsMap, InstrumentFramework.Units.MillivoltPerMil);
 		}
 		
 		/// <inheritdoc />
