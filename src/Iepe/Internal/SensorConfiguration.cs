@@ -90,7 +90,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Internal
 
         protected abstract void ExchangeIepeSensorConfiguration(ConfigurationLexicon lexicon, JContainer container, bool export);
 
-        protected abstract IRange GetMaximumIepeRange(ISensorCapabilities bridgeSensorCapabilities, IChannelParameters channelParameters);
+        protected abstract IRange GetMaximumIepeRange(ISensorCapabilities iepeSensorCapabilities, IChannelParameters channelParameters);
 
         public IEnumAttribute<ExcitationSource> IepeExcitationSource { get; }
 
@@ -244,16 +244,16 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Internal
 
             var newEnumValueInformationByValue = new Dictionary<ExcitationSource, IEnumValueInformation>();
 
-            foreach (var support in supportedSources)
+            foreach (var supportedSource in supportedSources)
             {
                 var enumValueInformation = new EnumValueInformation()
                 {
                     Enabled       = true,
-                    ValueAsString = Strings.ResourceManager.GetString(support.ToString(), Strings.Culture)
+                    ValueAsString = Strings.ResourceManager.GetString(supportedSource.ToString(), Strings.Culture)
                 };
 
                 // Dictionary.Add throws if the capabilities report the same source twice.
-                newEnumValueInformationByValue.Add(support, enumValueInformation);
+                newEnumValueInformationByValue.Add(supportedSource, enumValueInformation);
             }
 
             IepeExcitationSource.UpdateSupportedEnumValueInformationPairs(newEnumValueInformationByValue);
