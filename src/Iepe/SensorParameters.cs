@@ -22,8 +22,8 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe
         /// Initializes a new instance of the <see cref="SensorParameters"/> class.
         /// </summary>
         /// <param name="sensorType">Specifies the type of the sensor.</param>
-        /// <param name="minimum">Minimum cut on frequency of Iepe sensor</param>
-        /// <param name="maximum">Maximum cut on frequency of Iepe sensor</param>
+        /// <param name="minimum">The minimum value of the range.</param>
+        /// <param name="maximum">The maximum value of the range.</param>
         /// <param name="units">Units of the sensor.</param>
         /// <param name="sensitivity">The sensitivity</param>
         protected SensorParameters(SensorType sensorType, double minimum, double maximum, Units units, double sensitivity)

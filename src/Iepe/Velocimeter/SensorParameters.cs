@@ -10,8 +10,8 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Iepe.Velocimeter
         /// <summary>
         /// Initializes a new instance of the <see cref="SensorParameters"/> class.
         /// </summary>
-        /// <param name="minimum">Minimum cut on frequency of Iepe sensor</param>
-        /// <param name="maximum">Maximum cut on frequency of Iepe sensor</param>
+        /// <param name="minimum">The minimum value of the range.</param>
+        /// <param name="maximum">The maximum value of the range.</param>
         /// <param name="units">Units of the sensor.</param>
         /// <param name="sensitivity">Sensitivity of the sensor.</param>
         /// <param name="sensitivityUnits">Sensitivity Unit of the sensor.</param>
