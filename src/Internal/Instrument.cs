@@ -218,12 +218,10 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
             {
                 compositeDeviceCapabilities = new CompositeDeviceCapabilities(deviceManager);
             }
-            var memento = new InstrumentMemento(deviceManager, channelQueueManager,
+            return new InstrumentMemento(deviceManager, channelQueueManager,
                                                 NotificationCollection, InstrumentOperations.DriverOperations,
                                                 driverAttributeFactory, DriverFactory.CreateNameValidator(),
                                                 compositeDeviceCapabilities, Logger);
-
-            return memento;
         }
 
         /// <summary>

@@ -219,16 +219,15 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
 					var waveform = CreateAnalogWaveform(startTime, dt, values, channelAlias, channel.DisplayValue.Units);
 					// Metadata comes from the channel matched by alias: the driver's arrays hold only
 					// the channels it read, so a position among all channels may name another one.
-					var originalChannel = channel;
-					waveform.ExtendedProperties.Add(NationalInstruments.DataManagement.SourceModel.WaveformMetadataKeys.PlotMaximum, originalChannel.ActiveSensorConfiguration.Maximum.CurrentValue);
-					waveform.ExtendedProperties.Add(NationalInstruments.DataManagement.SourceModel.WaveformMetadataKeys.PlotMinimum, originalChannel.ActiveSensorConfiguration.Minimum.CurrentValue);
-					waveform.ExtendedProperties.Add(NationalInstruments.DataManagement.SourceModel.WaveformMetadataKeys.PlotColorARGB, originalChannel.PlotColor.CurrentValue);
-					waveform.ExtendedProperties.Add(NationalInstruments.DataManagement.SourceModel.WaveformMetadataKeys.BaseUnit, originalChannel.ActiveSensorConfiguration.Units.CurrentValue.ToString());
+					waveform.ExtendedProperties.Add(NationalInstruments.DataManagement.SourceModel.WaveformMetadataKeys.PlotMaximum, channel.ActiveSensorConfiguration.Maximum.CurrentValue);
+					waveform.ExtendedProperties.Add(NationalInstruments.DataManagement.SourceModel.WaveformMetadataKeys.PlotMinimum, channel.ActiveSensorConfiguration.Minimum.CurrentValue);
+					waveform.ExtendedProperties.Add(NationalInstruments.DataManagement.SourceModel.WaveformMetadataKeys.PlotColorARGB, channel.PlotColor.CurrentValue);
+					waveform.ExtendedProperties.Add(NationalInstruments.DataManagement.SourceModel.WaveformMetadataKeys.BaseUnit, channel.ActiveSensorConfiguration.Units.CurrentValue.ToString());
 					waveform.ExtendedProperties.Add(NationalInstruments.DataManagement.SourceModel.WaveformMetadataKeys.FormatFactoryIdentifier, "{5D2CAE8E-815A-45DD-916D-F2E1456952FD}");
 					var formatJObject = new Newtonsoft.Json.Linq.JObject();
 					// The channel's value formatter is serialized to JSON and stored in the
 					// waveform, so the display format goes with the data.
-					originalChannel.DisplayValue.ValueFormatter.ExchangeConfiguration(configurationLexicon, formatJObject, export: true);
+					channel.DisplayValue.ValueFormatter.ExchangeConfiguration(configurationLexicon, formatJObject, export: true);
 					var formatJSerialized = formatJObject.ToString();
 					waveform.ExtendedProperties.Add(NationalInstruments.DataManagement.SourceModel.WaveformMetadataKeys.FormatFactoryParameters, formatJSerialized);
 					waveforms[i] = waveform;

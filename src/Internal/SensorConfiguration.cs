@@ -318,13 +318,11 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
         {
             // Display text is looked up by the enum member name; a missing resource gives a null
             // string.
-            EnumValueInformation enumValueInformation = new EnumValueInformation()
+            return new EnumValueInformation()
             {
                 Enabled = true,
                 ValueAsString = Resources.Strings.ResourceManager.GetString(enumVal.ToString(), Resources.Strings.Culture)
             };
-
-            return enumValueInformation;
         }
 
         /// <summary>

@@ -51,8 +51,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Scale.Internal
 		public IEnumerable<IViewModelAttribute> CreateViewModelAttributes(IInstrument instrument, IGroupViewModelAttribute parent)
 		{
 			var list = new List<IViewModelAttribute>();
-			var vm = CreateScaleViewModelAttributes(instrument, parent);
-			list.AddRange(vm);
+			list.AddRange(CreateScaleViewModelAttributes(instrument, parent));
 			return list;
 		}
 

@@ -186,25 +186,23 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Voltage.Internal
 
         protected override void ExchangeSensorConfiguration(ConfigurationLexicon lexicon, Newtonsoft.Json.Linq.JContainer container, bool export)
         {
-            var keyValues = lexicon;
-
             // Export derives the scale type from ScaleEnabled before writing; import reads the
             // scale type first and then sets ScaleEnabled. The two orders are reversed on purpose,
             // and swapping them would save or load a stale value.
             if (export)
             {
                 activeScaleType.CurrentValue = ScaleEnabled.CurrentValue ? ScaleType.Linear : ScaleType.None;
-                lexicon.ExchangeConfiguration(container, keyValues.ActiveScaleType, activeScaleType, export);
+                lexicon.ExchangeConfiguration(container, lexicon.ActiveScaleType, activeScaleType, export);
             }
             else
             {
-                lexicon.ExchangeConfiguration(container, keyValues.ActiveScaleType, activeScaleType, export);
+                lexicon.ExchangeConfiguration(container, lexicon.ActiveScaleType, activeScaleType, export);
                 // Any value other than Linear, including None, loads as scaling disabled.
                 ScaleEnabled.CurrentValue = activeScaleType.CurrentValue == ScaleType.Linear;
             }
 
-            lexicon.ExchangeConfiguration(container, keyValues.ExcitationSource, ExcitationSource, export);
-            lexicon.ExchangeConfiguration(container, keyValues.InternalExcitationValue, ExcitationValue, export);
+            lexicon.ExchangeConfiguration(container, lexicon.ExcitationSource, ExcitationSource, export);
+            lexicon.ExchangeConfiguration(container, lexicon.InternalExcitationValue, ExcitationValue, export);
 
             linearScaleConfiguration.ExchangeConfiguration(lexicon, container, export);
         }

@@ -93,13 +93,11 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Scale.Linear.Inter
 
 		protected override IEnumerable<IViewModelAttribute> CreateScaleViewModelAttributes(IInstrument instrument, IGroupViewModelAttribute parent)
 		{
-			var attributes = new List<IViewModelAttribute>
+			return new List<IViewModelAttribute>
 			{
 				Slope.CreateDoubleViewModelAttribute(instrument, parent, Strings.Slope, NumericTextBoxInteractionModes.TextInput),
 				YIntercept.CreateDoubleViewModelAttribute(instrument, parent, Strings.YIntercept, NumericTextBoxInteractionModes.TextInput)
 			};
-
-			return attributes;
 		}
 
 		/// <summary>
@@ -108,10 +106,8 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Scale.Linear.Inter
 		/// </summary>
 		protected override void ExchangeScaleConfiguration(ConfigurationLexicon lexicon, JContainer container, bool export)
 		{
-			var scaleLexicon = lexicon;
-        
-			lexicon.ExchangeConfiguration(container, scaleLexicon.Slope, Slope, export);
-			lexicon.ExchangeConfiguration(container, scaleLexicon.YIntercept, YIntercept, export);
+			lexicon.ExchangeConfiguration(container, lexicon.Slope, Slope, export);
+			lexicon.ExchangeConfiguration(container, lexicon.YIntercept, YIntercept, export);
 		}
 
 		private double ApplyScale(double data)
