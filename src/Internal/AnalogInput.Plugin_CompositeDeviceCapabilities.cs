@@ -172,14 +172,14 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
         {
             string source = channels.First().Source.CurrentValue;
             var deviceCapabilities = (IDeviceCapabilities)DeviceManager.GetDeviceCapabilitiesForSource(source);
-            Timing.IDeviceCapabilities timingCapabilities = (Timing.IDeviceCapabilities)deviceCapabilities;
+            Timing.IDeviceCapabilities timingCapabilities = deviceCapabilities;
             return timingCapabilities.SupportedTimingTypes(channels);
         }
 
         public double GetPollInterval(string source)
         {
             var deviceCapabilities = (IDeviceCapabilities)DeviceManager.GetDeviceCapabilitiesForSource(source);
-            Timing.IDeviceCapabilities timingCapabilities = (Timing.IDeviceCapabilities)deviceCapabilities;
+            Timing.IDeviceCapabilities timingCapabilities = deviceCapabilities;
             return timingCapabilities.GetPollInterval(source);
         }
 
@@ -306,7 +306,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
         /// </summary>
         private IEnumerable<string> QualifyTerminalsWithDeviceName(IEnumerable<string> unqualifiedTerminals, IDeviceCapabilities device)
         {
-            return unqualifiedTerminals.Select(terminal => ("/" + ((IDeviceCapabilities)device).DeviceName) + terminal);
+            return unqualifiedTerminals.Select(terminal => ("/" + device.DeviceName) + terminal);
         }
 
         private IEnumerable<string> GetSupportedTerminals(IEnumerable<string> sources, Func<IDeviceCapabilities, IEnumerable<string>> getSupportedTerminals)

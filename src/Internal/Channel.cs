@@ -745,7 +745,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
             var enumValueInformationPairs = new Dictionary<Coupling, IEnumValueInformation>();
             foreach (Coupling couplingOption in supportedValues)
             {
-                enumValueInformationPairs.Add(couplingOption, (IEnumValueInformation)new EnumValueInformation()
+                enumValueInformationPairs.Add(couplingOption, new EnumValueInformation()
                 {
                     // Throws KeyNotFoundException for a supported coupling other than AC or DC.
                     ValueAsString = couplingEnumValuePairs[couplingOption],

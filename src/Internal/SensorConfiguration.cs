@@ -331,7 +331,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
         /// <returns>Sensor capabilities.</returns>
         protected ISensorCapabilities GetActiveSensorCapabilities(string source)
         {
-            return (ISensorCapabilities)DeviceCapabilities.CapabilitiesForSensorType(SensorType, source);
+            return DeviceCapabilities.CapabilitiesForSensorType(SensorType, source);
         }
 
         /// <summary>
