@@ -162,12 +162,12 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
 
 		protected override void ExchangeMementoConfiguration(IConfigurationLexicon lexicon, Newtonsoft.Json.Linq.JContainer container, bool export)
 		{
-			// This cast assumes the lexicon is a ConfigurationLexicon; any other lexicon makes c
-			// null and the Timing exchange fails.
-			var c = lexicon as ConfigurationLexicon;
+			// This cast assumes the lexicon is a ConfigurationLexicon; any other lexicon makes
+			// configurationLexicon null and the Timing exchange fails.
+			var configurationLexicon = lexicon as ConfigurationLexicon;
 			lexicon.ExchangeConfiguration(container, lexicon.Channels, Channels.Cast<Channel>().ToList(), export, ChannelQueueManager);
-			lexicon.ExchangeConfiguration(container, c.Timing, Timing, export);
-			lexicon.ExchangeConfiguration(container, c.TriggerSettings, TriggerSettings, export);
+			lexicon.ExchangeConfiguration(container, configurationLexicon.Timing, Timing, export);
+			lexicon.ExchangeConfiguration(container, configurationLexicon.TriggerSettings, TriggerSettings, export);
 		}
 
 		protected override IEnumerable<IAttribute> CollectSynchronizedAttributes()
@@ -195,8 +195,8 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
 
 			// Delayed attributes are held separately because they are configured after timing and
 			// triggers; see the operations class.
-			var label = new DriverAttributeCollection(DriverAttributeFactory.CreateDriverChannelAttributes());
-			var delayedLabel = new DriverAttributeCollection(DriverAttributeFactory.CreateDelayedDriverChannelAttributes());
+			var driverAttributes = new DriverAttributeCollection(DriverAttributeFactory.CreateDriverChannelAttributes());
+			var delayedDriverAttributes = new DriverAttributeCollection(DriverAttributeFactory.CreateDelayedDriverChannelAttributes());
 
 			var hardwareParameters = new HardwareChannelConstructorParameters<IDeviceCapabilities>(
 				name,
@@ -211,7 +211,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
 												compositeDeviceCapabilities,
 												Logger);
 
-			return new Channel(hardwareParameters, sensorType, label, delayedLabel);
+			return new Channel(hardwareParameters, sensorType, driverAttributes, delayedDriverAttributes);
 		}
 
 		protected override void UpdateAttributeAccessInternal(bool initialize)
