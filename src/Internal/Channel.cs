@@ -725,13 +725,13 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
             bool couplingIsDisabled = false;
             if (sensorConfiguration != null)
             {
-                var exciationSource = sensorConfiguration.ExcitationSource.CurrentValue;
-                var exciationVoltage = sensorConfiguration.ExcitationValue.CurrentValue;
+                var excitationSource = sensorConfiguration.ExcitationSource.CurrentValue;
+                var excitationVoltage = sensorConfiguration.ExcitationValue.CurrentValue;
 
                 // Coupling is restricted only when there is both an excitation source and a
                 // nonzero excitation value. For example, an excitation value of 0.0 leaves every
                 // coupling enabled, whatever the source.
-                couplingIsDisabled = exciationSource != ExcitationSource.None && exciationVoltage != 0.0;
+                couplingIsDisabled = excitationSource != ExcitationSource.None && excitationVoltage != 0.0;
 
                 if(couplingIsDisabled)
                 {

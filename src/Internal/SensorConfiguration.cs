@@ -367,7 +367,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
         /// <param name="unitsList">The supported units.</param>
         protected void UpdateUnitsAttribute(IEnumerable<Units> unitsList)
         {
-            var currrentUnits = Units.CurrentValue;
+            var currentUnits = Units.CurrentValue;
             // ToDictionary throws on duplicate units in the list.
             Dictionary<Units, string> unitsDictionary = unitsList.ToDictionary(units => units, units => UnitsFactory.CreateMetricUnits(units).Units);
 
@@ -375,13 +375,13 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
             if (!unitsList.Contains(Units.CurrentValue))
             {
                 // First throws on an empty list; Reset only calls this after checking Any.
-                currrentUnits = unitsList.First();
+                currentUnits = unitsList.First();
             }
 
-            Units.UpdateSupportedEnumValuePairsAndValue(unitsDictionary, currrentUnits);
+            Units.UpdateSupportedEnumValuePairsAndValue(unitsDictionary, currentUnits);
             // PreviousUnits is kept equal to Units, so switching the supported list never counts
             // as a user units change.
-            PreviousUnits.UpdateSupportedEnumValuePairsAndValue(unitsDictionary, currrentUnits);
+            PreviousUnits.UpdateSupportedEnumValuePairsAndValue(unitsDictionary, currentUnits);
 
             Minimum.UpdateRangeAndValue(Minimum.CurrentValue, Minimum.Minimum, Minimum.Maximum, UnitsFactory.CreateMetricUnits(Units.CurrentValue));
             Maximum.UpdateRangeAndValue(Maximum.CurrentValue, Maximum.Minimum, Maximum.Maximum, UnitsFactory.CreateMetricUnits(Units.CurrentValue));

@@ -230,8 +230,8 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Voltage.Internal
         protected override IRange GetMaximumRange(AnalogInput.ISensorCapabilities sensorCapabilities,
             IChannelParameters channelParameters)
         {
-            var iSensorCapabilities = (ISensorCapabilities) sensorCapabilities;
-            return iSensorCapabilities.GetMaximumRange(DeviceCapabilities, channelParameters, SensorParameters);
+            var voltageSensorCapabilities = (ISensorCapabilities) sensorCapabilities;
+            return voltageSensorCapabilities.GetMaximumRange(DeviceCapabilities, channelParameters, SensorParameters);
         }
 
         protected override void UpdateUnitsForDoubleAttribute(Units previousUnits, Units toUnits, IDoubleAttribute doubleAttribute)
@@ -263,10 +263,10 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Voltage.Internal
         /// </summary>
         private void UpdateSensorExcitation(AnalogInput.ISensorCapabilities sensorCapabilities, string source)
         {
-            var analogInputCapabilities = (ISensorCapabilities) sensorCapabilities;
-            SupportsExcitationConfiguration.CurrentValue = analogInputCapabilities.SupportsExcitationConfiguration(source);
-            UpdateExcitationSource(analogInputCapabilities, source);
-            UpdateExcitationValue(analogInputCapabilities, source);
+            var voltageSensorCapabilities = (ISensorCapabilities) sensorCapabilities;
+            SupportsExcitationConfiguration.CurrentValue = voltageSensorCapabilities.SupportsExcitationConfiguration(source);
+            UpdateExcitationSource(voltageSensorCapabilities, source);
+            UpdateExcitationValue(voltageSensorCapabilities, source);
         }
 
         private void UpdateExcitationSource(ISensorCapabilities sensorCapabilities, string source)
