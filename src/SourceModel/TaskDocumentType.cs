@@ -22,7 +22,7 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.SourceModel
             null,
             false,
             "{1}",
-            0.21,
+            InstrumentFactory.RelativeImportance,
             "",
             true,
             true,
