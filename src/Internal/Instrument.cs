@@ -219,9 +219,9 @@ namespace NationalInstruments.InstrumentFramework.AnalogInput.Internal
                 compositeDeviceCapabilities = new CompositeDeviceCapabilities(deviceManager);
             }
             return new InstrumentMemento(deviceManager, channelQueueManager,
-                                                NotificationCollection, InstrumentOperations.DriverOperations,
-                                                driverAttributeFactory, DriverFactory.CreateNameValidator(),
-                                                compositeDeviceCapabilities, Logger);
+                                         NotificationCollection, InstrumentOperations.DriverOperations,
+                                         driverAttributeFactory, DriverFactory.CreateNameValidator(),
+                                         compositeDeviceCapabilities, Logger);
         }
 
         /// <summary>
